@@ -1,0 +1,139 @@
+using UnityEngine;
+using System.Collections;
+using Vuforia;
+using System.Collections.Generic;
+
+/// <summary>
+/// Plays timed colour changes on named children; each entry is a dictionary with objname, time and
+/// newcolor.
+/// </summary>
+public class ColorChangeController : MonoBehaviour {
+	
+	public static ColorChangeController Instance;
+	
+	public  ArrayList colorChangeObjList = new ArrayList();
+
+	private int colorChangeObjCount;
+	private int childIndex;
+	private float ptime;
+	
+	private Color originalColor = Color.clear;
+
+	//for storing original colors
+	ArrayList originalColorArray = new ArrayList();
+
+
+	//singleton class
+	private ColorChangeController(){
+		Instance =this;
+	}
+
+	void Start (){
+		
+		colorChangeObjCount = colorChangeObjList.Count;
+	}
+
+	public void StartColorChangeSequence(){
+
+		// Recounted here because the list is filled after Start may already have run.
+		colorChangeObjCount = colorChangeObjList.Count;
+		if (colorChangeObjCount > 0) {
+			ChangeColor ();		
+		}	
+	}
+	
+	void ChangeColor(){
+
+		if(childIndex < colorChangeObjCount){
+			Dictionary<string,string> dict = (Dictionary<string,string>) colorChangeObjList[childIndex];
+			string oName = dict["objname"];
+			float cTime = float.Parse(dict["time"]);
+			// Times are absolute from the sequence start; entries at 2 and 5 give delays of 2 and
+			// then 3 seconds, so entries must be in ascending time order.
+			float delayTime = cTime - ptime;
+			ptime = cTime;
+			string cNewColor = dict["newcolor"];
+			string[] colorArray = cNewColor.Split(new[]{","},System.StringSplitOptions.None);
+
+			// newcolor is "r,g,b,a" in 0-255; "255,128,0,255" becomes (1, 0.5, 0, 1).
+			float d = float.Parse(colorArray[0])/255;
+			float e = float.Parse(colorArray[1])/255;
+			float f = float.Parse(colorArray[2])/255;
+			float g = float.Parse(colorArray[3])/255;
+			
+			Color newColor1 = new Color(d,e,f,g);
+
+			// Advanced before the coroutine starts, so the next entry is scheduled only after this
+			// one fires.
+			childIndex += 1;
+			StartCoroutine(ChangeColorDelay(oName,delayTime,newColor1)); 
+			
+		}else{
+			return;
+		}
+
+	}
+
+	IEnumerator ChangeColorDelay(string oName,float delay, Color newColor1){
+		yield return new WaitForSeconds(delay); 
+
+
+
+		
+		GameObject colorObj = this.gameObject.transform.FindChild(oName).gameObject;
+		// Originals are recorded in firing order, which matches list order, so index i restores
+		// entry i.
+		originalColor = colorObj.renderer.material.color;
+		originalColorArray.Add(originalColor);
+		
+		Material mat = colorObj.renderer.material;
+		
+		iTween.ColorTo(colorObj, iTween.Hash("color",newColor1, "time", 0.8f));
+		
+		
+		if(childIndex <  colorChangeObjCount){
+			ChangeColor();
+		}
+		
+	}
+
+	void ResetAllColorChange(){
+
+		Debug.Log("Reset Color ");
+		if (originalColorArray.Count < 1) {
+			return;		
+		}
+
+		// Only entries that have already fired are restored, because originalColorArray grows one
+		// per fired change.
+		for (int i =0; i <colorChangeObjCount && i < originalColorArray.Count; i++) {
+
+			Dictionary<string,string> dict = (Dictionary<string,string>) colorChangeObjList[i];
+			string oName = dict["objname"];
+			GameObject colorObj = this.gameObject.transform.FindChild(oName).gameObject;
+			colorObj.renderer.material.color =(Color) originalColorArray[i];
+
+
+
+		}
+		originalColorArray.Clear();
+
+
+
+	}
+
+	//function to stop the causing sequence
+	public void StopColorChange(){
+		childIndex = 0;
+		// Coroutines are stopped first so no pending change fires after the reset.
+		StopAllCoroutines ();
+		ResetAllColorChange ();
+		colorChangeObjCount = 0;
+		childIndex = 0;
+		ptime = 0;
+	}
+	
+	void Update () {
+	
+	}
+}

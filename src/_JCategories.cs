@@ -1,0 +1,10 @@
+using JsonFx.Json;
+
+/// <summary>
+/// Contents of Categories.bytes: category names, searched in listed order.
+/// </summary>
+[JsonOptIn]
+public class _JCategories {
+	public string[] categories;
+	public _JCategories () {}
+}
