@@ -1,0 +1,217 @@
+// Stand-in for the Unity player on a device: the scene registry and a console that steps frames and shows the screen on commands read from stdin.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static class Player
+	{
+		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+		static int shown;
+
+		/// <summary>Every log line and opened URL of the run, in order.</summary>
+		public static readonly List<string> Log = new List<string>();
+
+		public static bool HasQuit { get; private set; }
+
+		/// <summary>A builder creates the GameObjects, components and references that the scene holds.</summary>
+		public static void Register(string scene, Action build) { scenes[scene] = build; }
+
+		internal static void Write(string kind, object message) { Log.Add(kind + ": " + message); }
+
+		/// <summary>Starts the program afresh: an empty world, PlayerPrefs from disk, the scene and its first frame.</summary>
+		public static void Start(string scene)
+		{
+			Engine.Reset();
+			Input.Reset();
+			Log.Clear();
+			shown = 0;
+			HasQuit = Application.quitting = Handheld.indicator = false;
+			Application.loadedLevelName = null;
+			PlayerPrefs.Load();
+			LoadScene(scene, false);
+			Frames(1);
+		}
+
+		internal static void LoadScene(string name, bool additive)
+		{
+			Action build;
+			if (!scenes.TryGetValue(name, out build))
+			{
+				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
+				return;
+			}
+			if (!additive)
+				foreach (GameObject go in Engine.objects.Where(g => g.transform.parent == null && !g.kept).ToArray())
+					Engine.DestroyNow(go);
+			int first = Engine.objects.Count;
+			Engine.loading = true;
+			try
+			{
+				build();
+			}
+			finally
+			{
+				Engine.loading = false;
+			}
+			if (!additive) Application.loadedLevelName = name;
+			foreach (GameObject go in Engine.objects.Skip(first).Where(g => g.transform.parent == null).ToArray())
+				Engine.Wake(go);
+		}
+
+		public static void Frames(int count)
+		{
+			for (int i = 0; i < count && !HasQuit; i++)
+			{
+				Engine.Frame();
+				if (Application.quitting) Quit();
+			}
+		}
+
+		/// <summary>OnApplicationQuit for every script, PlayerPrefs saved, then everything destroyed.</summary>
+		static void Quit()
+		{
+			foreach (GameObject go in Engine.objects.Where(g => g.activeInHierarchy).ToArray())
+				foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
+					if (mb) Engine.Call(mb, "OnApplicationQuit");
+			PlayerPrefs.Save();
+			foreach (GameObject go in Engine.objects.Where(g => g.transform.parent == null).ToArray())
+				Engine.DestroyNow(go);
+			HasQuit = true;
+		}
+
+		/// <summary>Runs the scene and the commands read from input until quit or the end of input.</summary>
+		public static int Run(string scene, TextReader input, TextWriter output)
+		{
+			Start(scene);
+			string line;
+			while (!HasQuit && (line = input.ReadLine()) != null)
+				Execute(line, output);
+			if (!HasQuit) Execute("quit", output);
+			return 0;
+		}
+
+		public static void Execute(string line, TextWriter output)
+		{
+			string[] w = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			if (w.Length == 0) return;
+			try
+			{
+				switch (w[0])
+				{
+					case "frames": Frames(int.Parse(w[1])); break;
+					case "wait": Frames((int)Math.Round(Number(w[1]) / Time.step)); break;
+					case "screen": output.Write(Screen()); break;
+					case "tree": output.Write(Tree(w.Length > 1 ? w[1] : null)); break;
+					case "click":
+						Pointer(Number(w[1]), Number(w[2]), TouchPhase.Began);
+						Pointer(Number(w[1]), Number(w[2]), TouchPhase.Ended);
+						break;
+					case "drag":
+						Pointer(Number(w[1]), Number(w[2]), TouchPhase.Began);
+						for (int i = 1; i <= 10; i++)
+							Pointer(Number(w[1]) + (Number(w[3]) - Number(w[1])) * i / 10, Number(w[2]) + (Number(w[4]) - Number(w[2])) * i / 10, TouchPhase.Moved);
+						Pointer(Number(w[3]), Number(w[4]), TouchPhase.Ended);
+						break;
+					case "key":
+						KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), w[1], true);
+						Input.Key(key, true);
+						Frames(1);
+						Input.Key(key, false);
+						Frames(1);
+						break;
+					case "send":
+						GameObject target = Resolve(w[1]);
+						if (target == null) output.WriteLine("no object " + w[1]);
+						else
+						{
+							target.SendMessage(w[2], w.Length > 3 ? Argument(string.Join(" ", w.Skip(3))) : null);
+							Frames(1);
+						}
+						break;
+					case "scene":
+						Application.LoadLevel(w[1]);
+						Frames(1);
+						break;
+					case "quit":
+						Application.Quit();
+						Frames(1);
+						break;
+					default: output.WriteLine("unknown command: " + w[0]); break;
+				}
+			}
+			catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is ArgumentException)
+			{
+				output.WriteLine("bad command: " + line + " (" + e.Message + ")");
+			}
+		}
+
+		static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
+
+		static object Argument(string s)
+		{
+			int i;
+			float f;
+			bool b;
+			if (int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out i)) return i;
+			if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) return f;
+			if (bool.TryParse(s, out b)) return b;
+			return s;
+		}
+
+		/// <summary>Screen points have y running down from the top, as GUI rects do.</summary>
+		static void Pointer(float x, float y, TouchPhase phase)
+		{
+			Input.Pointer(new Vector2(x, UnityEngine.Screen.height - y), phase);
+			Frames(1);
+		}
+
+		/// <summary>An object by path from the root, inactive ones too.</summary>
+		static GameObject Resolve(string path)
+		{
+			string[] parts = path.Trim('/').Split('/');
+			foreach (GameObject root in Engine.objects.Where(g => g.transform.parent == null && g.name == parts[0]).ToArray())
+			{
+				Transform t = parts.Length == 1 ? root.transform : root.transform.FindChild(string.Join("/", parts.Skip(1)));
+				if (t != null) return t.gameObject;
+			}
+			return null;
+		}
+
+		/// <summary>What the frame shows, and what was logged or opened since the last look.</summary>
+		public static string Screen()
+		{
+			var sb = new StringBuilder();
+			sb.AppendFormat(CultureInfo.InvariantCulture, "--- frame {0} ({1:F2} s), scene {2}, screen {3}x{4}{5} ---\n", Time.frameCount, Time.time,
+				Application.loadedLevelName ?? "(none)", UnityEngine.Screen.width, UnityEngine.Screen.height, HasQuit ? ", quit" : "");
+			if (Handheld.indicator) sb.Append("activity indicator\n");
+			foreach (string l in Log.Skip(shown)) sb.Append(l).Append('\n');
+			shown = Log.Count;
+			return sb.ToString();
+		}
+
+		public static string Tree(string path)
+		{
+			var sb = new StringBuilder();
+			GameObject top = path == null ? null : Resolve(path);
+			if (path != null && top == null) return "no object " + path + "\n";
+			foreach (GameObject go in top != null ? new[] { top } : Engine.objects.Where(g => g.transform.parent == null).ToArray())
+				Describe(go.transform, 0, sb);
+			return sb.ToString();
+		}
+
+		static void Describe(Transform t, int depth, StringBuilder sb)
+		{
+			GameObject go = t.gameObject;
+			sb.Append(' ', depth * 2).Append(go.name).Append(go.activeInHierarchy ? "" : " (inactive)")
+				.AppendFormat(" pos {0} rot {1} scale {2} [", t.localPosition, t.localRotation.eulerAngles, t.localScale)
+				.Append(string.Join(", ", go.components.Where(c => !(c is Transform)).Select(c => c.GetType().Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : ""))))
+				.Append("]\n");
+			foreach (Transform child in t.children) Describe(child, depth + 1, sb);
+		}
+	}
+}
