@@ -12,6 +12,10 @@ namespace UnityEngine
 		public GameObject gameObject { get { return engineOwner; } }
 		public Transform transform { get { return engineOwner.transform; } }
 		public string tag { get { return engineOwner.tag; } set { engineOwner.tag = value; } }
+		public Renderer renderer { get { return engineOwner.renderer; } }
+		public Animation animation { get { return engineOwner.animation; } }
+		public AudioSource audio { get { return engineOwner.audio; } }
+		public Camera camera { get { return engineOwner.GetComponent<Camera>(); } }
 		public override string name { get { return engineOwner.name; } set { engineOwner.name = value; } }
 
 		public T GetComponent<T>() where T : Component { return engineOwner.GetComponent<T>(); }

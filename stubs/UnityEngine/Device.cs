@@ -101,6 +101,14 @@ namespace UnityEngine
 		public static void Quit() { quitting = true; }
 		public static void OpenURL(string url) { Player.Write("url", url); }
 
+		/// <summary>A blank PNG of the screen's size; a relative name is put in the project folder in the editor, else in persistentDataPath.</summary>
+		public static void CaptureScreenshot(string fileName)
+		{
+			bool editor = platform == RuntimePlatform.OSXEditor || platform == RuntimePlatform.WindowsEditor;
+			using (FileStream stream = File.Create(Path.Combine(editor ? Directory.GetCurrentDirectory() : persistentDataPath, fileName)))
+				new StbImageWriteSharp.ImageWriter().WritePng(new byte[Screen.width * Screen.height * 3], Screen.width, Screen.height, StbImageWriteSharp.ColorComponents.RedGreenBlue, stream);
+		}
+
 		/// <summary>A level asked for in a frame is loaded at its end, as in Unity.</summary>
 		internal static void EndFrame()
 		{

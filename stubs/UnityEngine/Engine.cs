@@ -20,7 +20,7 @@ namespace UnityEngine
 		internal static readonly List<KeyValuePair<Object, float>> destroyQueue = new List<KeyValuePair<Object, float>>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
-		internal static bool loading;
+		internal static bool loading, makingAssets;
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
@@ -207,6 +207,8 @@ namespace UnityEngine
 			if (co.waiting is float) return Time.time >= (float)co.waiting - 1e-4f;
 			Coroutine inner = co.waiting as Coroutine;
 			if (inner != null) return inner.done;
+			WWW www = co.waiting as WWW;
+			if (www != null) return www.isDone && Time.frameCount > co.yieldFrame;
 			return Time.frameCount > co.yieldFrame;
 		}
 
@@ -217,9 +219,15 @@ namespace UnityEngine
 					Step(co);
 		}
 
+		/// <summary>The components of that type on active objects, in scene order.</summary>
+		internal static T[] Components<T>()
+		{
+			return objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).ToArray();
+		}
+
 		static IEnumerable<MonoBehaviour> Scripts()
 		{
-			return objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<MonoBehaviour>()).ToArray();
+			return Components<MonoBehaviour>();
 		}
 
 		static void Each(string message)
@@ -248,7 +256,10 @@ namespace UnityEngine
 				if (i.owner) Call(i.owner, i.method);
 			}
 			Each("LateUpdate");
-			Each("OnGUI");
+			GUI.BeginFrame();
+			foreach (MonoBehaviour mb in Scripts())
+				if (mb && mb.enabled && mb.engineStarted && mb.gameObject.activeInHierarchy)
+					GUI.Run(mb);
 			RunCoroutines(true);
 			foreach (KeyValuePair<Object, float> d in destroyQueue.Where(d => Time.time >= d.Value - 1e-4f).ToArray())
 			{

@@ -9,7 +9,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> components = new List<Component>();
 		internal bool selfActive = true;
-		internal bool kept;
+		internal bool kept, asset;
 		readonly Transform ownTransform;
 
 		public string tag = "Untagged";
@@ -21,12 +21,16 @@ namespace UnityEngine
 			this.name = name;
 			ownTransform = new Transform();
 			Attach(ownTransform);
-			Engine.objects.Add(this);
+			if (Engine.makingAssets) asset = true;
+			else Engine.objects.Add(this);
 		}
 
 		public Transform transform { get { return ownTransform; } }
 		public GameObject gameObject { get { return this; } }
-		public bool activeInHierarchy { get { return !destroyed && selfActive && (ownTransform.parent == null || ownTransform.parent.gameObject.activeInHierarchy); } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public bool activeInHierarchy { get { return !destroyed && !asset && selfActive && (ownTransform.parent == null || ownTransform.parent.gameObject.activeInHierarchy); } }
 
 		public void SetActive(bool value)
 		{

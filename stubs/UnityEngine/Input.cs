@@ -22,7 +22,8 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static bool mouseHeld, mouseDown, mouseUp;
+		internal static bool mouseHeld;
+		static bool mouseDown, mouseUp;
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		static Touch[] current = new Touch[0];
 

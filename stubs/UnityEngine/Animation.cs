@@ -1,0 +1,100 @@
+// Stand-in for Unity's Animation and AudioSource: clips and sounds that play for their length in player time; nothing is evaluated or heard.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+
+	public enum AnimationPlayMode { Stop, Queue, Mix }
+
+	public class AnimationClip : Object
+	{
+		public float length;
+		public WrapMode wrapMode;
+	}
+
+	public class AnimationState
+	{
+		internal AnimationClip clip;
+		internal float startedAt = -1;
+		public float speed = 1;
+		public float length { get { return clip.length; } }
+
+		/// <summary>The time into the clip, following player time while it plays.</summary>
+		public float time
+		{
+			get { return startedAt < 0 ? 0 : (Time.time - startedAt) * speed; }
+			set { startedAt = Time.time - value / (speed == 0 ? 1 : speed); }
+		}
+
+		internal bool playing
+		{
+			get
+			{
+				if (startedAt < 0) return false;
+				WrapMode mode = clip.wrapMode;
+				return mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever || time < clip.length;
+			}
+		}
+	}
+
+	public class Animation : Behaviour
+	{
+		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		public AnimationClip clip;
+		public WrapMode wrapMode;
+		public bool playAutomatically = true, animatePhysics;
+
+		/// <summary>The clips the object was made with, as its bundle lists them.</summary>
+		internal void Add(AnimationClip c) { states[c.name] = new AnimationState { clip = c }; if (clip == null) clip = c; }
+
+		public AnimationState this[string name] { get { AnimationState s; return states.TryGetValue(name, out s) ? s : null; } }
+		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
+		public bool isPlaying { get { return states.Values.Any(s => s.playing); } }
+
+		public void AddClip(AnimationClip c, string name)
+		{
+			c.name = name;
+			Add(c);
+		}
+
+		public bool Play()
+		{
+			return clip != null && Play(clip.name);
+		}
+
+		public bool Play(string name)
+		{
+			AnimationState s = this[name];
+			if (s == null) return false;
+			foreach (AnimationState other in states.Values) other.startedAt = -1;
+			if (s.clip.wrapMode == WrapMode.Default) s.clip.wrapMode = wrapMode;
+			s.time = 0;
+			return true;
+		}
+
+		public void Stop() { foreach (AnimationState s in states.Values) s.startedAt = -1; }
+
+		// Nothing is posed: there is no mesh to sample.
+		public void Sample() { }
+	}
+
+	public class AudioClip : Object
+	{
+		public float length;
+	}
+
+	public class AudioSource : Behaviour
+	{
+		float startedAt = -1;
+		public AudioClip clip;
+		public bool loop;
+
+		/// <summary>True while the clip lasts in player time, or for ever when it loops.</summary>
+		public bool isPlaying { get { return startedAt >= 0 && clip != null && (loop || Time.time - startedAt < clip.length); } }
+
+		public void Play() { startedAt = Time.time; }
+		public void Stop() { startedAt = -1; }
+	}
+}

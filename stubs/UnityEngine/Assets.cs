@@ -1,0 +1,221 @@
+// Stand-in for Unity's WWW (file:// for now) and AssetBundle, in the plain JSON bundle format of the design: {"mainAsset": NAME, "assets": {NAME: ASSET}}.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public class WWW : IDisposable
+	{
+		readonly string url;
+		byte[] data;
+		string failure;
+		AssetBundle bundle;
+
+		public WWW(string url)
+		{
+			this.url = url;
+			if (url.StartsWith("file://"))
+			{
+				string path = Uri.UnescapeDataString(url.Substring("file://".Length));
+				if (File.Exists(path)) data = File.ReadAllBytes(path);
+				else failure = "Couldn't open file " + path;
+			}
+			else failure = "Unsupported URL";
+		}
+
+		public bool isDone { get { return true; } }
+		public float progress { get { return isDone ? 1 : 0; } }
+		public string error { get { return failure; } }
+		public string text { get { return data == null ? string.Empty : new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
+
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (bundle == null && data != null) bundle = AssetBundle.Read(data, url);
+				return bundle;
+			}
+		}
+
+		/// <summary>A WAV's length comes from its header; any other sound gets a nominal five seconds.</summary>
+		public AudioClip audioClip
+		{
+			get
+			{
+				if (data == null) return null;
+				float length = 5;
+				if (data.Length > 44 && Encoding.ASCII.GetString(data, 0, 4) == "RIFF" && Encoding.ASCII.GetString(data, 8, 4) == "WAVE")
+					length = (data.Length - 44) / (float)BitConverter.ToInt32(data, 28);
+				return new AudioClip { name = Path.GetFileNameWithoutExtension(new Uri(url).LocalPath), length = length };
+			}
+		}
+
+		public void Dispose() { }
+	}
+
+	public class AssetBundle : Object
+	{
+		readonly Dictionary<string, JsonElement> assets = new Dictionary<string, JsonElement>();
+		readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+		string main;
+
+		internal static AssetBundle Read(byte[] data, string url)
+		{
+			try
+			{
+				JsonElement root = JsonDocument.Parse(data).RootElement;
+				AssetBundle b = new AssetBundle { name = url, main = root.GetProperty("mainAsset").GetString() };
+				foreach (JsonProperty p in root.GetProperty("assets").EnumerateObject()) b.assets[p.Name] = p.Value;
+				return b;
+			}
+			catch (Exception e)
+			{
+				Debug.LogError("The asset bundle '" + url + "' can't be loaded: " + e.Message);
+				return null;
+			}
+		}
+
+		public Object mainAsset { get { return Load(main); } }
+
+		public Object Load(string assetName)
+		{
+			Object o;
+			if (assetName == null || !assets.ContainsKey(assetName)) return null;
+			if (!loaded.TryGetValue(assetName, out o))
+			{
+				bool making = Engine.makingAssets;
+				Engine.makingAssets = true;
+				try
+				{
+					loaded[assetName] = o = Make(assets[assetName], assetName);
+				}
+				finally
+				{
+					Engine.makingAssets = making;
+				}
+			}
+			return o;
+		}
+
+		public void Unload(bool unloadAllLoadedObjects)
+		{
+			if (unloadAllLoadedObjects)
+				foreach (Object o in loaded.Values) Engine.DestroyNow(o);
+			destroyed = true;
+		}
+
+		static float[] Numbers(JsonElement e) { return e.EnumerateArray().Select(x => x.GetSingle()).ToArray(); }
+
+		static string Str(JsonElement e, string key, string fallback)
+		{
+			JsonElement v;
+			return e.TryGetProperty(key, out v) ? v.GetString() : fallback;
+		}
+
+		static float Num(JsonElement e, string key, float fallback)
+		{
+			JsonElement v;
+			return e.TryGetProperty(key, out v) ? v.GetSingle() : fallback;
+		}
+
+		Object Make(JsonElement e, string assetName)
+		{
+			switch (Str(e, "type", "GameObject"))
+			{
+				case "TextAsset":
+					JsonElement bytes;
+					return new TextAsset { name = assetName, text = e.TryGetProperty("bytes", out bytes) ? Encoding.UTF8.GetString(Convert.FromBase64String(bytes.GetString())) : Str(e, "text", "") };
+				case "Material": return MakeMaterial(e.GetProperty("color"), assetName);
+				case "AudioClip": return new AudioClip { name = assetName, length = Num(e, "length", 5) };
+				case "AnimationClip": return new AnimationClip { name = assetName, length = Num(e, "length", 1) };
+				case "Texture2D": return new Texture2D((int)Num(e, "width", 64), (int)Num(e, "height", 64)) { name = assetName };
+				default: return MakeObject(e, null);
+			}
+		}
+
+		static Material MakeMaterial(JsonElement color, string materialName)
+		{
+			float[] c = Numbers(color);
+			return new Material(Shader.Find("Diffuse")) { name = materialName, color = new Color(c[0], c[1], c[2], c.Length > 3 ? c[3] : 1) };
+		}
+
+		/// <summary>A GameObject with its transform, components and children, as a prefab outside the scene.</summary>
+		internal GameObject MakeObject(JsonElement e, Transform parent)
+		{
+			GameObject go = new GameObject(Str(e, "name", "GameObject"));
+			go.tag = Str(e, "tag", go.tag);
+			go.transform.SetParent(parent, false);
+			JsonElement v;
+			if (e.TryGetProperty("position", out v)) go.transform.localPosition = (Vector3)Value(typeof(Vector3), v);
+			if (e.TryGetProperty("rotation", out v)) go.transform.localRotation = Quaternion.Euler((Vector3)Value(typeof(Vector3), v));
+			if (e.TryGetProperty("scale", out v)) go.transform.localScale = (Vector3)Value(typeof(Vector3), v);
+			if (e.TryGetProperty("active", out v)) go.selfActive = v.GetBoolean();
+			if (e.TryGetProperty("components", out v))
+				foreach (JsonElement c in v.EnumerateArray())
+				{
+					Type type = Engine.FindType(Str(c, "type", ""));
+					if (type == null)
+					{
+						Debug.LogWarning("The referenced script on this Behaviour (Game Object '" + go.name + "') is missing!");
+						continue;
+					}
+					Component component = go.GetComponent(type) is Transform ? go.transform : go.AddComponent(type);
+					foreach (JsonProperty p in c.EnumerateObject().Where(p => p.Name != "type"))
+						Assign(component, p);
+				}
+			if (e.TryGetProperty("children", out v))
+				foreach (JsonElement child in v.EnumerateArray()) MakeObject(child, go.transform);
+			return go;
+		}
+
+		void Assign(Component component, JsonProperty p)
+		{
+			Animation animation = component as Animation;
+			if (animation != null && p.Name == "clips")
+			{
+				foreach (JsonElement c in p.Value.EnumerateArray())
+					animation.Add(new AnimationClip { name = Str(c, "name", "clip"), length = Num(c, "length", 1),
+						wrapMode = (WrapMode)Enum.Parse(typeof(WrapMode), Str(c, "wrapMode", "Default")) });
+				return;
+			}
+			const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+			FieldInfo f = component.GetType().GetField(p.Name, flags);
+			PropertyInfo prop = f == null ? component.GetType().GetProperty(p.Name, flags) : null;
+			Type type = f != null ? f.FieldType : prop != null ? prop.PropertyType : null;
+			if (type == null)
+			{
+				Debug.LogWarning("No field " + p.Name + " on " + component.GetType().Name);
+				return;
+			}
+			object value = Value(type, p.Value);
+			if (f != null) f.SetValue(component, value); else prop.SetValue(component, value);
+		}
+
+		object Value(Type type, JsonElement v)
+		{
+			if (type == typeof(string)) return v.GetString();
+			if (type == typeof(bool)) return v.GetBoolean();
+			if (type.IsEnum) return Enum.Parse(type, v.GetString());
+			if (type.IsPrimitive) return Convert.ChangeType(v.GetDouble(), type);
+			if (type == typeof(Material) && v.ValueKind == JsonValueKind.Array) return MakeMaterial(v, "Material");
+			if (typeof(Object).IsAssignableFrom(type) && v.ValueKind == JsonValueKind.String) return Load(v.GetString());
+			if (type.IsArray)
+			{
+				JsonElement[] items = v.EnumerateArray().ToArray();
+				Array a = Array.CreateInstance(type.GetElementType(), items.Length);
+				for (int i = 0; i < items.Length; i++) a.SetValue(Value(type.GetElementType(), items[i]), i);
+				return a;
+			}
+			float[] n = Numbers(v);
+			if (type == typeof(Vector2)) return new Vector2(n[0], n[1]);
+			if (type == typeof(Vector3)) return new Vector3(n[0], n[1], n[2]);
+			if (type == typeof(Color)) return new Color(n[0], n[1], n[2], n.Length > 3 ? n[3] : 1);
+			throw new NotSupportedException("A bundle value of type " + type.Name);
+		}
+	}
+}

@@ -1,0 +1,192 @@
+// Stand-in for Unity's look and physics parts, with no renderer behind them: textures, materials, renderers, meshes, colliders, raycasts and cameras.
+using System;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Texture : Object
+	{
+		public int width { get; protected set; }
+		public int height { get; protected set; }
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height)
+		{
+			this.width = width;
+			this.height = height;
+		}
+	}
+
+	public class Shader : Object
+	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
+	}
+
+	public class Material : Object
+	{
+		public Color color = new Color(1, 1, 1);
+		public Texture mainTexture;
+
+		public Material(Shader shader) { name = shader.name; }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public Material[] sharedMaterials = { new Material(Shader.Find("Diffuse")) };
+
+		public Material sharedMaterial { get { return sharedMaterials.FirstOrDefault(); } set { sharedMaterials = new[] { value }; } }
+
+		/// <summary>As in Unity, the first use gives the renderer its own copies of its materials.</summary>
+		public Material[] materials
+		{
+			get
+			{
+				if (!ownMaterials)
+				{
+					sharedMaterials = sharedMaterials.Select(m => m == null ? null : (Material)Instantiate(m)).ToArray();
+					ownMaterials = true;
+				}
+				return sharedMaterials;
+			}
+		}
+
+		bool ownMaterials;
+		public Material material { get { return materials.FirstOrDefault(); } }
+	}
+
+	public class MeshRenderer : Renderer
+	{
+	}
+
+	public class Mesh : Object
+	{
+		public Bounds bounds = new Bounds(Vector3.zero, Vector3.one);
+	}
+
+	public class MeshFilter : Component
+	{
+		public Mesh mesh = new Mesh();
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled = true;
+
+		/// <summary>The hit distance along a ray given in this collider's local space, or -1.</summary>
+		internal virtual float Hit(Vector3 origin, Vector3 dir) { return -1; }
+
+		/// <summary>Slab test against a box in local space.</summary>
+		internal static float HitBox(Bounds b, Vector3 o, Vector3 d)
+		{
+			float near = float.NegativeInfinity, far = float.PositiveInfinity;
+			float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, lo = { b.center.x - b.extents.x, b.center.y - b.extents.y, b.center.z - b.extents.z },
+				hi = { b.center.x + b.extents.x, b.center.y + b.extents.y, b.center.z + b.extents.z };
+			for (int i = 0; i < 3; i++)
+			{
+				if (Math.Abs(ds[i]) < 1e-9f)
+				{
+					if (os[i] < lo[i] || os[i] > hi[i]) return -1;
+					continue;
+				}
+				float t1 = (lo[i] - os[i]) / ds[i], t2 = (hi[i] - os[i]) / ds[i];
+				near = Math.Max(near, Math.Min(t1, t2));
+				far = Math.Min(far, Math.Max(t1, t2));
+			}
+			return near > far || far < 0 ? -1 : Math.Max(near, 0);
+		}
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center = Vector3.zero, size = Vector3.one;
+
+		internal override float Hit(Vector3 o, Vector3 d) { return HitBox(new Bounds(center, size), o, d); }
+	}
+
+	public class MeshCollider : Collider
+	{
+		internal override float Hit(Vector3 o, Vector3 d)
+		{
+			MeshFilter mf = GetComponent<MeshFilter>();
+			return mf ? HitBox(mf.mesh.bounds, o, d) : -1;
+		}
+	}
+
+	public struct RaycastHit
+	{
+		public Collider collider { get; internal set; }
+		public Vector3 point { get; internal set; }
+		public float distance { get; internal set; }
+		public Transform transform { get { return collider ? collider.transform : null; } }
+	}
+
+	public static class Physics
+	{
+		/// <summary>The nearest enabled collider on an active object that the ray meets within the distance.</summary>
+		public static bool Raycast(Ray ray, out RaycastHit hit, float distance)
+		{
+			hit = new RaycastHit();
+			float best = distance;
+			foreach (Collider c in Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.enabled).ToArray())
+			{
+				Transform t = c.transform;
+				Vector3 o = t.InverseTransformPoint(ray.origin), d = t.InverseTransformPoint(ray.origin + ray.direction) - o;
+				float local = c.Hit(o, d);
+				if (local < 0) continue;
+				Vector3 point = t.TransformPoint(o + d * local);
+				float along = (point - ray.origin).magnitude;
+				if (along <= best)
+				{
+					best = along;
+					hit = new RaycastHit { collider = c, point = point, distance = along };
+				}
+			}
+			return hit.collider != null;
+		}
+	}
+
+	public struct LayerMask
+	{
+		static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+
+		/// <summary>The built-in layers; a project layer's name is not known here.</summary>
+		public static int NameToLayer(string layerName) { return Array.IndexOf(builtIn, layerName); }
+	}
+
+	public struct WebCamDevice
+	{
+	}
+
+	public sealed class WebCamTexture : Texture
+	{
+		/// <summary>The device's cameras: a back and a front one.</summary>
+		public static WebCamDevice[] devices { get { return new WebCamDevice[2]; } }
+	}
+
+	public class Camera : Behaviour
+	{
+		public float fieldOfView = 60;
+		public int cullingMask = -1;
+
+		/// <summary>The first enabled camera tagged MainCamera.</summary>
+		public static Camera main
+		{
+			get
+			{
+				return Engine.objects.Where(g => g.activeInHierarchy && g.tag == "MainCamera")
+					.Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c && c.enabled);
+			}
+		}
+
+		/// <summary>A ray from the camera through a screen point whose y runs up from the bottom.</summary>
+		public Ray ScreenPointToRay(Vector3 p)
+		{
+			float h = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2), aspect = (float)Screen.width / Screen.height;
+			Vector3 local = new Vector3((p.x / Screen.width * 2 - 1) * h * aspect, (p.y / Screen.height * 2 - 1) * h, 1);
+			return new Ray(transform.position, transform.rotation * local);
+		}
+	}
+}
