@@ -7,6 +7,7 @@ public static class Program
 	/// <summary>Each builder creates what its scene holds, as far as the scripts look it up or are handed it.</summary>
 	public static void RegisterScenes()
 	{
+		Player.Register("AR_Animals", ARAnimalsScene.Build);
 	}
 
 	public static int Main(string[] args)

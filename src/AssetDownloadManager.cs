@@ -20,7 +20,7 @@ public class AssetDownloadManager : MonoBehaviour {
 		
 
 		if(name.Length < 1) {
-			yield return null;
+			yield break;
 		}
 
 		string path = string.Format("file://{0}{1}.unity3d", folderName, name);

@@ -372,7 +372,7 @@ public class ObjectsController : MonoBehaviour {
 			itarget = GameObject.Find("ImageTarget");
 		}
 		
-		return itarget.transform;
+		return itarget != null ? itarget.transform : null;
 	}
 	
 	void InstantiateSelectedObj()

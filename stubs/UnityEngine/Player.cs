@@ -31,6 +31,8 @@ namespace UnityEngine
 			Log.Clear();
 			shown = 0;
 			HasQuit = Application.quitting = Handheld.indicator = false;
+			QCARManager.Reset();
+			MNP.Reset();
 			Application.loadedLevelName = null;
 			PlayerPrefs.Load();
 			LoadScene(scene, false);
@@ -133,6 +135,21 @@ namespace UnityEngine
 							Frames(1);
 						}
 						break;
+					case "press":
+						GUI.pressName = w[1];
+						GUI.pressIndex = w.Length > 2 ? int.Parse(w[2]) - 1 : 0;
+						Frames(1);
+						if (GUI.pressName != null) output.WriteLine("no control " + w[1] + " on the screen");
+						GUI.pressName = null;
+						break;
+					case "track":
+						output.Write(Line(TrackableBehaviour.Track(w[1], w[2] == "found")));
+						Frames(1);
+						break;
+					case "dialog":
+						output.Write(Line(MNP.Answer(int.Parse(w[1]))));
+						Frames(1);
+						break;
 					case "scene":
 						Application.LoadLevel(w[1]);
 						Frames(1);
@@ -149,6 +166,8 @@ namespace UnityEngine
 				output.WriteLine("bad command: " + line + " (" + e.Message + ")");
 			}
 		}
+
+		static string Line(string message) { return message == null ? string.Empty : message + "\n"; }
 
 		static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
@@ -189,6 +208,8 @@ namespace UnityEngine
 			sb.AppendFormat(CultureInfo.InvariantCulture, "--- frame {0} ({1:F2} s), scene {2}, screen {3}x{4}{5} ---\n", Time.frameCount, Time.time,
 				Application.loadedLevelName ?? "(none)", UnityEngine.Screen.width, UnityEngine.Screen.height, HasQuit ? ", quit" : "");
 			if (Handheld.indicator) sb.Append("activity indicator\n");
+			foreach (string control in GUI.controls) sb.Append(control).Append('\n');
+			sb.Append(MNP.Describe()).Append(QCARManager.Describe());
 			foreach (string l in Log.Skip(shown)) sb.Append(l).Append('\n');
 			shown = Log.Count;
 			return sb.ToString();
@@ -204,11 +225,13 @@ namespace UnityEngine
 			return sb.ToString();
 		}
 
+		static string Format(Vector3 v) { return string.Format(CultureInfo.InvariantCulture, "({0:0.###}, {1:0.###}, {2:0.###})", v.x, v.y, v.z); }
+
 		static void Describe(Transform t, int depth, StringBuilder sb)
 		{
 			GameObject go = t.gameObject;
 			sb.Append(' ', depth * 2).Append(go.name).Append(go.activeInHierarchy ? "" : " (inactive)")
-				.AppendFormat(" pos {0} rot {1} scale {2} [", t.localPosition, t.localRotation.eulerAngles, t.localScale)
+				.Append(" pos ").Append(Format(t.localPosition)).Append(" rot ").Append(Format(t.localRotation.eulerAngles)).Append(" scale ").Append(Format(t.localScale)).Append(" [")
 				.Append(string.Join(", ", go.components.Where(c => !(c is Transform)).Select(c => c.GetType().Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : ""))))
 				.Append("]\n");
 			foreach (Transform child in t.children) Describe(child, depth + 1, sb);
