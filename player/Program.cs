@@ -8,6 +8,7 @@ public static class Program
 	public static void RegisterScenes()
 	{
 		Player.Register("AR_Animals", ARAnimalsScene.Build);
+		Player.Register("Gallarel3DScene", GallarelScene.Build);
 	}
 
 	public static int Main(string[] args)

@@ -507,6 +507,7 @@ public class CElabController : MonoBehaviour
 
     private IEnumerator OnModelClick(CModelBundle bundle)
     {
+        _downloadCancelled = false;
         Debug.LogError("REPORTING MODEL TRACK...");
         StartCoroutine(reportModelTrack(bundle.mModelId));
 

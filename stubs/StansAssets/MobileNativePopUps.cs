@@ -1,4 +1,4 @@
-// Stand-in for Stan's Assets Mobile Native Pop-ups and its event layer (UnionAssets.FLE): the preloader and dialogs show on the player's screen; a dialog waits for the player's `dialog N`.
+// Stand-in for Stan's Assets Mobile Native Pop-ups and its event layer (UnionAssets.FLE): the preloader, dialogs and messages show on the player's screen and wait for the player's `dialog N`.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -37,7 +37,8 @@ namespace UnionAssets.FLE
 public static class MNP
 {
 	internal static string preloader;
-	internal static readonly List<MobileNativeDialog> dialogs = new List<MobileNativeDialog>();
+	/// <summary>The open dialogs and messages, each with what it shows.</summary>
+	internal static readonly List<KeyValuePair<EventDispatcher, string>> popups = new List<KeyValuePair<EventDispatcher, string>>();
 
 	public static void ShowPreloader(string title, string message) { preloader = (title + " " + message).Trim(); }
 	public static void HidePreloader() { preloader = null; }
@@ -47,16 +48,16 @@ public static class MNP
 	{
 		var sb = new StringBuilder();
 		if (preloader != null) sb.Append("preloader: ").Append(preloader).Append('\n');
-		foreach (MobileNativeDialog d in dialogs) sb.Append("dialog: ").Append(d.text).Append('\n');
+		foreach (KeyValuePair<EventDispatcher, string> p in popups) sb.Append(p.Value).Append('\n');
 		return sb.ToString();
 	}
 
-	/// <summary>The player's `dialog N`: the first open dialog closes with button N.</summary>
+	/// <summary>The player's `dialog N`: the first open dialog or message closes with button N.</summary>
 	internal static string Answer(int button)
 	{
-		MobileNativeDialog d = dialogs.FirstOrDefault();
-		if (d == null) return "no dialog is open";
-		dialogs.Remove(d);
+		if (popups.Count == 0) return "no dialog is open";
+		EventDispatcher d = popups[0].Key;
+		popups.RemoveAt(0);
 		d.dispatch(CEvent.COMPLETE, button);
 		return null;
 	}
@@ -64,18 +65,24 @@ public static class MNP
 	internal static void Reset()
 	{
 		preloader = null;
-		dialogs.Clear();
+		popups.Clear();
 	}
 }
 
 /// <summary>A two-button dialog; button 0 is the first (yes), 1 the second.</summary>
 public class MobileNativeDialog : EventDispatcher
 {
-	internal readonly string text;
-
 	public MobileNativeDialog(string title, string message, string yes, string no)
 	{
-		text = title + ": " + message + " [0: " + yes + "] [1: " + no + "]";
-		MNP.dialogs.Add(this);
+		MNP.popups.Add(new KeyValuePair<EventDispatcher, string>(this, "dialog: " + title + ": " + message + " [0: " + yes + "] [1: " + no + "]"));
+	}
+}
+
+/// <summary>A message with one button, 0 (OK).</summary>
+public class MobileNativeMessage : EventDispatcher
+{
+	public MobileNativeMessage(string title, string message)
+	{
+		MNP.popups.Add(new KeyValuePair<EventDispatcher, string>(this, "message: " + title + ": " + message + " [0: Ok]"));
 	}
 }

@@ -1,8 +1,9 @@
-// Stand-in for Unity's WWW (file:// for now) and AssetBundle, in the plain JSON bundle format of the design: {"mainAsset": NAME, "assets": {NAME: ASSET}}.
+// Stand-in for Unity's WWW (file:// and http(s):// through HttpClient, whose proxy comes from the environment), WWWForm and AssetBundle, in the plain JSON bundle format of the design: {"mainAsset": NAME, "assets": {NAME: ASSET}}.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Reflection;
 using System.Text;
 using System.Text.Json;
@@ -16,7 +17,10 @@ namespace UnityEngine
 		string failure;
 		AssetBundle bundle;
 
-		public WWW(string url)
+		public WWW(string url) : this(url, null) { }
+
+		/// <summary>A web request is made at once, so that runs repeat: the answer is there on the next frame.</summary>
+		public WWW(string url, WWWForm form)
 		{
 			this.url = url;
 			if (url.StartsWith("file://"))
@@ -24,8 +28,27 @@ namespace UnityEngine
 				string path = Uri.UnescapeDataString(url.Substring("file://".Length));
 				if (File.Exists(path)) data = File.ReadAllBytes(path);
 				else failure = "Couldn't open file " + path;
+				return;
 			}
-			else failure = "Unsupported URL";
+			try
+			{
+				using (HttpClient client = new HttpClient())
+				using (HttpRequestMessage request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url))
+				{
+					if (form != null) request.Content = new FormUrlEncodedContent(form.fields);
+					HttpResponseMessage response = client.Send(request);
+					using (MemoryStream body = new MemoryStream())
+					{
+						response.Content.ReadAsStream().CopyTo(body);
+						data = body.ToArray();
+					}
+					if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;
+				}
+			}
+			catch (Exception e)
+			{
+				failure = (e.InnerException ?? e).Message;
+			}
 		}
 
 		public bool isDone { get { return true; } }
@@ -56,6 +79,14 @@ namespace UnityEngine
 		}
 
 		public void Dispose() { }
+	}
+
+	public class WWWForm
+	{
+		internal readonly List<KeyValuePair<string, string>> fields = new List<KeyValuePair<string, string>>();
+
+		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
+		public void AddField(string fieldName, int value) { AddField(fieldName, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
 	}
 
 	public class AssetBundle : Object

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text;
 using System.Text.Json;
 
 namespace UnityEngine
@@ -163,14 +164,21 @@ namespace UnityEngine
 		public string text { get; internal set; }
 	}
 
-	/// <summary>Reads src/Resources, copied beside the program: text files as TextAsset.</summary>
+	/// <summary>Reads src/Resources, copied beside the program: text files as TextAsset, prefabs (GameObject JSON, as in bundles) as GameObject.</summary>
 	public static class Resources
 	{
 		public static Object Load(string path, Type type)
 		{
-			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
-			if (type != typeof(TextAsset) || !File.Exists(file)) return null;
-			return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
+			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+			if (type == typeof(TextAsset) && File.Exists(file + ".txt"))
+				return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file + ".txt") };
+			if (type == typeof(GameObject) && File.Exists(file + ".prefab"))
+			{
+				string name = Path.GetFileName(path);
+				byte[] bundle = Encoding.UTF8.GetBytes("{\"mainAsset\":\"" + name + "\",\"assets\":{\"" + name + "\":" + File.ReadAllText(file + ".prefab") + "}}");
+				return AssetBundle.Read(bundle, file).mainAsset;
+			}
+			return null;
 		}
 	}
 }

@@ -28,6 +28,7 @@ namespace UnityEngine
 		static Touch[] current = new Touch[0];
 
 		public static Vector3 mousePosition { get; private set; }
+		public static LocationService location { get; private set; } = new LocationService();
 
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && mouseUp; }
@@ -72,6 +73,7 @@ namespace UnityEngine
 			up.Clear();
 			current = new Touch[0];
 			mousePosition = Vector3.zero;
+			location = new LocationService();
 		}
 	}
 }

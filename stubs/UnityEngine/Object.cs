@@ -98,13 +98,23 @@ namespace UnityEngine
 				if (c is Transform) continue;
 				Component copy = Engine.Create(c.GetType());
 				foreach (FieldInfo f in Fields(c.GetType()))
-					f.SetValue(copy, f.GetValue(c));
+					f.SetValue(copy, Copy(f.GetValue(c)));
 				clone.Attach(copy);
 				map[c] = copy;
 			}
 			foreach (Transform child in source.transform.children.ToArray())
 				CloneTree(child.gameObject, clone.transform, map);
 			return clone;
+		}
+
+		/// <summary>Lists are copied, and events start with no listeners: listeners added at run time are not part of the object.</summary>
+		static object Copy(object value)
+		{
+			if (value == null) return null;
+			Type type = value.GetType();
+			if (type.Namespace == "UnityEngine.Events") return Activator.CreateInstance(type);
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type, value);
+			return value;
 		}
 
 		static object Remap(object value, Dictionary<Object, Object> map)

@@ -71,6 +71,8 @@ namespace UnityEngine
 			{
 				Engine.Frame();
 				if (Application.quitting) Quit();
+				// Work the app hands to other threads, such as a WebClient download, gets real time to go on.
+				System.Threading.Thread.Sleep(1);
 			}
 		}
 
@@ -99,7 +101,7 @@ namespace UnityEngine
 
 		public static void Execute(string line, TextWriter output)
 		{
-			string[] w = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+			string[] w = System.Text.RegularExpressions.Regex.Matches(line, "\"([^\"]*)\"|(\\S+)").Select(m => m.Groups[1].Success ? m.Groups[1].Value : m.Value).ToArray();
 			if (w.Length == 0) return;
 			try
 			{
@@ -150,6 +152,21 @@ namespace UnityEngine
 						output.Write(Line(MNP.Answer(int.Parse(w[1]))));
 						Frames(1);
 						break;
+					case "button":
+						UI.Button button = Active<UI.Button>(w[1], output);
+						if (button != null) button.onClick.Invoke();
+						Frames(1);
+						break;
+					case "toggle":
+						UI.Toggle toggle = Active<UI.Toggle>(w[1], output);
+						if (toggle != null) toggle.isOn = w[2] == "on";
+						Frames(1);
+						break;
+					case "type":
+						UI.InputField field = Active<UI.InputField>(w[1], output);
+						if (field != null) field.text = string.Join(" ", w.Skip(2));
+						Frames(1);
+						break;
 					case "scene":
 						Application.LoadLevel(w[1]);
 						Frames(1);
@@ -165,6 +182,46 @@ namespace UnityEngine
 			{
 				output.WriteLine("bad command: " + line + " (" + e.Message + ")");
 			}
+		}
+
+		/// <summary>The component on the object at PATH, if the object is active, as the user can only reach what is shown.</summary>
+		static T Active<T>(string path, TextWriter output) where T : Component
+		{
+			GameObject go = Resolve(path);
+			T c = go == null ? null : go.GetComponent<T>();
+			if (c == null) output.WriteLine("no " + typeof(T).Name + " " + path);
+			else if (!go.activeInHierarchy) output.WriteLine(path + " is not active");
+			else return c;
+			return null;
+		}
+
+		/// <summary>The path `button` and the others take: a name shared by siblings gets its number.</summary>
+		static string Path(Transform t)
+		{
+			Transform[] same = (t.parent == null ? Engine.objects.Where(g => g.transform.parent == null).Select(g => g.transform) : t.parent.children).Where(c => c.name == t.name).ToArray();
+			return (t.parent == null ? "" : Path(t.parent)) + "/" + t.name + (same.Length > 1 ? "[" + (Array.IndexOf(same, t) + 1) + "]" : "");
+		}
+
+		/// <summary>The active uGUI parts, with what each holds.</summary>
+		static void DescribeUI(StringBuilder sb)
+		{
+			foreach (GameObject go in Engine.objects.Where(g => g.activeInHierarchy))
+				foreach (Component c in go.components)
+				{
+					string p = Path(go.transform);
+					if (c is CanvasGroup) sb.AppendFormat(CultureInfo.InvariantCulture, "canvas {0} alpha {1:0.##}\n", p, ((CanvasGroup)c).alpha);
+					else if (c is UI.Text) sb.Append("text ").Append(p).Append(" \"").Append(((UI.Text)c).text).Append("\"\n");
+					else if (c is UI.Button) sb.Append("button ").Append(p).Append('\n');
+					else if (c is UI.Toggle) sb.Append("toggle ").Append(p).Append(((UI.Toggle)c).isOn ? " on\n" : " off\n");
+					else if (c is UI.InputField) sb.Append("field ").Append(p).Append(" \"").Append(((UI.InputField)c).text).Append("\"\n");
+					else if (c is UI.Image)
+					{
+						UI.Image i = (UI.Image)c;
+						Sprite sprite = i.overrideSprite ?? i.sprite;
+						sb.AppendFormat(CultureInfo.InvariantCulture, "image {0} {1}fill {2:0.##}\n", p, sprite != null ? sprite.name + " " : "", i.fillAmount);
+					}
+					else if (c is Animator && ((Animator)c).state != null) sb.Append("animator ").Append(p).Append(' ').Append(((Animator)c).state).Append('\n');
+				}
 		}
 
 		static string Line(string message) { return message == null ? string.Empty : message + "\n"; }
@@ -189,16 +246,20 @@ namespace UnityEngine
 			Frames(1);
 		}
 
-		/// <summary>An object by path from the root, inactive ones too.</summary>
+		/// <summary>An object by path from the root, inactive ones too; NAME[N] is the Nth of the siblings so named.</summary>
 		static GameObject Resolve(string path)
 		{
-			string[] parts = path.Trim('/').Split('/');
-			foreach (GameObject root in Engine.objects.Where(g => g.transform.parent == null && g.name == parts[0]).ToArray())
+			IEnumerable<Transform> level = Engine.objects.Where(g => g.transform.parent == null).Select(g => g.transform);
+			Transform t = null;
+			foreach (string part in path.Trim('/').Split('/'))
 			{
-				Transform t = parts.Length == 1 ? root.transform : root.transform.FindChild(string.Join("/", parts.Skip(1)));
-				if (t != null) return t.gameObject;
+				var m = System.Text.RegularExpressions.Regex.Match(part, @"^(.*)\[(\d+)\]$");
+				string name = m.Success ? m.Groups[1].Value : part;
+				t = level.Where(c => c.name == name).Skip(m.Success ? int.Parse(m.Groups[2].Value) - 1 : 0).FirstOrDefault();
+				if (t == null) return null;
+				level = t.children;
 			}
-			return null;
+			return t.gameObject;
 		}
 
 		/// <summary>What the frame shows, and what was logged or opened since the last look.</summary>
@@ -209,6 +270,7 @@ namespace UnityEngine
 				Application.loadedLevelName ?? "(none)", UnityEngine.Screen.width, UnityEngine.Screen.height, HasQuit ? ", quit" : "");
 			if (Handheld.indicator) sb.Append("activity indicator\n");
 			foreach (string control in GUI.controls) sb.Append(control).Append('\n');
+			DescribeUI(sb);
 			sb.Append(MNP.Describe()).Append(QCARManager.Describe());
 			foreach (string l in Log.Skip(shown)) sb.Append(l).Append('\n');
 			shown = Log.Count;

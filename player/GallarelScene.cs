@@ -1,0 +1,141 @@
+// The gallery and 3D viewer's scene, Gallarel3DScene: the gallery's canvases and controllers, their inspector references and the
+// scene's button wiring. Art is a blank placeholder.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class GallarelScene
+{
+	static GameObject Node(string name, Transform parent, bool active = true)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		go.SetActive(active);
+		return go;
+	}
+
+	static GameObject Canvas(string name)
+	{
+		GameObject go = Node(name, null, false);
+		go.AddComponent<Canvas>();
+		go.AddComponent<CanvasGroup>();
+		return go;
+	}
+
+	static T Add<T>(string name, Transform parent) where T : Component
+	{
+		return Node(name, parent).AddComponent<T>();
+	}
+
+	static Button Button(string name, Transform parent, Action onClick)
+	{
+		Button b = Add<Button>(name, parent);
+		b.onClick.AddListener(onClick);
+		return b;
+	}
+
+	public static void Build()
+	{
+		GameObject mainCamera = new GameObject("Main Camera");
+		mainCamera.tag = "MainCamera";
+		GUIController gui = mainCamera.AddComponent<GUIController>();
+		gui.mainCamera = mainCamera.AddComponent<Camera>();
+
+		new GameObject("Location").AddComponent<CLocation>();
+		CanvasManager canvases = new GameObject("CanvasManager").AddComponent<CanvasManager>();
+
+		GameObject home = Canvas("HomeCanvas");
+		HomeController homeController = home.AddComponent<HomeController>();
+		Button("BtnGallery", home.transform, homeController.OnClick_Goto_Gallery);
+		Button("BtnARDemo", home.transform, homeController.OnClick_ARDemo_Video);
+		Button("BtnInt3DDemo", home.transform, homeController.OnClick_Int3DDemo_Video);
+		homeController.btnBuy = Button("BtnBuy", home.transform, homeController.OnClick_BuyNow);
+		Button("BtnShare", home.transform, homeController.OnClick_Share);
+		Button("BtnRate", home.transform, homeController.OnClick_Rate);
+		Button("BtnFeedback", home.transform, homeController.OnClick_Feedback);
+		Button("BtnSuggest", home.transform, homeController.OnClick_SuggestModel);
+		Button("BtnProblem", home.transform, homeController.OnClick_ReportProblem);
+		canvases.HomeCanvas = home;
+
+		GameObject menu = Node("MenuCanvas", null);
+		menu.AddComponent<Canvas>();
+		CElabController elab = new GameObject("ElabController").AddComponent<CElabController>();
+		elab.MenuCanvas = menu;
+		elab.SubjectPrefab = (GameObject)Resources.Load("Gallery/SubjectButton", typeof(GameObject));
+		elab.ModelPrefab = (GameObject)Resources.Load("Gallery/ModelButton", typeof(GameObject));
+		GameObject subjects = Node("SubjectsPanel", menu.transform);
+		elab.SubjectsPanelAnimator = subjects.AddComponent<Animator>();
+		Button("BtnGallery", subjects.transform, elab.OnClick_Gallery_Button);
+		elab.ScrollContent = Add<RectTransform>("Content", subjects.transform).gameObject;
+		GameObject models = Node("ModelsPanel", menu.transform);
+		elab.ModelsPanelAnimator = models.AddComponent<Animator>();
+		elab.SelectedSubject = Add<Text>("SelectedSubject", models.transform);
+		Button("BtnClose", models.transform, elab.OnClick_Close_ModelsPanel);
+		Button("BtnBack", models.transform, elab.OnClick_Back_ModelsPanel);
+		Button("BtnUnlock", models.transform, canvases.ShowProductInfoCanvas);
+		elab.ModelsScrollView = Add<ScrollRect>("ModelsScrollView", models.transform);
+		elab.ModelScrollContent = Add<RectTransform>("Content", elab.ModelsScrollView.transform).gameObject;
+
+		GameObject intro = Canvas("IntroCanvas");
+		IntroController introController = intro.AddComponent<IntroController>();
+		introController.editName = Add<InputField>("EditName", intro.transform);
+		introController.editSchool = Add<InputField>("EditSchool", intro.transform);
+		introController.editCountry = Add<InputField>("EditCountry", intro.transform);
+		introController.editRFCode = Add<InputField>("EditRFCode", intro.transform);
+		introController.toggleGroup = Add<ToggleGroup>("Pages", intro.transform);
+		Toggle[] pages = new Toggle[4];
+		for (int i = 0; i < 4; i++)
+		{
+			pages[i] = Add<Toggle>("Page" + (i + 1), introController.toggleGroup.transform);
+			pages[i].group = introController.toggleGroup;
+		}
+		pages[0].isOn = true;
+		introController.pageind1 = pages[0];
+		introController.pageind2 = pages[1];
+		introController.pageind3 = pages[2];
+		introController.pageind4 = pages[3];
+		Button("BtnSubmit", intro.transform, introController.OnClick_Btn_Submit);
+		canvases.IntroCanvas = intro;
+
+		GameObject msgBox = Canvas("MsgBoxCanvas");
+		MsgBoxController box = msgBox.AddComponent<MsgBoxController>();
+		box.panel = Node("Panel", msgBox.transform);
+		box.Message = Add<Text>("Message", box.panel.transform);
+		box.BtnOk = Button("BtnOk", box.panel.transform, box.OnClick_Btn_OK);
+		box.BtnCancel = Button("BtnCancel", box.panel.transform, box.OnClick_Btn_Cancel);
+		box.FillBar = Add<Image>("FillBar", Node("ProgressBar", box.panel.transform).transform);
+		canvases.MsgBoxCanvas = msgBox;
+
+		GameObject feedback = Canvas("FeedbackCanvas");
+		FeedbackController feedbackController = feedback.AddComponent<FeedbackController>();
+		feedbackController.Icon = Add<Image>("Icon", feedback.transform);
+		feedbackController.TitleText = Add<Text>("Title", feedback.transform);
+		feedbackController.msgInput = Add<InputField>("MsgInput", feedback.transform);
+		feedbackController.iconFeedback = new Sprite { name = "IconFeedback" };
+		feedbackController.iconSuggestModel = new Sprite { name = "IconSuggestModel" };
+		feedbackController.iconReportProblem = new Sprite { name = "IconReportProblem" };
+		Button("BtnSubmit", feedback.transform, feedbackController.OnClick_Submit);
+		Button("BtnCancel", feedback.transform, feedbackController.OnClick_Cancel);
+		canvases.FeedbackCanvas = feedback;
+
+		GameObject product = Canvas("ProductInfoCanvas");
+		ProductInfoController productController = product.AddComponent<ProductInfoController>();
+		Button("BtnMonthly", product.transform, productController.OnClick_btn_buy_monthly);
+		Button("BtnYearly", product.transform, productController.OnClick_btn_buy_yearly);
+		Button("BtnReferNow", product.transform, productController.OnClick_btn_refer_now);
+		Button("BtnClose", product.transform, canvases.HideProductInfoCanvas);
+		canvases.ProductInfoCanvas = product;
+
+		GameObject panels = Canvas("PanelsCanvas");
+		canvases.PanelsCanvas = panels;
+		canvases.LeftPanel = Node("LeftPanel", panels.transform);
+		canvases.RightPanel = Node("RightPanel", panels.transform);
+
+		// The store's products, as the plug-in's settings list them.
+		UM_InAppPurchaseManager.Products.Clear();
+		UM_InAppPurchaseManager.Products.Add(new UM_InAppProduct { id = IAPPProducts.PRODUCT_YEARLY, Title = "All 3D models for a year",
+			Description = "All 300+ 3D models, one year", ActualPrice = "1999.00", CurrencyCode = "INR" });
+		UM_InAppPurchaseManager.Products.Add(new UM_InAppProduct { id = IAPPProducts.PRODUCT_MONTHLY, Title = "All 3D models for a month",
+			Description = "All 300+ 3D models, one month", ActualPrice = "249.00", CurrencyCode = "INR" });
+	}
+}
