@@ -130,6 +130,7 @@ public static class GallarelScene
 		canvases.PanelsCanvas = panels;
 		canvases.LeftPanel = Node("LeftPanel", panels.transform);
 		canvases.RightPanel = Node("RightPanel", panels.transform);
+		BuildViewer(mainCamera, gui, canvases);
 
 		// The store's products, as the plug-in's settings list them.
 		UM_InAppPurchaseManager.Products.Clear();
@@ -137,5 +138,95 @@ public static class GallarelScene
 			Description = "All 300+ 3D models, one year", ActualPrice = "1999.00", CurrencyCode = "INR" });
 		UM_InAppPurchaseManager.Products.Add(new UM_InAppProduct { id = IAPPProducts.PRODUCT_MONTHLY, Title = "All 3D models for a month",
 			Description = "All 300+ 3D models, one month", ActualPrice = "249.00", CurrencyCode = "INR" });
+	}
+
+	static Toggle Toggle(string name, Transform parent, Action<bool> onChange)
+	{
+		Toggle t = Add<Toggle>(name, parent);
+		if (onChange != null) t.onValueChanged.AddListener(onChange);
+		return t;
+	}
+
+	/// <summary>The 3D viewer on the main camera: its controller, orbit, tool handler, panels, sounds, hints and gestures.</summary>
+	static void BuildViewer(GameObject mainCamera, GUIController gui, CanvasManager canvases)
+	{
+		mainCamera.transform.position = new Vector3(0, 0, -10);
+		gui.tbOrbit = mainCamera.AddComponent<TBDragOrbit>();
+		gui.mainController = mainCamera.AddComponent<CMainController>();
+		gui.mainController.enabled = false;
+		gui.guihandler = Add<TTGUIHandler>("GUIHandler", mainCamera.transform);
+		gui.boundingBoxController = mainCamera.AddComponent<CBoundingBoxController>();
+		gui.boundingBoxController.enabled = false;
+		gui.boundingBoxController.lineMaterial = new Material(Shader.Find("Unlit/Texture")) { name = "BoxLine" };
+		mainCamera.AddComponent<AudioManager>();
+		mainCamera.AddComponent<DrawVectorLine>();
+		new GameObject("Canvas").AddComponent<Canvas>();
+		new GameObject("FingerGestures").AddComponent<FingerGestures>();
+
+		// Two sound themes, each with a clip for every action.
+		AudioThemes themes = mainCamera.AddComponent<AudioThemes>();
+		for (int t = 1; t <= 2; t++)
+		{
+			GameObject theme = Node("Theme" + t, null);
+			for (int i = 0; i < (int)AudioThemes.EnumAudioType.COUNT; i++)
+			{
+				string clip = ((AudioThemes.EnumAudioType)i).ToString();
+				Add<AudioSource>(clip, theme.transform).clip = new AudioClip { name = "Theme" + t + "_" + clip, length = 0.5f };
+			}
+			themes.setlist.Add(theme);
+		}
+
+		GameObject left = canvases.LeftPanel;
+		left.AddComponent<Animator>();
+		LeftPanelNavigator leftNavigator = Add<LeftPanelNavigator>("LeftNavigator", canvases.PanelsCanvas.transform);
+		leftNavigator.gameObject.AddComponent<Animator>();
+		leftNavigator.leftPanel = left;
+		Button("BtnOpen", leftNavigator.transform, leftNavigator.OnClick);
+		GameObject right = canvases.RightPanel;
+		right.AddComponent<Animator>();
+		RightPanelNavigator rightNavigator = Add<RightPanelNavigator>("RightNavigator", canvases.PanelsCanvas.transform);
+		rightNavigator.gameObject.AddComponent<Animator>();
+		rightNavigator.panel = right;
+		Button("BtnOpen", rightNavigator.transform, rightNavigator.OnClick);
+
+		UnityUIAdapter ui = mainCamera.AddComponent<UnityUIAdapter>();
+		ui.guicontroller = gui;
+		Toggle("TglTakeApart", left.transform, ui.OnToggle_TakeApart);
+		Button("BtnTakeApartUndo", left.transform, ui.OnUndo_TakeApart);
+		Toggle("TglTitle", left.transform, ui.OnToggle_Title);
+		Button("BtnTitleUndo", left.transform, ui.OnUndo_Title);
+		Toggle("TglGlassy", left.transform, ui.OnToggle_Glassy);
+		Button("BtnGlassyUndo", left.transform, ui.OnUndo_Glassy);
+		Toggle("TglBreakUp", left.transform, ui.OnToggle_BreakUp);
+		Button("BtnBreakUpUndo", left.transform, ui.OnUndo_BreakUp);
+		Toggle("TglHide", left.transform, ui.OnToggle_Hide);
+		Button("BtnHideUndo", left.transform, ui.OnUndo_Hide);
+		Toggle("TglHighlight", left.transform, ui.OnToggle_Highlight);
+		Button("BtnHighlightUndo", left.transform, ui.OnUndo_Highlight);
+		Toggle("TglAnalyze", left.transform, ui.OnToggle_Analyze);
+		Button("BtnAnalyzeUndo", left.transform, ui.OnUndo_Analyze);
+		Toggle("TglReset", left.transform, ui.OnToggle_Reset);
+		Button("BtnSuggestUs", right.transform, ui.OnClick_SuggestUs);
+
+		GameObject settings = Node("SettingsCanvas", null, false);
+		canvases.SettingsCanvas = settings;
+		ui.tglFastest = Toggle("TglFastest", settings.transform, ui.OnSettingsToggle_Fastest);
+		ui.tglFast = Toggle("TglFast", settings.transform, ui.OnSettingsToggle_Fast);
+		ui.tglGood = Toggle("TglGood", settings.transform, ui.OnSettingsToggle_Good);
+		ui.tglSimple = Toggle("TglSimple", settings.transform, ui.OnSettingsToggle_Simple);
+		ui.tglBeautiful = Toggle("TglBeautiful", settings.transform, ui.OnSettingsToggle_Beautiful);
+		ui.tglFantastic = Toggle("TglFantastic", settings.transform, ui.OnSettingsToggle_Fantastic);
+		ui.tglAdvanced = Toggle("TglAdvanced", settings.transform, ui.OnSettingsToggle_Advanced);
+		ui.tglBasic = Toggle("TglBasic", settings.transform, ui.OnSettingsToggle_Basic);
+		ui.tglTweensOn = Toggle("TglTweensOn", settings.transform, ui.OnSettingsAnimations_On);
+		ui.tglTweensOff = Toggle("TglTweensOff", settings.transform, null);
+		ui.tglPen = Toggle("TglPen", settings.transform, ui.OnClick_Draw_RadioButton);
+		ui.tglEraser = Toggle("TglEraser", settings.transform, ui.OnClick_Erase_RadioButton);
+
+		HelpPanelController help = new GameObject("HelpPanel").AddComponent<HelpPanelController>();
+		help.btnTouchDrag = Button("BtnTouchDragHint", help.transform, help.OnClick_Btn_Close);
+		help.btnTouch = Button("BtnTouchHint", help.transform, help.OnClick_Btn_Close);
+		help.btnTouchDrag.gameObject.SetActive(false);
+		help.btnTouch.gameObject.SetActive(false);
 	}
 }

@@ -7,6 +7,14 @@ using UnityEngine;
 /// </summary>
 public class GUIController : MonoBehaviour
 {
+	public enum EnumSelectionMode { ThreeDMode, ARMode, SBSMode }
+
+	// The clips of the model's bundle that the peel and highlight tools play on a part.
+	private const string PEEL_CLIP = "peelAnim";
+	private const string PEEL_UNDO_CLIP = "peelAnim_undo";
+	private const string HIGHLIGHT_CLIP = "highlightAnim";
+	private const string HIGHLIGHT_UNDO_CLIP = "highlightAnim_undo";
+
 	public static GUIController Instance;
 
 	// The bundle of the model open in the viewer; null until the first one opens.
@@ -17,6 +25,14 @@ public class GUIController : MonoBehaviour
 
 	public Camera mainCamera;
 	public Camera ARCamera;
+	public EnumSelectionMode selectedMode = EnumSelectionMode.ThreeDMode;
+	public CMainController mainController;
+	public TTGUIHandler guihandler;
+	public TBDragOrbit tbOrbit;
+	public CBoundingBoxController boundingBoxController;
+	public bool IsInDrawingMode = false;
+	public int mCurrentStep = 0;
+	public string SelectedTextureName = string.Empty;
 	public OperationMode opMode = OperationMode.VIEWER;
 	public bool IsRunningInOpenGL = false;
 	public string loggingUsername = string.Empty;
@@ -81,6 +97,84 @@ public class GUIController : MonoBehaviour
 		ProjectManager.CurrentProject.StepList.Add(step);
 
 		LanguageManager.Instance.LoadModelResources(modelName);
+		// The viewer takes the new model as its target when it is enabled again.
+		mainController.enabled = false;
+		mainController.enabled = true;
 		CanvasManager.Instance.ShowPanelsCanvas();
+	}
+
+	public CStep GetCurrentStep()
+	{
+		return ProjectManager.CurrentProject.StepList[mCurrentStep];
+	}
+
+	/// <summary>
+	/// The Animator of the current step's first character, or null when the step has none.
+	/// </summary>
+	public Animator GetAnimator()
+	{
+		CObject[] characters = GetCurrentStep().GetCharacters();
+		return characters.Length > 0 ? characters[0].gameObject.GetComponent<Animator>() : null;
+	}
+
+	public AnimationClip GetAnimationClipNamed(string clipName)
+	{
+		return ProjectAssetBundle.Load(clipName, typeof(AnimationClip)) as AnimationClip;
+	}
+
+	public string GetHighlightAnimationClipName() { return HIGHLIGHT_CLIP; }
+	public string GetHighlightUndoAnimationClipName() { return HIGHLIGHT_UNDO_CLIP; }
+	public string GetPeelAnimationClipName() { return PEEL_CLIP; }
+	public string GetPeelUndoAnimationClipName() { return PEEL_UNDO_CLIP; }
+	public AnimationClip GetPeelAnimationClip() { return GetAnimationClipNamed(PEEL_CLIP); }
+	public AnimationClip GetPeelUndoAnimationClip() { return GetAnimationClipNamed(PEEL_UNDO_CLIP); }
+
+	/// <summary>
+	/// Gives every see-through part its own materials back, through the opaque mode's component; one
+	/// made for this goes once its fades are done.
+	/// </summary>
+	public void MakeAllOpaque()
+	{
+		COpacity opacity = mainController.GetComponent<COpacity>();
+		if (opacity == null) {
+			opacity = mainController.gameObject.AddComponent<COpacity>();
+			Destroy(opacity, 0.5f);
+		}
+		opacity.MakeAllOpaque();
+	}
+
+	/// <summary>
+	/// Every hidden part is shown again, at the size it had.
+	/// </summary>
+	void OnClicked_BB_Unhide()
+	{
+		if (CStore.HidingData.Count > 0) {
+			AudioManager.PlayOneShot(AudioThemes.GetAudioClip(AudioThemes.EnumAudioType.Hide_u));
+		}
+		while (CStore.HidingData.Count > 0) {
+			CStore.HidingData.Pop().SetActive(true);
+		}
+	}
+
+	/// <summary>
+	/// The model's first state: assembled at once, nothing hidden or see-through, no titles or boxes,
+	/// the orbit camera back where it started, and rotate mode.
+	/// </summary>
+	void OnClicked_BB_Reset()
+	{
+		AudioManager.PlayOneShot(AudioThemes.GetAudioClip(AudioThemes.EnumAudioType.Reset));
+		mainController.ImplodeImmediate();
+		OnClicked_BB_Unhide();
+		MakeAllOpaque();
+		mainController.ClearTitles();
+		CBoundingBoxController.ClearAllBoundingBoxes();
+		tbOrbit.ResetCamera();
+		mainController.activeAction = CMainController.ActionMode.ROTATE;
+	}
+
+	void OnClicked_SuggestUs()
+	{
+		FeedbackController.Instance.SetActionType(FeedbackController.SUGGESTMODEL, "Suggest a model");
+		CanvasManager.Instance.ShowFeedbackCanvas();
 	}
 }

@@ -8,48 +8,9 @@ using Xunit;
 
 /// <summary>The gallery app, Gallarel3DScene, against the web back end's stand-in.</summary>
 [Collection("server")]
-public class GalleryTests : PlayerRun
+public class GalleryTests : GalleryRun
 {
-	readonly ServerFixture server;
-
-	public GalleryTests(ServerFixture server)
-	{
-		this.server = server;
-		ServerFixture.UseProxy(server.Proxy);
-		Environment.SetEnvironmentVariable("UNITY_ACCOUNTS", "asha@school.example");
-		Environment.SetEnvironmentVariable("UNITY_LOCATION", null);
-	}
-
-	/// <summary>Starts the gallery after its first run, and waits for the home screen.</summary>
-	void StartGallery()
-	{
-		// A new process starts with no model open; the tests share one.
-		GUIController.ProjectAssetBundle = null;
-		Player.Start(string.Empty);
-		PlayerPrefs.SetInt(Constants.KEY_FIRST_RUN, 1);
-		Run("quit");
-		Player.Start("Gallarel3DScene");
-		Run("wait 3");
-	}
-
-	static void WaitUntil(Func<bool> condition)
-	{
-		for (int i = 0; i < 300 && !condition(); i++) Run("frames 3");
-		Assert.True(condition());
-	}
-
-	static string Text(string path) { return GameObject.Find(path).GetComponent<Text>().text; }
-
-	static string[] ModelTitles()
-	{
-		return GameObject.Find("/MenuCanvas/ModelsPanel/ModelsScrollView/Content").GetComponentsInChildren<Text>(false)
-			.Where(t => t.name == "TextTitle").Select(t => t.text).ToArray();
-	}
-
-	static void OpenSubject(int n)
-	{
-		Run("button /HomeCanvas/BtnGallery", "wait 1", "button /MenuCanvas/SubjectsPanel/Content/SubjectButton(Clone)[" + n + "]", "wait 1");
-	}
+	public GalleryTests(ServerFixture server) : base(server) { }
 
 	[Fact]
 	public void StartUpConnectsTheStoreReadsTheAccountAndTakesThePosition()

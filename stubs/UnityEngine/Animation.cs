@@ -28,15 +28,12 @@ namespace UnityEngine
 			set { startedAt = Time.time - value / (speed == 0 ? 1 : speed); }
 		}
 
-		internal bool playing
-		{
-			get
-			{
-				if (startedAt < 0) return false;
-				WrapMode mode = clip.wrapMode;
-				return mode == WrapMode.Loop || mode == WrapMode.PingPong || mode == WrapMode.ClampForever || time < clip.length;
-			}
-		}
+		internal bool looping { get { return clip.wrapMode == WrapMode.Loop || clip.wrapMode == WrapMode.PingPong || clip.wrapMode == WrapMode.ClampForever; } }
+
+		/// <summary>Playing, or queued to play, until its end.</summary>
+		internal bool playing { get { return startedAt >= 0 && (looping || time < clip.length); } }
+
+		internal float end { get { return looping ? float.MaxValue : startedAt + clip.length / (speed == 0 ? 1 : speed); } }
 	}
 
 	public class Animation : Behaviour
@@ -74,6 +71,16 @@ namespace UnityEngine
 			return true;
 		}
 
+		/// <summary>Starts the clip once the ones playing now have ended.</summary>
+		public AnimationState PlayQueued(string name)
+		{
+			AnimationState s = this[name];
+			if (s == null) return null;
+			float end = states.Values.Where(o => o.playing && o != s).Select(o => o.end).DefaultIfEmpty(Time.time).Max();
+			s.startedAt = end;
+			return s;
+		}
+
 		public void Stop() { foreach (AnimationState s in states.Values) s.startedAt = -1; }
 
 		// Nothing is posed: there is no mesh to sample.
@@ -89,7 +96,8 @@ namespace UnityEngine
 	{
 		float startedAt = -1;
 		public AudioClip clip;
-		public bool loop;
+		public bool loop, playOnAwake = true;
+		public float volume = 1, minDistance = 1, maxDistance = 500, spread;
 
 		/// <summary>True while the clip lasts in player time, or for ever when it loops.</summary>
 		public bool isPlaying { get { return startedAt >= 0 && clip != null && (loop || Time.time - startedAt < clip.length); } }

@@ -133,6 +133,12 @@ namespace UnityEngine
 			return o;
 		}
 
+		public Object Load(string assetName, Type type)
+		{
+			Object o = Load(assetName);
+			return type.IsInstanceOfType(o) ? o : null;
+		}
+
 		public void Unload(bool unloadAllLoadedObjects)
 		{
 			if (unloadAllLoadedObjects)

@@ -24,8 +24,14 @@ namespace UnityEngine
 		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 		static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
+		/// <summary>A new process: whatever the last run left is gone.</summary>
 		internal static void Reset()
 		{
+			foreach (GameObject go in objects)
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			objects.Clear();
 			destroyQueue.Clear();
 			coroutines.Clear();
@@ -253,7 +259,8 @@ namespace UnityEngine
 			foreach (Invocation i in invokes.Where(i => Time.time >= i.due - 1e-4f).ToArray())
 			{
 				if (i.repeat > 0) i.due += i.repeat; else invokes.Remove(i);
-				if (i.owner) Call(i.owner, i.method);
+				if (i.owner && !Call(i.owner, i.method))
+					Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
 			}
 			Each("LateUpdate");
 			GUI.BeginFrame();

@@ -76,15 +76,15 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>OnApplicationQuit for every script, PlayerPrefs saved, then everything destroyed.</summary>
+		/// <summary>OnApplicationQuit for every script, everything destroyed, then PlayerPrefs saved.</summary>
 		static void Quit()
 		{
 			foreach (GameObject go in Engine.objects.Where(g => g.activeInHierarchy).ToArray())
 				foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
 					if (mb) Engine.Call(mb, "OnApplicationQuit");
-			PlayerPrefs.Save();
 			foreach (GameObject go in Engine.objects.Where(g => g.transform.parent == null).ToArray())
 				Engine.DestroyNow(go);
+			PlayerPrefs.Save();
 			HasQuit = true;
 		}
 
@@ -155,17 +155,17 @@ namespace UnityEngine
 					case "button":
 						UI.Button button = Active<UI.Button>(w[1], output);
 						if (button != null) button.onClick.Invoke();
-						Frames(1);
+						OverUI();
 						break;
 					case "toggle":
 						UI.Toggle toggle = Active<UI.Toggle>(w[1], output);
 						if (toggle != null) toggle.isOn = w[2] == "on";
-						Frames(1);
+						OverUI();
 						break;
 					case "type":
 						UI.InputField field = Active<UI.InputField>(w[1], output);
 						if (field != null) field.text = string.Join(" ", w.Skip(2));
-						Frames(1);
+						OverUI();
 						break;
 					case "scene":
 						Application.LoadLevel(w[1]);
@@ -225,6 +225,14 @@ namespace UnityEngine
 		}
 
 		static string Line(string message) { return message == null ? string.Empty : message + "\n"; }
+
+		/// <summary>A frame with the pointer on the uGUI object the command reached.</summary>
+		static void OverUI()
+		{
+			EventSystems.EventSystem.pointerOverUI = true;
+			Frames(1);
+			EventSystems.EventSystem.pointerOverUI = false;
+		}
 
 		static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 

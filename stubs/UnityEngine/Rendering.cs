@@ -51,6 +51,11 @@ namespace UnityEngine
 				}
 				return sharedMaterials;
 			}
+			set
+			{
+				sharedMaterials = value;
+				ownMaterials = true;
+			}
 		}
 
 		bool ownMaterials;
@@ -78,6 +83,18 @@ namespace UnityEngine
 		/// <summary>The hit distance along a ray given in this collider's local space, or -1.</summary>
 		internal virtual float Hit(Vector3 origin, Vector3 dir) { return -1; }
 
+		internal virtual Bounds LocalBounds { get { return new Bounds(Vector3.zero, Vector3.one); } }
+
+		/// <summary>The outward normal of the face of the local bounds nearest to a local point.</summary>
+		internal Vector3 Normal(Vector3 p)
+		{
+			Bounds b = LocalBounds;
+			Vector3 d = p - b.center;
+			float x = Math.Abs(d.x / b.extents.x), y = Math.Abs(d.y / b.extents.y), z = Math.Abs(d.z / b.extents.z);
+			if (x >= y && x >= z) return new Vector3(Math.Sign(d.x), 0, 0);
+			return y >= z ? new Vector3(0, Math.Sign(d.y), 0) : new Vector3(0, 0, Math.Sign(d.z));
+		}
+
 		/// <summary>Slab test against a box in local space.</summary>
 		internal static float HitBox(Bounds b, Vector3 o, Vector3 d)
 		{
@@ -103,22 +120,21 @@ namespace UnityEngine
 	{
 		public Vector3 center = Vector3.zero, size = Vector3.one;
 
-		internal override float Hit(Vector3 o, Vector3 d) { return HitBox(new Bounds(center, size), o, d); }
+		internal override Bounds LocalBounds { get { return new Bounds(center, size); } }
+		internal override float Hit(Vector3 o, Vector3 d) { return HitBox(LocalBounds, o, d); }
 	}
 
 	public class MeshCollider : Collider
 	{
-		internal override float Hit(Vector3 o, Vector3 d)
-		{
-			MeshFilter mf = GetComponent<MeshFilter>();
-			return mf ? HitBox(mf.mesh.bounds, o, d) : -1;
-		}
+		internal override Bounds LocalBounds { get { MeshFilter mf = GetComponent<MeshFilter>(); return mf ? mf.mesh.bounds : base.LocalBounds; } }
+		internal override float Hit(Vector3 o, Vector3 d) { return GetComponent<MeshFilter>() ? HitBox(LocalBounds, o, d) : -1; }
 	}
 
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
+		public Vector3 normal { get; internal set; }
 		public float distance { get; internal set; }
 		public Transform transform { get { return collider ? collider.transform : null; } }
 	}
@@ -136,12 +152,12 @@ namespace UnityEngine
 				Vector3 o = t.InverseTransformPoint(ray.origin), d = t.InverseTransformPoint(ray.origin + ray.direction) - o;
 				float local = c.Hit(o, d);
 				if (local < 0) continue;
-				Vector3 point = t.TransformPoint(o + d * local);
+				Vector3 p = o + d * local, point = t.TransformPoint(p);
 				float along = (point - ray.origin).magnitude;
 				if (along <= best)
 				{
 					best = along;
-					hit = new RaycastHit { collider = c, point = point, distance = along };
+					hit = new RaycastHit { collider = c, point = point, distance = along, normal = t.TransformDirection(c.Normal(p)).normalized };
 				}
 			}
 			return hit.collider != null;
@@ -166,8 +182,16 @@ namespace UnityEngine
 		public static WebCamDevice[] devices { get { return new WebCamDevice[2]; } }
 	}
 
+	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2 }
+
+	public class TextMesh : Component
+	{
+		public string text = string.Empty;
+	}
+
 	public class Camera : Behaviour
 	{
+		public RenderingPath renderingPath = RenderingPath.UsePlayerSettings;
 		public float fieldOfView = 60;
 		public int cullingMask = -1;
 
@@ -181,12 +205,24 @@ namespace UnityEngine
 			}
 		}
 
+		float HalfHeight { get { return (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2); } }
+		float Aspect { get { return (float)Screen.width / Screen.height; } }
+
 		/// <summary>A ray from the camera through a screen point whose y runs up from the bottom.</summary>
-		public Ray ScreenPointToRay(Vector3 p)
+		public Ray ScreenPointToRay(Vector3 p) { return new Ray(transform.position, ScreenToWorldPoint(new Vector3(p.x, p.y, 1)) - transform.position); }
+
+		/// <summary>The world point at depth z in front of the camera under a screen point.</summary>
+		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{
-			float h = (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2), aspect = (float)Screen.width / Screen.height;
-			Vector3 local = new Vector3((p.x / Screen.width * 2 - 1) * h * aspect, (p.y / Screen.height * 2 - 1) * h, 1);
-			return new Ray(transform.position, transform.rotation * local);
+			Vector3 local = new Vector3((p.x / Screen.width * 2 - 1) * HalfHeight * Aspect * p.z, (p.y / Screen.height * 2 - 1) * HalfHeight * p.z, p.z);
+			return transform.position + transform.rotation * local;
+		}
+
+		/// <summary>The screen point of a world point, with its depth in front of the camera as z.</summary>
+		public Vector3 WorldToScreenPoint(Vector3 p)
+		{
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+			return new Vector3((local.x / (local.z * HalfHeight * Aspect) + 1) / 2 * Screen.width, (local.y / (local.z * HalfHeight) + 1) / 2 * Screen.height, local.z);
 		}
 	}
 }
