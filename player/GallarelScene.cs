@@ -159,7 +159,7 @@ public static class GallarelScene
 		gui.boundingBoxController.enabled = false;
 		gui.boundingBoxController.lineMaterial = new Material(Shader.Find("Unlit/Texture")) { name = "BoxLine" };
 		mainCamera.AddComponent<AudioManager>();
-		mainCamera.AddComponent<DrawVectorLine>();
+		mainCamera.AddComponent<DrawVectorLine>().enabled = false;
 		new GameObject("Canvas").AddComponent<Canvas>();
 		new GameObject("FingerGestures").AddComponent<FingerGestures>();
 
