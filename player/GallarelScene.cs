@@ -42,6 +42,7 @@ public static class GallarelScene
 		gui.mainCamera = mainCamera.AddComponent<Camera>();
 
 		new GameObject("Location").AddComponent<CLocation>();
+		new GameObject("Coroutiner").AddComponent<Coroutiner>();
 		CanvasManager canvases = new GameObject("CanvasManager").AddComponent<CanvasManager>();
 
 		GameObject home = Canvas("HomeCanvas");

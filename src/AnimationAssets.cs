@@ -104,7 +104,7 @@ public class AnimationAssets : Assets {
 	/// </summary>
 	public IEnumerator DownloadClipData ( CAnimationStyle pAnimStyle ) {
 
-		if ( ! _clipsTable.ContainsKey ( pAnimStyle.ClipName ) ) {
+		if ( ! string.IsNullOrEmpty ( pAnimStyle.ClipName ) && ! _clipsTable.ContainsKey ( pAnimStyle.ClipName ) ) {
 			string clipname = pAnimStyle.ClipName;
 			if ( ! string.IsNullOrEmpty ( clipname ) ) {
 				TextAsset clipdata = GUIController.ProjectAssetBundle.Load( clipname, typeof(TextAsset) ) as TextAsset;

@@ -269,7 +269,7 @@ public class CTools {
 		byte[] rawbytes = System.IO.File.ReadAllBytes(filepath);
 		byte[] maftooh = null;
 		yield return StartCoroutine(Kootneethi.Iftah(rawbytes, value => maftooh = value));
-		string maftoohstr = ByteArrayToString(maftooh);
+		string maftoohstr = maftooh == null ? string.Empty : ByteArrayToString(maftooh);
 		
 		JLic lic = null;
 		// Stays 0 if Iftah output fails to parse as JLic, so any parse error reports 0 (invalid).

@@ -69,7 +69,7 @@ public class ExperimentAssets : Assets {
 		foreach ( _JItem item in _activeCategItem.items ) {
 			if ( item.thumbnail == pThumbname ) {
 				pId = item.assetid;
-				string bundlepath = GetAssetsFullPath() + item.assetbundle;
+				string bundlepath = MakeAssetURL ( item.assetbundle, string.Empty );
 				if ( ! _assetBundleTable.ContainsKey ( bundlepath ) ) {
 					_assetBundleTable.Add ( bundlepath, ab );
 				}
@@ -146,6 +146,7 @@ public class ExperimentAssets : Assets {
 			_JCategItem categitem = JsonReader.Deserialize < _JCategItem > ( categ_www.text );
 			foreach ( _JItem item in categitem.items ) {
 				if ( item.assetid == pId ) {
+					_activeCategItem = categitem;
 					string bundlepath = MakeAssetURL ( item.assetbundle, string.Empty );
 
 					if ( ! _assetBundleTable.ContainsKey( bundlepath ) ) {

@@ -40,6 +40,7 @@ public class SubjectsDownloader
 			for (int i = 0; i < this.subjects.Subjects.Length; i++)
 			{
 				_JSubject subject = this.subjects.Subjects[i];
+				this.subjectsNames[i] = subject.name;
 				string text2 = GUIController.Instance.SUBJECTS_BASEPATH + subject.path;
 				// Makes each path absolute with forward slashes. For example, base "/d/" plus
 				// "Bio\\cells" gives "/d/Bio/cells".

@@ -40,6 +40,7 @@ public static class StandInServer
 				await Task.Delay(10);
 			}
 		}).RequireHost("models.example");
+		app.MapGet("/3dassets/{**path}", (string path) => store.Asset(path) is byte[] asset ? Results.File(asset, "application/octet-stream") : Results.NotFound()).RequireHost("models.example");
 		app.MapPost("/digi/update_rid.php", (HttpRequest r) => store.Record("registrations", Form(r))).RequireHost("server.example");
 		app.MapPost("/digi/feedback.php", (HttpRequest r) => store.Record("feedback", Form(r))).RequireHost("server.example");
 		app.MapPost("/digi/update_clicks.php", (HttpRequest r) => store.Record("clicks", Form(r))).RequireHost("cr.gallarel.example");
@@ -147,6 +148,15 @@ public class Store
 		if (form.GetValueOrDefault("activate") != "yes" || !Known(form.GetValueOrDefault("digi_id"))) return "0";
 		Record("purchases", form);
 		return "1";
+	}
+
+	/// <summary>A file of the models server's asset folders; each fetch is counted.</summary>
+	public byte[] Asset(string path)
+	{
+		string file = Path.Combine(seed, "3dassets", path);
+		if (path.Contains("..") || !File.Exists(file)) return null;
+		Record("asset-fetches", new Dictionary<string, string> { ["path"] = path });
+		return File.ReadAllBytes(file);
 	}
 
 	/// <summary>A model's zip, made from its folder of files.</summary>

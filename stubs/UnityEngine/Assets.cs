@@ -19,6 +19,12 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, null) { }
 
+		WWW(byte[] cachedData, string url)
+		{
+			this.url = url;
+			data = cachedData;
+		}
+
 		/// <summary>A web request is made at once, so that runs repeat: the answer is there on the next frame.</summary>
 		public WWW(string url, WWWForm form)
 		{
@@ -49,6 +55,22 @@ namespace UnityEngine
 			{
 				failure = (e.InnerException ?? e).Message;
 			}
+		}
+
+		/// <summary>A bundle kept on the device per URL and version: a later call reads it from there instead of the network.</summary>
+		public static WWW LoadFromCacheOrDownload(string url, int version)
+		{
+			string cached;
+			using (var md5 = System.Security.Cryptography.MD5.Create())
+				cached = Path.Combine(Application.temporaryCachePath, "www", BitConverter.ToString(md5.ComputeHash(Encoding.UTF8.GetBytes(url))).Replace("-", "") + "-" + version);
+			if (File.Exists(cached)) return new WWW(File.ReadAllBytes(cached), url);
+			WWW www = new WWW(url);
+			if (www.failure == null)
+			{
+				Directory.CreateDirectory(Path.GetDirectoryName(cached));
+				File.WriteAllBytes(cached, www.data);
+			}
+			return www;
 		}
 
 		public bool isDone { get { return true; } }
@@ -171,6 +193,7 @@ namespace UnityEngine
 				case "AudioClip": return new AudioClip { name = assetName, length = Num(e, "length", 5) };
 				case "AnimationClip": return new AnimationClip { name = assetName, length = Num(e, "length", 1) };
 				case "Texture2D": return new Texture2D((int)Num(e, "width", 64), (int)Num(e, "height", 64)) { name = assetName };
+				case "RuntimeAnimatorController": return new RuntimeAnimatorController { name = assetName };
 				default: return MakeObject(e, null);
 			}
 		}

@@ -168,6 +168,11 @@ namespace UnityEngine
 	{
 		static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 
+		public int value { get; set; }
+
+		public static implicit operator LayerMask(int mask) { return new LayerMask { value = mask }; }
+		public static implicit operator int(LayerMask mask) { return mask.value; }
+
 		/// <summary>The built-in layers; a project layer's name is not known here.</summary>
 		public static int NameToLayer(string layerName) { return Array.IndexOf(builtIn, layerName); }
 	}
