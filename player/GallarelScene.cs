@@ -133,6 +133,17 @@ public static class GallarelScene
 		canvases.RightPanel = Node("RightPanel", panels.transform);
 		BuildViewer(mainCamera, gui, canvases);
 
+		// The lesson player's parts.
+		GameObject app = new GameObject("App");
+		app.AddComponent<CCharController>();
+		app.AddComponent<MakeTTF>();
+		app.AddComponent<OrderManager>();
+		app.AddComponent<MouseWatch>();
+		BusyManager busy = new GameObject("BusyManager").AddComponent<BusyManager>();
+		busy.busyCam = Node("BusyCamera", null, false);
+		busy.busyCam.AddComponent<Camera>();
+		busy.statusMsg = Add<TTFText>("StatusText", busy.busyCam.transform);
+
 		// The store's products, as the plug-in's settings list them.
 		UM_InAppPurchaseManager.Products.Clear();
 		UM_InAppPurchaseManager.Products.Add(new UM_InAppProduct { id = IAPPProducts.PRODUCT_YEARLY, Title = "All 3D models for a year",

@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// A scene object that IOManager keeps by id: what it is built from, and the GameObject built from it.
+/// A scene object that IOManager keeps by id: what it is built from (a prefab, a 3D text style or an
+/// experiment), and the GameObject built from it.
 /// Release removes the GameObject and keeps the source, so the object can be built again.
 /// </summary>
 public class CObject
@@ -37,6 +38,7 @@ public class CObject
 		ObjectType = objectType;
 		this.assetId = assetId;
 		this.experiment = experiment;
+		InstantiateExperiment();
 	}
 
 	public void Instantiate()
@@ -46,9 +48,35 @@ public class CObject
 		gameObject.name = prefab.name;
 	}
 
+	/// <summary>
+	/// Builds a 3D text from the style JSON, with its default text.
+	/// </summary>
 	public void InstantiateWithJson()
 	{
 		Release();
+		string text = null;
+		float fontSize = 0;
+		gameObject = MakeTTF.Instance.GenerateTTF(json, ref text, ref fontSize);
+	}
+
+	/// <summary>
+	/// An experiment is a root named by its asset, holding the prefabs of its first step.
+	/// </summary>
+	private void InstantiateExperiment()
+	{
+		Release();
+		gameObject = new GameObject(assetId);
+		if (experiment.steps == null || experiment.steps.Length < 1) {
+			return;
+		}
+		foreach (string prefabName in experiment.steps[0].stepPrefabs) {
+			GameObject prefab = AssetManager.GetExperimentAssets().GetPrefab(assetId, prefabName);
+			if (prefab != null) {
+				GameObject part = (GameObject)Object.Instantiate(prefab);
+				part.name = prefab.name;
+				part.transform.SetParent(gameObject.transform, false);
+			}
+		}
 	}
 
 	public void Release()

@@ -109,10 +109,14 @@ public class GUIController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The Animator of the current step's first character, or null when the step has none.
+	/// The Animator of the current step's first character, or null when there is no project or the
+	/// step has no character.
 	/// </summary>
 	public Animator GetAnimator()
 	{
+		if (ProjectManager.CurrentProject == null) {
+			return null;
+		}
 		CObject[] characters = GetCurrentStep().GetCharacters();
 		return characters.Length > 0 ? characters[0].gameObject.GetComponent<Animator>() : null;
 	}

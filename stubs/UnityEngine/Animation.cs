@@ -1,4 +1,5 @@
 // Stand-in for Unity's Animation and AudioSource: clips and sounds that play for their length in player time; nothing is evaluated or heard.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -8,10 +9,38 @@ namespace UnityEngine
 
 	public enum AnimationPlayMode { Stop, Queue, Mix }
 
+	public struct Keyframe
+	{
+		public float time, value, inTangent, outTangent;
+
+		public Keyframe(float time, float value, float inTangent, float outTangent)
+		{
+			this.time = time;
+			this.value = value;
+			this.inTangent = inTangent;
+			this.outTangent = outTangent;
+		}
+	}
+
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+	}
+
+	/// <summary>Curves are kept by component type and property, not evaluated; a clip's length is its last key's time.</summary>
 	public class AnimationClip : Object
 	{
 		public float length;
 		public WrapMode wrapMode;
+		internal readonly Dictionary<string, AnimationCurve> curves = new Dictionary<string, AnimationCurve>();
+
+		public void SetCurve(string relativePath, Type type, string propertyName, AnimationCurve curve)
+		{
+			curves[relativePath + ":" + type.Name + "." + propertyName] = curve;
+			foreach (Keyframe k in curve.keys) length = Math.Max(length, k.time);
+		}
 	}
 
 	public class AnimationState
@@ -90,6 +119,7 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length;
+		public bool isReadyToPlay { get { return true; } }
 	}
 
 	public class AudioSource : Behaviour

@@ -194,6 +194,7 @@ namespace UnityEngine
 				case "AnimationClip": return new AnimationClip { name = assetName, length = Num(e, "length", 1) };
 				case "Texture2D": return new Texture2D((int)Num(e, "width", 64), (int)Num(e, "height", 64)) { name = assetName };
 				case "RuntimeAnimatorController": return new RuntimeAnimatorController { name = assetName };
+				case "Avatar": return new Avatar { name = assetName, isHuman = Str(e, "rig", "") == "Humanoid" };
 				default: return MakeObject(e, null);
 			}
 		}
