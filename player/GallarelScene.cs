@@ -171,8 +171,28 @@ public static class GallarelScene
 		gui.boundingBoxController.enabled = false;
 		gui.boundingBoxController.lineMaterial = new Material(Shader.Find("Unlit/Texture")) { name = "BoxLine" };
 		mainCamera.AddComponent<AudioManager>();
-		mainCamera.AddComponent<DrawVectorLine>().enabled = false;
-		new GameObject("Canvas").AddComponent<Canvas>();
+		mainCamera.AddComponent<CCamController>();
+		GameObject titles = new GameObject("Canvas");
+		titles.AddComponent<Canvas>();
+		DrawVectorLine lines = titles.AddComponent<DrawVectorLine>();
+		lines.lineMat = new Material(Shader.Find("Unlit/Texture")) { name = "TitleLine" };
+		lines.titleMaterial = new Material(Shader.Find("Diffuse")) { name = "TitleText" };
+		lines.labelSkin = new GUISkin { name = "LabelSkin" };
+
+		// The older titles tool, kept in the scene but inactive.
+		DrawLine legacy = Node("LegacyTitles", null, false).AddComponent<DrawLine>();
+		legacy.Cam = gui.mainCamera;
+		legacy.lineMat = lines.lineMat;
+		legacy.labelSkin = lines.labelSkin;
+		legacy.textObj = (GameObject)Resources.Load("Viewer/TitleText", typeof(GameObject));
+
+		// The analysis view, hidden until a part is analyzed.
+		AppManager appManager = new GameObject("AppManager").AddComponent<AppManager>();
+		appManager.appLights = Node("AnalyzeLights", null, false);
+		GameObject analyze = Node("AppAnalyze", null, false);
+		analyze.AddComponent<CAnalyze>();
+		analyze.AddComponent<SkyboxOptions>();
+		appManager.app_analyze = analyze;
 		new GameObject("FingerGestures").AddComponent<FingerGestures>();
 
 		// Two sound themes, each with a clip for every action.

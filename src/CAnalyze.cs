@@ -17,8 +17,6 @@ public class CAnalyze : MonoBehaviour
     void Start()
     {
         appManager = GameObject.Find("/AppManager");
-
-        analyzing = false;
     }
 
     void OnGUI()

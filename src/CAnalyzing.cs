@@ -6,7 +6,11 @@ using UnityEngine;
 /// </summary>
 public class CAnalyzing : MonoBehaviour {
 
-    public bool isInAnalyzingMode = false;
+    // True while CAnalyze shows a part on its own.
+    public bool isInAnalyzingMode
+    {
+        get { return CAnalyze.Instance != null && CAnalyze.Instance.analyzing; }
+    }
 
     void OnEnable()
     {
@@ -26,24 +30,20 @@ public class CAnalyzing : MonoBehaviour {
         }
 
         GameObject target = CTools.GetHitObject(fingerPos);
-        GameObject appManager = GameObject.Find("/AppManager");
-        if (target != null && appManager != null)
+        if (target != null)
         {
-            isInAnalyzingMode = true;
             HelpPanelController.Instance.OnCompleteTouch(HelpPanelController.TAG_ANALYZE);
             AudioManager.PlayOneShot(AudioThemes.GetAudioClip(AudioThemes.EnumAudioType.Analyze));
-            appManager.SendMessage("OnAnalyze", target.transform);
+            GameObject.Find("/AppManager").SendMessage("OnAnalyze", target.transform);
         }
     }
 
     public void goBackToMainView()
     {
-        GameObject appAnalyze = GameObject.Find("/AppAnalyze");
-        if (appAnalyze != null)
+        if (isInAnalyzingMode)
         {
-            appAnalyze.SendMessage("OnClickBack");
+            AudioManager.PlayOneShot(AudioThemes.GetAudioClip(AudioThemes.EnumAudioType.Analyze_u));
+            CAnalyze.Instance.OnClickBack();
         }
-        AudioManager.PlayOneShot(AudioThemes.GetAudioClip(AudioThemes.EnumAudioType.Analyze_u));
-        isInAnalyzingMode = false;
     }
 }

@@ -269,8 +269,8 @@ public class CBoundingBoxController : MonoBehaviour {
 				//try to pop from the stack
 				GameObject go = boxedObjects.Pop();
 				
-				//call undo on the object
-				Instance.UndoBoundingBox(go);
+				//call undo on the object, unless a tap already took its box away
+				if (go != null && go.GetComponent<CBoundingBox>() != null) Instance.UndoBoundingBox(go);
 			}
 			
 			boxedObjects.Clear();

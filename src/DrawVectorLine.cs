@@ -136,8 +136,9 @@ public class DrawVectorLine : MonoBehaviour {
 		if(hitObject != null)
 		{  
 			AudioManager.PlayOneShot(AudioThemes.GetAudioClip(AudioThemes.EnumAudioType.Title_u));
-			// This clears every caption line whose object is parented to the tapped part.
+			// This clears the captions and the lines parented to the tapped part.
 			GUIController.Instance.mainController.ClearTitles(hitObject.transform);
+			ClearTitles(hitObject.transform);
 		}
 	}
 
@@ -211,7 +212,6 @@ public class DrawVectorLine : MonoBehaviour {
 			linePoints = null;
 
 			linePoints = new Vector3[3];
-			hit = CTools.GetLastRaycastHit();
 			last = hit.point + hit.normal * 0.2f;
 
 			linePoints[lineIndex] = hit.point;		
@@ -270,7 +270,7 @@ public class DrawVectorLine : MonoBehaviour {
 
 		try
 		{
-			if(myVectorLine != null && currHitObject != null)
+			if(myVectorLine != null && currHitObject != null && isDrag)
 			{
 				// Parenting makes the line follow the part and lets ClearTitles find it by its
 				// parent.

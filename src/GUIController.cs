@@ -86,6 +86,7 @@ public class GUIController : MonoBehaviour
 			ProjectAssetBundle.Unload(false);
 		}
 		ProjectAssetBundle = www.assetBundle;
+		SelectedTextureName = modelName;
 		GameObject prefab = ProjectAssetBundle.Load(modelName) as GameObject;
 
 		CItem item = new CItem();
@@ -174,6 +175,15 @@ public class GUIController : MonoBehaviour
 		CBoundingBoxController.ClearAllBoundingBoxes();
 		tbOrbit.ResetCamera();
 		mainController.activeAction = CMainController.ActionMode.ROTATE;
+	}
+
+	/// <summary>
+	/// Titles mode: a press and drag from a part captions it.
+	/// </summary>
+	void OnClicked_BB_Titles()
+	{
+		mainController.activeAction = CMainController.ActionMode.TITLES;
+		HelpPanelController.Instance.ShowTouchDragHelp(HelpPanelController.TAG_TITLE);
 	}
 
 	void OnClicked_SuggestUs()

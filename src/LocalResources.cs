@@ -72,6 +72,8 @@ public class CLocalResources
     public string GetChildTitle(string thumbname, string childkey)
     {
         string title = "N/A";
+        if (!objects.ContainsKey(thumbname))
+            LoadModelResources(thumbname);
         try
         {
             CLocalObject lo = objects[thumbname];

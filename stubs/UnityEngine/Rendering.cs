@@ -59,11 +59,33 @@ namespace UnityEngine
 		}
 
 		bool ownMaterials;
-		public Material material { get { return materials.FirstOrDefault(); } }
+
+		public Material material
+		{
+			get { return materials.FirstOrDefault(); }
+			set { materials = new[] { value }; }
+		}
 	}
 
 	public class MeshRenderer : Renderer
 	{
+	}
+
+	/// <summary>Holds its points and width; nothing is drawn.</summary>
+	public class LineRenderer : Renderer
+	{
+		internal Vector3[] positions = new Vector3[0];
+		internal float startWidth, endWidth;
+		public bool useWorldSpace = true;
+
+		public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
+		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
+		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+	}
+
+	public class Skybox : Behaviour
+	{
+		public Material material;
 	}
 
 	public class Mesh : Object
@@ -141,6 +163,8 @@ namespace UnityEngine
 
 	public static class Physics
 	{
+		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity); }
+
 		/// <summary>The nearest enabled collider on an active object that the ray meets within the distance.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance)
 		{
