@@ -171,7 +171,7 @@ public static class GallarelScene
 		gui.boundingBoxController.enabled = false;
 		gui.boundingBoxController.lineMaterial = new Material(Shader.Find("Unlit/Texture")) { name = "BoxLine" };
 		mainCamera.AddComponent<AudioManager>();
-		mainCamera.AddComponent<CCamController>();
+		mainCamera.AddComponent<CCamController>().skin = new GUISkin { name = "CamSkin" };
 		GameObject titles = new GameObject("Canvas");
 		titles.AddComponent<Canvas>();
 		DrawVectorLine lines = titles.AddComponent<DrawVectorLine>();
