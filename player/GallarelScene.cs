@@ -252,13 +252,116 @@ public static class GallarelScene
 		ui.tglBasic = Toggle("TglBasic", settings.transform, ui.OnSettingsToggle_Basic);
 		ui.tglTweensOn = Toggle("TglTweensOn", settings.transform, ui.OnSettingsAnimations_On);
 		ui.tglTweensOff = Toggle("TglTweensOff", settings.transform, null);
-		ui.tglPen = Toggle("TglPen", settings.transform, ui.OnClick_Draw_RadioButton);
-		ui.tglEraser = Toggle("TglEraser", settings.transform, ui.OnClick_Erase_RadioButton);
+
+		BuildViews(mainCamera, gui, canvases, ui);
 
 		HelpPanelController help = new GameObject("HelpPanel").AddComponent<HelpPanelController>();
 		help.btnTouchDrag = Button("BtnTouchDragHint", help.transform, help.OnClick_Btn_Close);
 		help.btnTouch = Button("BtnTouchHint", help.transform, help.OnClick_Btn_Close);
 		help.btnTouchDrag.gameObject.SetActive(false);
 		help.btnTouch.gameObject.SetActive(false);
+	}
+
+	static Sprite Sprite(string name) { return new Sprite { name = name }; }
+
+	/// <summary>The right panel's views (3D, AR, stereo), the pen's drawing tools, AR controls, capture sharing and the marker question.</summary>
+	static void BuildViews(GameObject mainCamera, GUIController gui, CanvasManager canvases, UnityUIAdapter ui)
+	{
+		// Kept in the scene with its component off: the marker handler records the target on it.
+		new GameObject("Settings").AddComponent<Settings>().enabled = false;
+		mainCamera.AddComponent<TouchController>();
+		CMarkerCheck markerCheck = mainCamera.AddComponent<CMarkerCheck>();
+
+		GameObject arCamera = Node("ARCamera", null, false);
+		arCamera.transform.position = new Vector3(0, 0, -10);
+		gui.ARCamera = arCamera.AddComponent<Camera>();
+		arCamera.AddComponent<QCARBehaviour>();
+		arCamera.AddComponent<TBDragOrbit>().enabled = false;
+		GameObject marker = new GameObject("ImageTarget");
+		marker.AddComponent<ImageTargetBehaviour>().mTrackableName = "GallarelMarker";
+		marker.AddComponent<DefaultTrackableEventHandler>();
+
+		Transform right = canvases.RightPanel.transform;
+		ToggleGroup views = right.gameObject.AddComponent<ToggleGroup>();
+		Toggle view3D = Toggle("Tgl3DView", right, null);
+		view3D.isOn = true;
+		view3D.onValueChanged.AddListener(ui.OnToggle_3DView);
+		Toggle("TglARView", right, ui.OnToggle_ARView);
+		Toggle("TglStereoView", right, ui.OnToggle_Stereo3DView);
+		foreach (Toggle view in right.GetComponentsInChildren<Toggle>(true)) view.group = views;
+		Button("BtnPen", right, ui.OnClick_PenTool);
+		canvases.btnCapture = Node("BtnCapture", canvases.PanelsCanvas.transform);
+		canvases.BackButton = Add<Button>("BtnBack", canvases.PanelsCanvas.transform);
+		canvases.BackButtonText = Add<Text>("Text", canvases.BackButton.transform);
+
+		GameObject markerCanvas = Canvas("MarkerCanvas");
+		canvases.MarkerCanvas = markerCanvas;
+		Button("BtnYes", markerCanvas.transform, () => markerCheck.NotifyTarget(true));
+		Button("BtnNo", markerCanvas.transform, () => markerCheck.NotifyTarget(false));
+
+		GameObject arGui = Canvas("ARGUICanvas");
+		canvases.ARGUICanvas = arGui;
+		CARGUI controls = arGui.AddComponent<CARGUI>();
+		Button("BtnZoomIn", arGui.transform, controls.OnClick_ZoomIn);
+		Button("BtnZoomOut", arGui.transform, controls.OnClick_ZoomOut);
+		Button("BtnRotate", arGui.transform, controls.RotateTargetObject);
+		Button("BtnCapture", arGui.transform, controls.OnClick_ScreenCapture);
+
+		GameObject share = Canvas("ShareCanvas");
+		canvases.ShareCanvas = share;
+		PostCaptureController post = share.AddComponent<PostCaptureController>();
+		Button("BtnShare", share.transform, post.OnClick_Share);
+		Button("BtnUpload", share.transform, post.OnClick_Upload);
+		Button("BtnCancel", share.transform, post.OnCancel);
+
+		GameObject draw = Canvas("DrawCanvas");
+		canvases.DrawCanvas = draw;
+		ui.tglPen = Toggle("TglPen", draw.transform, ui.OnClick_Draw_RadioButton);
+		ui.tglEraser = Toggle("TglEraser", draw.transform, ui.OnClick_Erase_RadioButton);
+		Toggle("TglColor", draw.transform, ui.OnClick_Btn_Color);
+		Button("BtnClear", draw.transform, ui.OnClick_Btn_ClearDraw);
+		Button("BtnCapture", draw.transform, ui.OnClick_Btn_ScreenCapture);
+		GameObject sizes = Node("SizePanel", draw.transform);
+		sizes.AddComponent<Animator>();
+		SizePanelNavigator sizeNavigator = sizes.AddComponent<SizePanelNavigator>();
+		Button("BtnSize", draw.transform, sizeNavigator.OnClick_Size);
+		Action<bool>[] pens = { ui.OnClick_Pensize_1, ui.OnClick_Pensize_2, ui.OnClick_Pensize_3, ui.OnClick_Pensize_4, ui.OnClick_Pensize_5 };
+		for (int i = 0; i < pens.Length; i++) Toggle("TglSize" + (i + 1), sizes.transform, pens[i]);
+		GameObject colours = Node("ColorPanel", draw.transform);
+		colours.AddComponent<Animator>();
+		ColorPanelNavigator colourNavigator = colours.AddComponent<ColorPanelNavigator>();
+		Button("BtnColorPick", draw.transform, colourNavigator.OnClick_ColorPick);
+		Action<bool>[] colors = { ui.OnClick_Color_1, ui.OnClick_Color_2, ui.OnClick_Color_3, ui.OnClick_Color_4, ui.OnClick_Color_5 };
+		for (int i = 0; i < colors.Length; i++) Toggle("TglColor" + (i + 1), colours.transform, colors[i]);
+
+		GameObject sbs = Canvas("SBSGUICanvas");
+		canvases.SBSGUICanvas = sbs;
+		SBSPanelNavigator sbsNavigator = sbs.AddComponent<SBSPanelNavigator>();
+		sbsNavigator.panel = Node("Panel", sbs.transform);
+		sbsNavigator.animator = sbsNavigator.panel.AddComponent<Animator>();
+		sbsNavigator.image = Add<Image>("BtnArrow", sbs.transform);
+		sbsNavigator.image.gameObject.AddComponent<Button>().onClick.AddListener(sbsNavigator.OnClick_Navigator);
+		sbsNavigator.downSprite = Sprite("ArrowDown");
+		Button("BtnExplode", sbsNavigator.panel.transform, ui.OnClick_SBS_GUI_Explode);
+		Button("BtnImplode", sbsNavigator.panel.transform, ui.OnClick_SBS_GUI_Implode);
+		Button("BtnSBSOff", sbsNavigator.panel.transform, ui.OnClick_SBS_GUI_SBSOff);
+		canvases.AnaglyphDepthCanvas = Node("AnaglyphDepthCanvas", null, false);
+
+		GameObject sbsHelp = Canvas("SBSHelpCanvas");
+		canvases.SBSHelpCanvas = sbsHelp;
+		SBSHelpController helpPages = sbsHelp.AddComponent<SBSHelpController>();
+		helpPages.btnImage = Button("BtnImage", sbsHelp.transform, helpPages.OnClick_Image);
+		helpPages.btnImage.gameObject.AddComponent<Image>().sprite = Sprite("SBSHelp1");
+		helpPages.sprite2 = Sprite("SBSHelp2");
+		helpPages.sprite3 = Sprite("SBSHelp3");
+		helpPages.tglDontShow = Toggle("TglDontShow", sbsHelp.transform, helpPages.OnToggle_DontShowAgain);
+		canvases.SBSTypeCanvas = Canvas("SBSTypeCanvas");
+		canvases.ARHelpCanvas = Canvas("ARHelpCanvas");
+		canvases.LoadingCanvas = Canvas("LoadingCanvas");
+
+		CBottomBar1 bottomBar = new GameObject("BottomBar").AddComponent<CBottomBar1>();
+		bottomBar.guicontroller = gui;
+		bottomBar.skin = new GUISkin { name = "BottomBarSkin" };
+		new GameObject("WaterMark").AddComponent<CWaterMarkController>().texWaterMark = new Texture2D(280, 80) { name = "WaterMark" };
 	}
 }

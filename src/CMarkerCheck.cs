@@ -9,7 +9,7 @@ public class CMarkerCheck : MonoBehaviour {
 
 	public bool IsActive {
 		get { return _isActive; }
-		set { CanvasManager.Instance.ShowMarkerCanvas(); }
+		set { _isActive = value; if (_isActive) CanvasManager.Instance.ShowMarkerCanvas(); }
 	}
 
 

@@ -86,12 +86,24 @@ public static CanvasManager Instance;
 		StartCoroutine (fadeOut (PanelsCanvas, 2.0f));
 	}
 
+    // The latest fade of each canvas; an older fade of the same canvas stops when a new one starts.
+    private System.Collections.Generic.Dictionary<GameObject, int> fades = new System.Collections.Generic.Dictionary<GameObject, int>();
+
+    private int NewFade(GameObject obj)
+    {
+        int id;
+        fades.TryGetValue(obj, out id);
+        fades[obj] = ++id;
+        return id;
+    }
+
     private IEnumerator fadeIn(GameObject obj, float speed)
     {
+        int fade = NewFade(obj);
         obj.SetActive(true);
         CanvasGroup cv = obj.GetComponent<CanvasGroup>();
         cv.alpha = 0;
-        while (cv.alpha < 1)
+        while (cv.alpha < 1 && fades[obj] == fade)
         {
             float increment = speed * Time.deltaTime;
             if (cv.alpha + increment > 1.0f)
@@ -109,8 +121,9 @@ public static CanvasManager Instance;
 
     private IEnumerator fadeOut(GameObject obj, float speed)
     {
+        int fade = NewFade(obj);
         CanvasGroup cv = obj.GetComponent<CanvasGroup>();
-        while (cv.alpha > 0)
+        while (cv.alpha > 0 && fades[obj] == fade)
         {
             float increment = speed * Time.deltaTime;
             if (cv.alpha - increment < 0.0f)
@@ -122,6 +135,10 @@ public static CanvasManager Instance;
                 cv.alpha -= speed * Time.deltaTime;
             }
             yield return null;
+        }
+        if (fades[obj] != fade)
+        {
+            yield break;
         }
 
         cv.alpha = 0;

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -40,6 +41,15 @@ public class GUIController : MonoBehaviour
 	public string ContentDir = string.Empty;
 	public string ModelNameToLoad = string.Empty;
 	public bool IsAnimatedModel = false;
+
+	// The drawing tool: pen or eraser, the pen's colour and size, and the strokes drawn.
+	private bool eraserSelected = false;
+	private Color penColor = new Color(1f, 1f, 1f);
+	private float penSize = 4f;
+	private Dictionary<GameObject, List<Vector3>> strokes = new Dictionary<GameObject, List<Vector3>>();
+	private LineRenderer stroke;
+	private List<Vector3> strokePoints;
+	private const float DRAWING_DEPTH = 5f;
 
 	private GUIController()
 	{
@@ -191,4 +201,185 @@ public class GUIController : MonoBehaviour
 		FeedbackController.Instance.SetActionType(FeedbackController.SUGGESTMODEL, "Suggest a model");
 		CanvasManager.Instance.ShowFeedbackCanvas();
 	}
+
+	#region Views
+
+	/// <summary>
+	/// Back to the orbit view from AR or stereo.
+	/// </summary>
+	void OnClicked_RB_3D()
+	{
+		if (selectedMode == EnumSelectionMode.SBSMode) {
+			stop_stereo_sbs();
+		}
+		if (selectedMode == EnumSelectionMode.ARMode) {
+			CARGUI.Instance.StopGUI();
+			ARCamera.gameObject.SetActive(false);
+			mainController.target.SetParent(null, false);
+			foreach (Renderer r in mainController.target.GetComponentsInChildren<Renderer>(true)) {
+				r.enabled = true;
+			}
+		}
+		selectedMode = EnumSelectionMode.ThreeDMode;
+		mainCamera.enabled = true;
+		tbOrbit.enabled = true;
+	}
+
+	/// <summary>
+	/// The model goes onto the image target and the AR camera and its controls come on; the user is
+	/// asked whether the marker is at hand.
+	/// </summary>
+	void OnClicked_RB_AR()
+	{
+		selectedMode = EnumSelectionMode.ARMode;
+		mainCamera.enabled = false;
+		tbOrbit.enabled = false;
+		ARCamera.gameObject.SetActive(true);
+		QCARManager.Instance.Init();
+		ImageTargetBehaviour marker = (ImageTargetBehaviour)FindObjectOfType(typeof(ImageTargetBehaviour));
+		mainController.target.SetParent(marker.transform, false);
+		CARGUI.Instance.StartGUI(mainController.target);
+		CMarkerCheck.Instance.IsActive = true;
+	}
+
+	/// <summary>
+	/// With the marker the model waits for it to be tracked; without one it stays shown and a drag
+	/// orbits the AR camera.
+	/// </summary>
+	void MarkerCheckHandler(bool haveMarker)
+	{
+		ARCamera.GetComponent<TBDragOrbit>().enabled = !haveMarker;
+		if (haveMarker) {
+			foreach (Renderer r in mainController.target.GetComponentsInChildren<Renderer>(true)) {
+				r.enabled = false;
+			}
+		}
+	}
+
+	void start_stereo_sbs()
+	{
+		selectedMode = EnumSelectionMode.SBSMode;
+		CanvasManager.Instance.ShowSBSGUICanvas();
+		CanvasManager.Instance.ShowSBSHelpCanvas();
+	}
+
+	void stop_stereo_sbs()
+	{
+		selectedMode = EnumSelectionMode.ThreeDMode;
+		CanvasManager.Instance.HideSBSGUICanvas();
+		CanvasManager.Instance.HideSBSHelpCanvas();
+	}
+
+	#endregion
+
+	#region Drawing
+
+	/// <summary>
+	/// The pen turns drawing on with its tools, or off again.
+	/// </summary>
+	void OnClicked_RB_Draw()
+	{
+		IsInDrawingMode = !IsInDrawingMode;
+		// A drag draws instead of turning the model.
+		tbOrbit.Freeze(IsInDrawingMode);
+		if (IsInDrawingMode) {
+			CanvasManager.Instance.ShowDrawCanvas();
+			FingerGestures.OnFingerDragBegin += OnDrawBegin;
+			FingerGestures.OnFingerDragMove += OnDrawMove;
+			FingerGestures.OnFingerDragEnd += OnDrawEnd;
+		} else {
+			CanvasManager.Instance.HideDrawCanvas();
+			FingerGestures.OnFingerDragBegin -= OnDrawBegin;
+			FingerGestures.OnFingerDragMove -= OnDrawMove;
+			FingerGestures.OnFingerDragEnd -= OnDrawEnd;
+		}
+	}
+
+	void OnDestroy()
+	{
+		FingerGestures.OnFingerDragBegin -= OnDrawBegin;
+		FingerGestures.OnFingerDragMove -= OnDrawMove;
+		FingerGestures.OnFingerDragEnd -= OnDrawEnd;
+	}
+
+	void OnToolSelected_Draw() { eraserSelected = false; }
+	void OnToolSelected_Eraser() { eraserSelected = true; }
+	void OnSizeChanged(float size) { penSize = size; }
+	void OnColorChanged(Color32 color) { penColor = new Color(color.r / 255f, color.g / 255f, color.b / 255f, color.a / 255f); }
+
+	// Choosing a colour takes the pen.
+	void OnClicked_Btn_Color() { eraserSelected = false; }
+
+	void OnClicked_Btn_ClearDraw()
+	{
+		foreach (GameObject s in strokes.Keys) {
+			Destroy(s);
+		}
+		strokes.Clear();
+	}
+
+	void OnClicked_Btn_ScreenCapture()
+	{
+		CARGUI.Instance.OnClick_ScreenCapture();
+	}
+
+	/// <summary>
+	/// The point of the drawing plane, in front of the camera, under the finger.
+	/// </summary>
+	Vector3 DrawingPoint(Vector2 fingerPos)
+	{
+		return CTools.GetActiveCamera().ScreenToWorldPoint(new Vector3(fingerPos.x, fingerPos.y, DRAWING_DEPTH));
+	}
+
+	void OnDrawBegin(int fingerIndex, Vector2 fingerPos, Vector2 startPos)
+	{
+		if (eraserSelected) {
+			return;
+		}
+		GameObject s = new GameObject("Stroke");
+		stroke = s.AddComponent<LineRenderer>();
+		stroke.material = new Material(Shader.Find("Unlit/Color"));
+		stroke.material.color = penColor;
+		stroke.SetWidth(penSize * 0.01f, penSize * 0.01f);
+		strokePoints = new List<Vector3>();
+		strokes.Add(s, strokePoints);
+		AddStrokePoint(DrawingPoint(startPos));
+	}
+
+	void OnDrawMove(int fingerIndex, Vector2 fingerPos, Vector2 delta)
+	{
+		Vector3 p = DrawingPoint(fingerPos);
+		if (!eraserSelected) {
+			if (stroke != null) {
+				AddStrokePoint(p);
+			}
+			return;
+		}
+		// The eraser takes away every stroke it passes within its size of.
+		foreach (KeyValuePair<GameObject, List<Vector3>> s in new List<KeyValuePair<GameObject, List<Vector3>>>(strokes)) {
+			foreach (Vector3 q in s.Value) {
+				if ((q - p).magnitude <= penSize * 0.05f) {
+					strokes.Remove(s.Key);
+					Destroy(s.Key);
+					break;
+				}
+			}
+		}
+	}
+
+	void OnDrawEnd(int fingerIndex, Vector2 fingerPos)
+	{
+		stroke = null;
+	}
+
+	void AddStrokePoint(Vector3 p)
+	{
+		strokePoints.Add(p);
+		stroke.SetVertexCount(strokePoints.Count);
+		for (int i = 0; i < strokePoints.Count; i++) {
+			stroke.SetPosition(i, strokePoints[i]);
+		}
+	}
+
+	#endregion
 }

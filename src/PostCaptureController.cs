@@ -38,8 +38,13 @@ public class PostCaptureController : MonoBehaviour {
 
 		}
 		Texture2D selectedTexture = LoadScreenshot ();
+		UM_ShareUtility.ShareMedia ("Gallarel App", "Hey! this was shared via Gallarel 3D App", selectedTexture);
 		yield return null;
 	}
+
+	// The share screen's Share and Upload buttons.
+	public void OnClick_Share() { StartCoroutine(OnShareImage()); }
+	public void OnClick_Upload() { StartCoroutine(OnUploadImage()); }
 
 
 	public IEnumerator OnUploadImage()

@@ -13,6 +13,7 @@ public abstract class PlayerRun
 	protected PlayerRun()
 	{
 		Environment.SetEnvironmentVariable("UNITY_DATA", DataFolder);
+		Environment.SetEnvironmentVariable("DDE_HOST", null);
 		Program.RegisterScenes();
 	}
 

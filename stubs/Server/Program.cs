@@ -41,6 +41,7 @@ public static class StandInServer
 			}
 		}).RequireHost("models.example");
 		app.MapGet("/3dassets/{**path}", (string path) => store.Asset(path) is byte[] asset ? Results.File(asset, "application/octet-stream") : Results.NotFound()).RequireHost("models.example");
+		app.MapPost("/digi/upload_image.php", (HttpRequest r) => store.Upload(Form(r), r.Form.Files.GetFile("appimage"))).RequireHost("server.example");
 		app.MapPost("/digi/update_rid.php", (HttpRequest r) => store.Record("registrations", Form(r))).RequireHost("server.example");
 		app.MapPost("/digi/feedback.php", (HttpRequest r) => store.Record("feedback", Form(r))).RequireHost("server.example");
 		app.MapPost("/digi/update_clicks.php", (HttpRequest r) => store.Record("clicks", Form(r))).RequireHost("cr.gallarel.example");
@@ -148,6 +149,17 @@ public class Store
 		if (form.GetValueOrDefault("activate") != "yes" || !Known(form.GetValueOrDefault("digi_id"))) return "0";
 		Record("purchases", form);
 		return "1";
+	}
+
+	/// <summary>An uploaded picture is kept beside the record of who sent it.</summary>
+	public string Upload(Dictionary<string, string> form, IFormFile image)
+	{
+		if (image == null) return "0";
+		string count = Record("uploads", form);
+		Directory.CreateDirectory(Path.Combine(folder, "uploads"));
+		using (FileStream file = File.Create(Path.Combine(folder, "uploads", count + ".jpg")))
+			image.CopyTo(file);
+		return count;
 	}
 
 	/// <summary>A file of the models server's asset folders; each fetch is counted.</summary>

@@ -96,4 +96,9 @@ public class GooglePlayManager : SA_Singleton<GooglePlayManager>
 public static class UM_ShareUtility
 {
 	public static void ShareMedia(string caption, string message) { Player.Write("share", caption + ": " + message); }
+
+	public static void ShareMedia(string caption, string message, Texture2D texture)
+	{
+		Player.Write("share", caption + ": " + message + " [picture " + texture.width + "x" + texture.height + "]");
+	}
 }

@@ -41,7 +41,7 @@ namespace UnityEngine
 				using (HttpClient client = new HttpClient())
 				using (HttpRequestMessage request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url))
 				{
-					if (form != null) request.Content = new FormUrlEncodedContent(form.fields);
+					if (form != null) request.Content = form.Content();
 					HttpResponseMessage response = client.Send(request);
 					using (MemoryStream body = new MemoryStream())
 					{
@@ -109,6 +109,20 @@ namespace UnityEngine
 
 		public void AddField(string fieldName, string value) { fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
 		public void AddField(string fieldName, int value) { AddField(fieldName, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
+
+		readonly List<KeyValuePair<string, byte[]>> files = new List<KeyValuePair<string, byte[]>>();
+
+		public void AddBinaryData(string fieldName, byte[] contents) { files.Add(new KeyValuePair<string, byte[]>(fieldName, contents)); }
+
+		/// <summary>Fields alone are url-encoded; with binary data the form is multipart, as Unity sends it.</summary>
+		internal HttpContent Content()
+		{
+			if (files.Count == 0) return new FormUrlEncodedContent(fields);
+			MultipartFormDataContent content = new MultipartFormDataContent();
+			foreach (KeyValuePair<string, string> f in fields) content.Add(new StringContent(f.Value), f.Key);
+			foreach (KeyValuePair<string, byte[]> f in files) content.Add(new ByteArrayContent(f.Value), f.Key, f.Key + ".dat");
+			return content;
+		}
 	}
 
 	public class AssetBundle : Object

@@ -92,6 +92,7 @@ namespace UnityEngine
 				currentSkin = null;
 				matrix = Matrix4x4.identity;
 				color = new Color(1, 1, 1);
+				changed = false;
 				groups.Clear();
 				GUILayout.Begin(layout);
 				Engine.Call(mb, "OnGUI");

@@ -12,10 +12,39 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
+		byte[] pixels;
+
 		public Texture2D(int width, int height)
 		{
 			this.width = width;
 			this.height = height;
+			pixels = new byte[width * height * 4];
+		}
+
+		/// <summary>Decodes a PNG or JPG, taking its size.</summary>
+		public bool LoadImage(byte[] data)
+		{
+			try
+			{
+				StbImageSharp.ImageResult image = StbImageSharp.ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+				width = image.Width;
+				height = image.Height;
+				pixels = image.Data;
+				return true;
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
+		public byte[] EncodeToJPG()
+		{
+			using (var stream = new System.IO.MemoryStream())
+			{
+				new StbImageWriteSharp.ImageWriter().WriteJpg(pixels, width, height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream, 75);
+				return stream.ToArray();
+			}
 		}
 	}
 
