@@ -67,5 +67,40 @@ public static class ARAnimalsScene
 		controllers.AddComponent<VUForiaCameraOptions>();
 		controllers.AddComponent<CMarkerHelpController>();
 		controllers.AddComponent<CWaterMarkController>().texWaterMark = Tex("WaterMark", 280, 80);
+		controllers.AddComponent<ObjectInfoController>().skin = skin;
+
+		// The cake the name dialog writes on.
+		GameObject cake = new GameObject("Cake02_strawberry");
+		EditCakeText cakeText = controllers.AddComponent<EditCakeText>();
+		cakeText.parent = cake;
+		cakeText.skin = skin;
+		cakeText.texOk = Tex("OkBtn", 96, 48);
+		cakeText.texOkActive = Tex("OkBtnActive", 96, 48);
+		cakeText.texCancel = Tex("CancelBtn", 96, 48);
+		cakeText.texCancelActive = Tex("CancelBtnActive", 96, 48);
+		cakeText.texMat = new Material[4];
+		for (int i = 0; i < 4; i++) cakeText.texMat[i] = new Material(Shader.Find("Diffuse")) { name = "CakeText0" + (i + 1) };
+	}
+
+	/// <summary>The scene for a captured picture: the picture, and Back, Upload and Share.</summary>
+	public static void BuildAnnotation()
+	{
+		new GameObject("Location").AddComponent<CLocation>();
+		CEditImage editor = new GameObject("EditImage").AddComponent<CEditImage>();
+		editor.guitexture = new GameObject("Picture").AddComponent<GUITexture>();
+		editor.mockTexture = Tex("SamplePicture", 640, 360);
+		GameObject canvas = new GameObject("Canvas");
+		canvas.AddComponent<Canvas>();
+		canvas.AddComponent<CanvasGroup>();
+		Button("BtnBack", canvas.transform, editor.OnClick_Btn_Back);
+		Button("BtnUpload", canvas.transform, editor.OnClick_Btn_Upload);
+		Button("BtnShare", canvas.transform, editor.OnClick_Btn_Share);
+	}
+
+	static void Button(string name, Transform parent, System.Action onClick)
+	{
+		GameObject go = new GameObject(name);
+		go.transform.SetParent(parent, false);
+		go.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(onClick);
 	}
 }

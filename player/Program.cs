@@ -9,6 +9,7 @@ public static class Program
 	{
 		Player.Register("AR_Animals", ARAnimalsScene.Build);
 		Player.Register("Gallarel3DScene", GallarelScene.Build);
+		Player.Register("AnnotationScene", ARAnimalsScene.BuildAnnotation);
 	}
 
 	public static int Main(string[] args)

@@ -44,6 +44,9 @@ public class CEditImage : MonoBehaviour {
 		else {
 			mockTextureUsed = true;
 		}
+		if (mockTextureUsed) {
+			selectedTexture = mockTexture;
+		}
 	}
 
 	/// <summary>
@@ -59,6 +62,10 @@ public class CEditImage : MonoBehaviour {
 			selectedTexture = mockTexture;
 		}
 	}
+
+	// The Upload and Share buttons.
+	public void OnClick_Btn_Upload() { StartCoroutine(onUploadImage()); }
+	public void OnClick_Btn_Share() { StartCoroutine(onShareImage()); }
 
 	public void OnClick_Btn_Back() {
 		//open the previous scene

@@ -543,13 +543,13 @@ public class ObjectsController : MonoBehaviour {
 	void PlaySound(GameObject currentObj)
 	{
 		if(currentObj.name == "fun_PSLV(Clone)") {
-			SoundController.Instance.PlayGallarelSound("Sat/", "launch", true);
+			SoundController.Instance.PlayGallarelSound(contentPath + "Sat/", "launch", true);
 		}else if(currentObj.name == "PSLVanim_satellite(Clone)") {
-			SoundController.Instance.PlayGallarelSound("Sat/", "dismantle", false);
+			SoundController.Instance.PlayGallarelSound(contentPath + "Sat/", "dismantle", false);
 		}else if(currentObj.name.Contains("fun_MANGALYAAN") || currentObj.name.Contains("Normal")) {
-			SoundController.Instance.PlayGallarelSound("Sat/", "MangalYaandismantle", false);
+			SoundController.Instance.PlayGallarelSound(contentPath + "Sat/", "MangalYaandismantle", false);
 		}else if(currentObj.name.Contains("fun_ORBIT")) {
-			SoundController.Instance.PlayGallarelSound("Sat/", "Sat_Orbital_Sound", true);
+			SoundController.Instance.PlayGallarelSound(contentPath + "Sat/", "Sat_Orbital_Sound", true);
 		}
 	}
 	

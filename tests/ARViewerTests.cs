@@ -4,22 +4,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>The AR science viewer, AR_Animals, started by the launcher stand-in on its shipped Heart model.</summary>
-public class ARViewerTests : PlayerRun
+public class ARViewerTests : ARRun
 {
-	static readonly string Content = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/DDEHost/content/"));
-
-	/// <summary>Starts the viewer with the launcher naming this model, board and physics flag.</summary>
-	void StartViewer(string model = "Heart", int board = 1, int physics = 0)
-	{
-		string host = Path.Combine(DataFolder, "dde.json");
-		Directory.CreateDirectory(DataFolder);
-		File.WriteAllText(host, "{\"getModelToLoad\":\"" + model + "\",\"getContentPath\":\"" + Content + "\",\"getBoardId\":" + board
-			+ ",\"getMarkerInfo\":\"Heart marker, page 112\",\"isCBSEPhysics\":" + physics + "}");
-		Environment.SetEnvironmentVariable("DDE_HOST", host);
-		Player.Start("AR_Animals");
-		Run("frames 5");
-	}
-
 	static Transform Model { get { GameObject m = GameObject.Find("ARObject/Heart(Clone)"); return m ? m.transform : null; } }
 
 	[Theory]

@@ -1,4 +1,4 @@
-// Stand-in for the Flying Text 3D plug-in: a 3D text is a GameObject whose TextMesh holds the text; no glyphs are built.
+// Stand-in for the Flying Text 3D plug-in: a 3D text is a GameObject whose TextMesh holds the text, drawn with the material given; no glyphs are built.
 using UnityEngine;
 
 public class FlyingText
@@ -10,6 +10,7 @@ public class FlyingText
 		go.transform.rotation = rotation;
 		go.transform.localScale = new Vector3(size, size, size);
 		go.AddComponent<TextMesh>().text = text;
+		if (material != null) go.AddComponent<MeshRenderer>().sharedMaterial = material;
 		return go;
 	}
 

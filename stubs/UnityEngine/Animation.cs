@@ -43,37 +43,85 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>A clip's state: its time runs with player time at its speed while it plays, backwards too; a clip that reaches its end stops and rewinds.</summary>
 	public class AnimationState
 	{
 		internal AnimationClip clip;
-		internal float startedAt = -1;
-		public float speed = 1;
+		internal bool enabled;
+		float baseTime, baseAt, rate = 1;
+
 		public float length { get { return clip.length; } }
 
-		/// <summary>The time into the clip, following player time while it plays.</summary>
+		public float speed
+		{
+			get { return rate; }
+			set { baseTime = time; baseAt = Time.time; rate = value; }
+		}
+
 		public float time
 		{
-			get { return startedAt < 0 ? 0 : (Time.time - startedAt) * speed; }
-			set { startedAt = Time.time - value / (speed == 0 ? 1 : speed); }
+			get { return enabled ? baseTime + (Time.time - baseAt) * rate : baseTime; }
+			set { baseTime = value; baseAt = Time.time; }
 		}
 
 		internal bool looping { get { return clip.wrapMode == WrapMode.Loop || clip.wrapMode == WrapMode.PingPong || clip.wrapMode == WrapMode.ClampForever; } }
 
 		/// <summary>Playing, or queued to play, until its end.</summary>
-		internal bool playing { get { return startedAt >= 0 && (looping || time < clip.length); } }
+		internal bool playing
+		{
+			get
+			{
+				if (!enabled) return false;
+				if (looping || Time.time < baseAt || (rate >= 0 ? time < clip.length : time > 0)) return true;
+				Stop();
+				return false;
+			}
+		}
 
-		internal float end { get { return looping ? float.MaxValue : startedAt + clip.length / (speed == 0 ? 1 : speed); } }
+		internal float end { get { return looping ? float.MaxValue : baseAt + (rate >= 0 ? clip.length - baseTime : baseTime) / Math.Max(Math.Abs(rate), 1e-6f); } }
+
+		internal void Start(float at)
+		{
+			enabled = true;
+			baseAt = at;
+		}
+
+		internal void Stop()
+		{
+			enabled = false;
+			baseTime = 0;
+		}
 	}
 
 	public class Animation : Behaviour
 	{
-		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		// The clips are copied with the object; each copy plays them with states of its own.
+		readonly List<AnimationClip> clipList = new List<AnimationClip>();
+		[NonSerialized] Dictionary<string, AnimationState> stateTable;
 		public AnimationClip clip;
+
+		Dictionary<string, AnimationState> states
+		{
+			get
+			{
+				if (stateTable == null)
+				{
+					stateTable = new Dictionary<string, AnimationState>();
+					foreach (AnimationClip c in clipList) stateTable[c.name] = new AnimationState { clip = c };
+				}
+				return stateTable;
+			}
+		}
 		public WrapMode wrapMode;
 		public bool playAutomatically = true, animatePhysics;
 
 		/// <summary>The clips the object was made with, as its bundle lists them.</summary>
-		internal void Add(AnimationClip c) { states[c.name] = new AnimationState { clip = c }; if (clip == null) clip = c; }
+		internal void Add(AnimationClip c)
+		{
+			clipList.Add(c);
+			states[c.name] = new AnimationState { clip = c };
+			if (clip == null) clip = c;
+		}
 
 		public AnimationState this[string name] { get { AnimationState s; return states.TryGetValue(name, out s) ? s : null; } }
 		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s == null ? null : s.clip; }
@@ -90,13 +138,22 @@ namespace UnityEngine
 			return clip != null && Play(clip.name);
 		}
 
+		/// <summary>Stops the other clips and plays this one from the time its state holds.</summary>
 		public bool Play(string name)
 		{
 			AnimationState s = this[name];
 			if (s == null) return false;
-			foreach (AnimationState other in states.Values) other.startedAt = -1;
+			foreach (AnimationState other in states.Values) if (other != s) other.Stop();
 			if (s.clip.wrapMode == WrapMode.Default) s.clip.wrapMode = wrapMode;
-			s.time = 0;
+			if (!s.playing) s.Start(Time.time);
+			return true;
+		}
+
+		public bool Play(string name, AnimationPlayMode mode)
+		{
+			AnimationState s = this[name];
+			if (s == null) return false;
+			if (!s.playing) s.Start(Time.time);
 			return true;
 		}
 
@@ -106,11 +163,12 @@ namespace UnityEngine
 			AnimationState s = this[name];
 			if (s == null) return null;
 			float end = states.Values.Where(o => o.playing && o != s).Select(o => o.end).DefaultIfEmpty(Time.time).Max();
-			s.startedAt = end;
+			s.time = 0;
+			s.Start(end);
 			return s;
 		}
 
-		public void Stop() { foreach (AnimationState s in states.Values) s.startedAt = -1; }
+		public void Stop() { foreach (AnimationState s in states.Values) s.Stop(); }
 
 		// Nothing is posed: there is no mesh to sample.
 		public void Sample() { }

@@ -219,8 +219,21 @@ namespace UnityEngine
 			return new Material(Shader.Find("Diffuse")) { name = materialName, color = new Color(c[0], c[1], c[2], c.Length > 3 ? c[3] : 1) };
 		}
 
-		/// <summary>A GameObject with its transform, components and children, as a prefab outside the scene.</summary>
+		readonly List<KeyValuePair<Component, JsonProperty>> pending = new List<KeyValuePair<Component, JsonProperty>>();
+
+		/// <summary>A GameObject with its transform, components and children, as a prefab outside the scene; fields are set once the whole tree is made.</summary>
 		internal GameObject MakeObject(JsonElement e, Transform parent)
+		{
+			GameObject go = MakeTree(e, parent);
+			if (parent == null)
+			{
+				foreach (KeyValuePair<Component, JsonProperty> p in pending.ToArray()) Assign(p.Key, p.Value);
+				pending.Clear();
+			}
+			return go;
+		}
+
+		GameObject MakeTree(JsonElement e, Transform parent)
 		{
 			GameObject go = new GameObject(Str(e, "name", "GameObject"));
 			go.tag = Str(e, "tag", go.tag);
@@ -241,10 +254,10 @@ namespace UnityEngine
 					}
 					Component component = go.GetComponent(type) is Transform ? go.transform : go.AddComponent(type);
 					foreach (JsonProperty p in c.EnumerateObject().Where(p => p.Name != "type"))
-						Assign(component, p);
+						pending.Add(new KeyValuePair<Component, JsonProperty>(component, p));
 				}
 			if (e.TryGetProperty("children", out v))
-				foreach (JsonElement child in v.EnumerateArray()) MakeObject(child, go.transform);
+				foreach (JsonElement child in v.EnumerateArray()) MakeTree(child, go.transform);
 			return go;
 		}
 
@@ -267,8 +280,16 @@ namespace UnityEngine
 				Debug.LogWarning("No field " + p.Name + " on " + component.GetType().Name);
 				return;
 			}
-			object value = Value(type, p.Value);
+			object value = p.Value.ValueKind == JsonValueKind.String && p.Value.GetString().StartsWith("./") ? Child(component, type, p.Value.GetString().Substring(2)) : Value(type, p.Value);
 			if (f != null) f.SetValue(component, value); else prop.SetValue(component, value);
+		}
+
+		/// <summary>"./path" names a child of the component's object: the GameObject, or its component of the field's type.</summary>
+		static object Child(Component component, Type type, string path)
+		{
+			Transform t = component.transform.FindChild(path);
+			if (t == null) return null;
+			return type == typeof(GameObject) ? (object)t.gameObject : type == typeof(Transform) ? t : t.gameObject.GetComponent(type);
 		}
 
 		object Value(Type type, JsonElement v)

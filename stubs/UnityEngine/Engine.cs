@@ -124,6 +124,9 @@ namespace UnityEngine
 				if (mb != null) Call(mb, "Awake");
 			}
 			if (mb && mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnEnable");
+			Animation animation = c as Animation;
+			if (animation != null && animation.enabled && animation.playAutomatically && animation.clip != null && c.gameObject.activeInHierarchy && !animation.isPlaying)
+				animation.Play();
 		}
 
 		/// <summary>Deactivation: OnDisable for the enabled scripts of the tree, and their coroutines stop.</summary>

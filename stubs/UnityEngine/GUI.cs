@@ -70,6 +70,10 @@ namespace UnityEngine
 		internal static readonly List<string> controls = new List<string>();
 		internal static string pressName;
 		internal static int pressIndex;
+		// The player's `type #N TEXT`: what the Nth text field of the next frame gets.
+		internal static int typeIndex;
+		internal static string typeText;
+		internal static int textFieldsSeenCount;
 		internal static bool layoutPass;
 
 		public static GUISkin skin { get { return currentSkin ?? defaultSkin; } set { currentSkin = value; } }
@@ -80,7 +84,7 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			controls.Clear();
-			pressSeen = 0;
+			pressSeen = textFieldsSeenCount = 0;
 		}
 
 		/// <summary>Unity runs OnGUI for the layout event, then for the input event; so does this.</summary>
@@ -318,7 +322,14 @@ namespace UnityEngine
 
 		public static string TextField(string text, params GUILayoutOption[] options)
 		{
-			GUI.Control("text-field", Place(text, null, null, options), text, null, null, false, false);
+			Rect r = Place(text, null, null, options);
+			if (!GUI.layoutPass && GUI.typeText != null && ++GUI.textFieldsSeenCount == GUI.typeIndex)
+			{
+				text = GUI.typeText;
+				GUI.typeText = null;
+				GUI.changed = true;
+			}
+			GUI.Control("text-field", r, text, null, null, false, false);
 			return text;
 		}
 

@@ -162,6 +162,13 @@ namespace UnityEngine
 						if (toggle != null) toggle.isOn = w[2] == "on";
 						OverUI();
 						break;
+					case "type" when w[1].StartsWith("#"):
+						GUI.typeIndex = int.Parse(w[1].Substring(1));
+						GUI.typeText = string.Join(" ", w.Skip(2));
+						Frames(1);
+						if (GUI.typeText != null) output.WriteLine("no text field " + w[1] + " on the screen");
+						GUI.typeText = null;
+						break;
 					case "type":
 						UI.InputField field = Active<UI.InputField>(w[1], output);
 						if (field != null) field.text = string.Join(" ", w.Skip(2));

@@ -112,6 +112,11 @@ namespace UnityEngine
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
 	}
 
+	public class GUITexture : Behaviour
+	{
+		public Texture texture;
+	}
+
 	public class Skybox : Behaviour
 	{
 		public Material material;
