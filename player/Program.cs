@@ -10,6 +10,7 @@ public static class Program
 		Player.Register("AR_Animals", ARAnimalsScene.Build);
 		Player.Register("Gallarel3DScene", GallarelScene.Build);
 		Player.Register("AnnotationScene", ARAnimalsScene.BuildAnnotation);
+		Player.Register("ExperimentLauncher", ExperimentLauncherScene.Build);
 	}
 
 	public static int Main(string[] args)

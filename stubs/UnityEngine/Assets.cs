@@ -69,12 +69,17 @@ namespace UnityEngine
 			{
 				Directory.CreateDirectory(Path.GetDirectoryName(cached));
 				File.WriteAllBytes(cached, www.data);
+				// Caching a bundle takes the device a frame for each kilobyte.
+				www.startFrame = Time.frameCount;
+				www.frames = Math.Max(1, www.data.Length / 1024);
 			}
 			return www;
 		}
 
-		public bool isDone { get { return true; } }
-		public float progress { get { return isDone ? 1 : 0; } }
+		int startFrame, frames;
+
+		public bool isDone { get { return Time.frameCount - startFrame >= frames; } }
+		public float progress { get { return frames == 0 ? 1 : Math.Min(1f, (Time.frameCount - startFrame) / (float)frames); } }
 		public string error { get { return failure; } }
 		public string text { get { return data == null ? string.Empty : new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
 
@@ -82,7 +87,7 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (bundle == null && data != null) bundle = AssetBundle.Read(data, url);
+				if (bundle == null && data != null && isDone) bundle = AssetBundle.Read(data, url);
 				return bundle;
 			}
 		}
@@ -131,6 +136,9 @@ namespace UnityEngine
 		readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 		string main;
 
+		/// <summary>The bundles loaded and not yet unloaded: Application.LoadLevelAdditive finds the scenes they hold.</summary>
+		internal static readonly List<AssetBundle> loadedBundles = new List<AssetBundle>();
+
 		internal static AssetBundle Read(byte[] data, string url)
 		{
 			try
@@ -138,6 +146,7 @@ namespace UnityEngine
 				JsonElement root = JsonDocument.Parse(data).RootElement;
 				AssetBundle b = new AssetBundle { name = url, main = root.GetProperty("mainAsset").GetString() };
 				foreach (JsonProperty p in root.GetProperty("assets").EnumerateObject()) b.assets[p.Name] = p.Value;
+				loadedBundles.Add(b);
 				return b;
 			}
 			catch (Exception e)
@@ -179,7 +188,21 @@ namespace UnityEngine
 		{
 			if (unloadAllLoadedObjects)
 				foreach (Object o in loaded.Values) Engine.DestroyNow(o);
+			loadedBundles.Remove(this);
 			destroyed = true;
+		}
+
+		/// <summary>A scene asset, {"type": "Scene", "objects": [GameObject…]}, made into the scene's objects.</summary>
+		internal static bool AddScene(string sceneName)
+		{
+			foreach (AssetBundle b in loadedBundles.ToArray())
+			{
+				JsonElement scene;
+				if (!b.assets.TryGetValue(sceneName, out scene) || Str(scene, "type", "") != "Scene") continue;
+				foreach (JsonElement o in scene.GetProperty("objects").EnumerateArray()) b.MakeObject(o, null);
+				return true;
+			}
+			return false;
 		}
 
 		static float[] Numbers(JsonElement e) { return e.EnumerateArray().Select(x => x.GetSingle()).ToArray(); }
@@ -201,8 +224,9 @@ namespace UnityEngine
 			switch (Str(e, "type", "GameObject"))
 			{
 				case "TextAsset":
-					JsonElement bytes;
-					return new TextAsset { name = assetName, text = e.TryGetProperty("bytes", out bytes) ? Encoding.UTF8.GetString(Convert.FromBase64String(bytes.GetString())) : Str(e, "text", "") };
+					JsonElement b64;
+					byte[] raw = e.TryGetProperty("bytes", out b64) ? Convert.FromBase64String(b64.GetString()) : Encoding.UTF8.GetBytes(Str(e, "text", ""));
+					return new TextAsset { name = assetName, bytes = raw, text = Encoding.UTF8.GetString(raw) };
 				case "Material": return MakeMaterial(e.GetProperty("color"), assetName);
 				case "AudioClip": return new AudioClip { name = assetName, length = Num(e, "length", 5) };
 				case "AnimationClip": return new AnimationClip { name = assetName, length = Num(e, "length", 1) };

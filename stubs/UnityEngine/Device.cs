@@ -162,6 +162,7 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
+		public byte[] bytes { get; internal set; }
 	}
 
 	/// <summary>Reads src/Resources, copied beside the program: text files as TextAsset, prefabs (GameObject JSON, as in bundles) as GameObject.</summary>

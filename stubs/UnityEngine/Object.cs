@@ -136,7 +136,7 @@ namespace UnityEngine
 		{
 			for (Type t = type; t != typeof(Component) && t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsNotSerialized) yield return f;
+					if ((f.Attributes & FieldAttributes.NotSerialized) == 0) yield return f;
 		}
 	}
 }

@@ -32,6 +32,7 @@ namespace UnityEngine
 			shown = 0;
 			HasQuit = Application.quitting = Handheld.indicator = false;
 			QCARManager.Reset();
+			AssetBundle.loadedBundles.Clear();
 			MNP.Reset();
 			Application.loadedLevelName = null;
 			PlayerPrefs.Load();
@@ -42,7 +43,9 @@ namespace UnityEngine
 		internal static void LoadScene(string name, bool additive)
 		{
 			Action build;
-			if (!scenes.TryGetValue(name, out build))
+			if (!scenes.TryGetValue(name, out build) && additive)
+				build = () => AssetBundle.AddScene(name);
+			if (build == null)
 			{
 				Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings.");
 				return;
