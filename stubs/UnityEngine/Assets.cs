@@ -81,6 +81,7 @@ namespace UnityEngine
 		public bool isDone { get { return Time.frameCount - startFrame >= frames; } }
 		public float progress { get { return frames == 0 ? 1 : Math.Min(1f, (Time.frameCount - startFrame) / (float)frames); } }
 		public string error { get { return failure; } }
+		public int size { get { return data == null ? 0 : data.Length; } }
 		public string text { get { return data == null ? string.Empty : new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF'); } }
 
 		public AssetBundle assetBundle
@@ -177,6 +178,8 @@ namespace UnityEngine
 			}
 			return o;
 		}
+
+		public Object[] LoadAll() { return assets.Keys.Select(Load).ToArray(); }
 
 		public Object Load(string assetName, Type type)
 		{

@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 using System.Text.Json;
 
@@ -165,7 +166,7 @@ namespace UnityEngine
 		public byte[] bytes { get; internal set; }
 	}
 
-	/// <summary>Reads src/Resources, copied beside the program: text files as TextAsset, prefabs (GameObject JSON, as in bundles) as GameObject.</summary>
+	/// <summary>Reads src/Resources, copied beside the program: text files as TextAsset, PNG and JPG images as Texture2D, prefabs (GameObject JSON, as in bundles) as GameObject.</summary>
 	public static class Resources
 	{
 		public static Object Load(string path, Type type)
@@ -173,6 +174,12 @@ namespace UnityEngine
 			string file = Path.Combine(AppContext.BaseDirectory, "Resources", path);
 			if (type == typeof(TextAsset) && File.Exists(file + ".txt"))
 				return new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file + ".txt") };
+			string image = new[] { ".png", ".jpg" }.Select(e => file + e).FirstOrDefault(File.Exists);
+			if (type == typeof(Texture2D) && image != null)
+			{
+				Texture2D texture = new Texture2D(2, 2) { name = Path.GetFileName(path) };
+				return texture.LoadImage(File.ReadAllBytes(image)) ? texture : null;
+			}
 			if (type == typeof(GameObject) && File.Exists(file + ".prefab"))
 			{
 				string name = Path.GetFileName(path);
@@ -180,6 +187,15 @@ namespace UnityEngine
 				return AssetBundle.Read(bundle, file).mainAsset;
 			}
 			return null;
+		}
+
+		/// <summary>The assets of that type in a folder, by file name.</summary>
+		public static Object[] LoadAll(string path, Type type)
+		{
+			string folder = Path.Combine(AppContext.BaseDirectory, "Resources", path);
+			if (!Directory.Exists(folder)) return new Object[0];
+			return Directory.GetFiles(folder).Select(Path.GetFileNameWithoutExtension).Distinct().OrderBy(n => n, StringComparer.Ordinal)
+				.Select(n => Load(path + "/" + n, type)).Where(o => o != null).ToArray();
 		}
 	}
 }

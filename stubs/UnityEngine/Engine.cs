@@ -266,6 +266,11 @@ namespace UnityEngine
 					Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
 			}
 			Each("LateUpdate");
+			Camera[] cameras = Components<Camera>().Where(c => c.enabled).ToArray();
+			foreach (string message in new[] { "OnPreCull", "OnPreRender", "OnPostRender" })
+				foreach (Camera c in cameras)
+					foreach (MonoBehaviour mb in c.gameObject.components.OfType<MonoBehaviour>().ToArray())
+						if (mb && mb.enabled && mb.engineStarted) Call(mb, message);
 			GUI.BeginFrame();
 			foreach (MonoBehaviour mb in Scripts())
 				if (mb && mb.enabled && mb.engineStarted && mb.gameObject.activeInHierarchy)

@@ -30,6 +30,7 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 		public bool activeInHierarchy { get { return !destroyed && !asset && selfActive && (ownTransform.parent == null || ownTransform.parent.gameObject.activeInHierarchy); } }
 
 		public void SetActive(bool value)

@@ -59,11 +59,25 @@ namespace UnityEngine
 		public Texture mainTexture;
 
 		public Material(Shader shader) { name = shader.name; }
+
+		public void CopyPropertiesFromMaterial(Material mat)
+		{
+			color = mat.color;
+			mainTexture = mat.mainTexture;
+		}
 	}
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
+		public bool castShadows = true, receiveShadows = true;
+
+		/// <summary>Whether the object's position lies in front of the camera and on its screen.</summary>
+		public bool IsVisibleFrom(Camera camera)
+		{
+			Vector3 p = camera.WorldToScreenPoint(transform.position);
+			return p.z > 0 && p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
+		}
 		public Material[] sharedMaterials = { new Material(Shader.Find("Diffuse")) };
 
 		public Material sharedMaterial { get { return sharedMaterials.FirstOrDefault(); } set { sharedMaterials = new[] { value }; } }
@@ -110,6 +124,20 @@ namespace UnityEngine
 		public void SetVertexCount(int count) { System.Array.Resize(ref positions, count); }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
 		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+	}
+
+	/// <summary>A screen text at its object's viewport position (x and y from 0 to 1) plus a pixel offset.</summary>
+	public class GUIText : Behaviour
+	{
+		public string text = string.Empty;
+		public Vector2 pixelOffset;
+
+		/// <summary>Whether a screen point (y up) lies on the text, taken as 10 pixels a character wide and 20 high.</summary>
+		public bool HitTest(Vector3 screenPosition)
+		{
+			float x = transform.position.x * Screen.width + pixelOffset.x, y = transform.position.y * Screen.height + pixelOffset.y;
+			return screenPosition.x >= x && screenPosition.x <= x + 10 * text.Length && screenPosition.y >= y - 20 && screenPosition.y <= y;
+		}
 	}
 
 	public class GUITexture : Behaviour
@@ -182,8 +210,18 @@ namespace UnityEngine
 
 	public class MeshCollider : Collider
 	{
-		internal override Bounds LocalBounds { get { MeshFilter mf = GetComponent<MeshFilter>(); return mf ? mf.mesh.bounds : base.LocalBounds; } }
-		internal override float Hit(Vector3 o, Vector3 d) { return GetComponent<MeshFilter>() ? HitBox(LocalBounds, o, d) : -1; }
+		Mesh mesh;
+		bool meshSet;
+
+		/// <summary>The object's mesh until one is set.</summary>
+		public Mesh sharedMesh
+		{
+			get { MeshFilter mf = GetComponent<MeshFilter>(); return meshSet ? mesh : mf ? mf.mesh : null; }
+			set { mesh = value; meshSet = true; }
+		}
+
+		internal override Bounds LocalBounds { get { return sharedMesh != null ? sharedMesh.bounds : base.LocalBounds; } }
+		internal override float Hit(Vector3 o, Vector3 d) { return sharedMesh != null ? HitBox(LocalBounds, o, d) : -1; }
 	}
 
 	public struct RaycastHit
@@ -198,6 +236,7 @@ namespace UnityEngine
 	public static class Physics
 	{
 		public static bool Raycast(Ray ray, out RaycastHit hit) { return Raycast(ray, out hit, float.PositiveInfinity); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float distance) { return Raycast(new Ray(origin, direction), out hit, distance); }
 
 		/// <summary>The nearest enabled collider on an active object that the ray meets within the distance.</summary>
 		public static bool Raycast(Ray ray, out RaycastHit hit, float distance)
@@ -258,6 +297,14 @@ namespace UnityEngine
 		public float fieldOfView = 60;
 		public int cullingMask = -1;
 
+		/// <summary>Applied to view-space points before the perspective divide; the stand-in's own projection is the identity.</summary>
+		public Matrix4x4 projectionMatrix = Matrix4x4.identity;
+
+		public void ResetProjectionMatrix() { projectionMatrix = Matrix4x4.identity; }
+
+		/// <summary>The view always follows the camera's transform here.</summary>
+		public void ResetWorldToCameraMatrix() { }
+
 		/// <summary>The first enabled camera tagged MainCamera.</summary>
 		public static Camera main
 		{
@@ -284,8 +331,16 @@ namespace UnityEngine
 		/// <summary>The screen point of a world point, with its depth in front of the camera as z.</summary>
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
-			Vector3 local = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+			Vector3 local = projectionMatrix.MultiplyPoint3x4(Quaternion.Inverse(transform.rotation) * (p - transform.position));
 			return new Vector3((local.x / (local.z * HalfHeight * Aspect) + 1) / 2 * Screen.width, (local.y / (local.z * HalfHeight) + 1) / 2 * Screen.height, local.z);
 		}
+	}
+
+	/// <summary>Keeps the render state the scripts set; nothing is drawn.</summary>
+	public static class GL
+	{
+		internal static bool revertBackfacing;
+
+		public static void SetRevertBackfacing(bool revertBackFaces) { revertBackfacing = revertBackFaces; }
 	}
 }

@@ -72,6 +72,8 @@ public abstract class UserDefinedTargetBuildingAbstractBehaviour : MonoBehaviour
 public abstract class VirtualButtonAbstractBehaviour : MonoBehaviour { }
 public abstract class WebCamAbstractBehaviour : MonoBehaviour { }
 public abstract class SetBGCameraLayerAbstractBehaviour : MonoBehaviour { }
+/// <summary>The SDK draws a target's mesh edges while it is enabled; here it is a plain component.</summary>
+public class WireframeBehaviour : MonoBehaviour { }
 
 public abstract class MaskOutAbstractBehaviour : MonoBehaviour
 {
