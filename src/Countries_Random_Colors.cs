@@ -122,8 +122,7 @@ public class Countries_Random_Colors : MonoBehaviour {
 	
 	void OffShadow ()
 	{
-		// Colours leaves at depth one, three and four below this object; children at depth two
-		// that have children are only passed through.
+		// Colours the leaves at depth one to four below this object.
 		int secondChilds = transform.childCount;
 		
 		for (int i = 0; i < secondChilds; i++) {
@@ -146,6 +145,13 @@ public class Countries_Random_Colors : MonoBehaviour {
 			for (int j=0; j<firstChildCount; j++) {
 				GameObject firstChildObj = secChildObj.transform.GetChild (j).gameObject;
 				int childrensCount = firstChildObj.transform.childCount;
+				if (childrensCount < 1) {
+					try {
+						firstChildObj.GetComponent<MeshRenderer> ().material.CopyPropertiesFromMaterial (CreateColorMaterial ());
+					} catch {
+						Debug.Log("childObj Name:" +firstChildObj.name);
+					}
+				}
 				
 				for (int k = 0; k < childrensCount; k++) {
 					GameObject finalObj = firstChildObj.transform.GetChild (k).gameObject;

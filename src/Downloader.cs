@@ -8,8 +8,9 @@ public class Downloader {
 
 	public Texture[] DownLoadTex (string path)
 	{
-		// No yield follows, so isDone is usually false here and the bundle is not read.
+		// Not a coroutine, so it waits here until the download is done.
 		WWW www = new WWW (path);
+		while (!www.isDone && www.error == null) { }
 		Debug.Log ("size file: "+www.size);
 		if (www.error == null) {
 			if (www.isDone) {
@@ -23,7 +24,6 @@ public class Downloader {
 				}
 				
 			}
-			// Returns null if never filled, or the previous call's textures if isDone was false.
 			return textures;
 		} else {
 			Debug.Log("error: " + www.error);

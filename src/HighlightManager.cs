@@ -63,6 +63,7 @@ public class HighlightManager : MonoBehaviour
                 if (formerHighlightScript != null)
                     formerHighlightScript.HighlightAlways(false);
             }
+            lastHighlightedObject = null;
             return;
         }
         CHighlight highlightScript = obj.GetComponent<CHighlight>();

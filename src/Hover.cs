@@ -23,7 +23,7 @@ public class Hover : MonoBehaviour
         if (y >= upperLimit)
         {
             plus = false;
-            speed = -speed;
+            speed = -Mathf.Abs(speed);
         }
         if (y <= lowerLimit)
         {

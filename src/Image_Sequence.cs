@@ -34,8 +34,10 @@ public class Image_Sequence : MonoBehaviour
 
     void OnEnable()
     {
+        if (images == null) return; // the first enable comes before Start, which loads the frames and starts the play
         objMat = GetComponent<MeshRenderer>().material;
         objMat.mainTexture = images[0]; //setting first image as background
+        CancelInvoke("PlayImageSequence");
         InvokeRepeating("PlayImageSequence", 0.1f, timeDelay); //invoking repeated play
     }
 

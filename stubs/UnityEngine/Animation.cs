@@ -112,7 +112,14 @@ namespace UnityEngine
 				return stateTable;
 			}
 		}
-		public WrapMode wrapMode;
+		WrapMode mode;
+
+		/// <summary>As in Unity, setting it sets every state's wrap mode.</summary>
+		public WrapMode wrapMode
+		{
+			get { return mode; }
+			set { mode = value; foreach (AnimationState s in states.Values) s.clip.wrapMode = value; }
+		}
 		public bool playAutomatically = true, animatePhysics;
 
 		/// <summary>The clips the object was made with, as its bundle lists them.</summary>

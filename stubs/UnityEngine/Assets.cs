@@ -326,6 +326,7 @@ namespace UnityEngine
 			if (type.IsEnum) return Enum.Parse(type, v.GetString());
 			if (type.IsPrimitive) return Convert.ChangeType(v.GetDouble(), type);
 			if (type == typeof(Material) && v.ValueKind == JsonValueKind.Array) return MakeMaterial(v, "Material");
+			if (type == typeof(Shader)) return Shader.Find(v.GetString());
 			if (typeof(Object).IsAssignableFrom(type) && v.ValueKind == JsonValueKind.String) return Load(v.GetString());
 			if (type.IsArray)
 			{

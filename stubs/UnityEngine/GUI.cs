@@ -143,10 +143,15 @@ namespace UnityEngine
 		public static void Box(Rect r, string text) { Control("box", r, text, null, null, false, false); }
 		public static void DrawTexture(Rect r, Texture image) { Control("texture", r, null, image, null, false, false); }
 
+		/// <summary>A pointer held on the slider sets the value under it.</summary>
 		public static float HorizontalSlider(Rect r, float value, float leftValue, float rightValue)
 		{
 			Control("slider " + value.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture), r, null, null, null, false, false);
-			return value;
+			Rect screen = ToScreen(r);
+			Vector2 p = new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y);
+			if (layoutPass || !Input.mouseHeld || !screen.Contains(p)) return value;
+			changed = true;
+			return leftValue + (rightValue - leftValue) * Mathf.Clamp01((p.x - screen.x) / screen.width);
 		}
 
 		/// <summary>Each cell is a control; a hit cell becomes the selection.</summary>

@@ -312,9 +312,28 @@ namespace UnityEngine
 			GameObject go = t.gameObject;
 			sb.Append(' ', depth * 2).Append(go.name).Append(go.activeInHierarchy ? "" : " (inactive)")
 				.Append(" pos ").Append(Format(t.localPosition)).Append(" rot ").Append(Format(t.localRotation.eulerAngles)).Append(" scale ").Append(Format(t.localScale)).Append(" [")
-				.Append(string.Join(", ", go.components.Where(c => !(c is Transform)).Select(c => c.GetType().Name + (c is Behaviour && !((Behaviour)c).enabled ? " (disabled)" : ""))))
+				.Append(string.Join(", ", go.components.Where(c => !(c is Transform)).Select(Detail)))
 				.Append("]\n");
 			foreach (Transform child in t.children) Describe(child, depth + 1, sb);
+		}
+
+		/// <summary>A component's name, with what the screen would show of it: off, colour, texture, shadows, text.</summary>
+		static string Detail(Component c)
+		{
+			Renderer r = c as Renderer;
+			GUIText text = c as GUIText;
+			List<string> parts = new List<string>();
+			if (c is Behaviour && !((Behaviour)c).enabled || r != null && !r.enabled || c is Collider && !((Collider)c).enabled) parts.Add("disabled");
+			if (r != null && r.sharedMaterial != null && !(r is LineRenderer))
+			{
+				Color m = r.sharedMaterial.color;
+				parts.Add("colour " + Format(new Vector3(m.r, m.g, m.b)));
+				if (r.sharedMaterial.mainTexture) parts.Add("texture " + r.sharedMaterial.mainTexture.name);
+			}
+			if (r != null && !r.castShadows) parts.Add("casts no shadow");
+			if (r != null && !r.receiveShadows) parts.Add("receives no shadow");
+			if (text != null) parts.Add("\"" + text.text + "\"");
+			return c.GetType().Name + (parts.Count > 0 ? " (" + string.Join(", ", parts) + ")" : "");
 		}
 	}
 }

@@ -65,7 +65,11 @@ public class iTween : MonoBehaviour
 		started = true;
 		switch (type)
 		{
-			case "move": from = local ? transform.localPosition : transform.position; to = Target(from, "position", false); break;
+			case "move":
+				from = local ? transform.localPosition : transform.position;
+				to = Target(from, "position", false);
+				if (args.ContainsKey("speed")) duration = (to - from).magnitude / Convert.ToSingle(args["speed"]);
+				break;
 			case "moveby": from = transform.localPosition; to = Target(from, "amount", true); break;
 			case "rotate": from = Euler; to = Target(from, "rotation", false); break;
 			case "rotateadd": local = true; from = Euler; to = Target(from, "amount", true); break;
@@ -99,7 +103,7 @@ public class iTween : MonoBehaviour
 
 	float Ease(float t)
 	{
-		EaseType? ease = args["easetype"] as EaseType?;
+		EaseType? ease = args["easetype"] is string ? (EaseType)Enum.Parse(typeof(EaseType), (string)args["easetype"], true) : args["easetype"] as EaseType?;
 		switch (ease)
 		{
 			case EaseType.linear: return t;
