@@ -199,7 +199,7 @@ public class ComponentTests : ARRun
 		Run("click 60 687");
 		Assert.Equal(5.1f, GameObject.Find("Parent").transform.localScale.x, 2);
 		Run("wait 1");
-		Assert.Contains("GUIText (\"30 fps\")", Run("tree FPS"));
+		Assert.Contains("GUIText (\"30 fps\" at (0, 0, 0))", Run("tree FPS"));
 	}
 
 	[Fact]

@@ -332,7 +332,11 @@ namespace UnityEngine
 			}
 			if (r != null && !r.castShadows) parts.Add("casts no shadow");
 			if (r != null && !r.receiveShadows) parts.Add("receives no shadow");
-			if (text != null) parts.Add("\"" + text.text + "\"");
+			if (text != null)
+			{
+				Vector3 p = text.transform.position;
+				parts.Add("\"" + text.text + "\" at " + Format(new Vector3(p.x * UnityEngine.Screen.width + text.pixelOffset.x, p.y * UnityEngine.Screen.height + text.pixelOffset.y, 0)));
+			}
 			return c.GetType().Name + (parts.Count > 0 ? " (" + string.Join(", ", parts) + ")" : "");
 		}
 	}
