@@ -71,13 +71,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool castShadows = true, receiveShadows = true;
-
-		/// <summary>Whether the object's position lies in front of the camera and on its screen.</summary>
-		public bool IsVisibleFrom(Camera camera)
-		{
-			Vector3 p = camera.WorldToScreenPoint(transform.position);
-			return p.z > 0 && p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
-		}
 		public Material[] sharedMaterials = { new Material(Shader.Find("Diffuse")) };
 
 		public Material sharedMaterial { get { return sharedMaterials.FirstOrDefault(); } set { sharedMaterials = new[] { value }; } }
