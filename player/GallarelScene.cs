@@ -240,8 +240,10 @@ public static class GallarelScene
 		Toggle("TglReset", left.transform, ui.OnToggle_Reset);
 		Button("BtnSuggestUs", right.transform, ui.OnClick_SuggestUs);
 
-		GameObject settings = Node("SettingsCanvas", null, false);
+		GameObject settings = Canvas("SettingsCanvas");
 		canvases.SettingsCanvas = settings;
+		Button("BtnSettings", canvases.PanelsCanvas.transform, canvases.OnClickSettings);
+		Button("BtnClose", settings.transform, canvases.OnCloseSettings);
 		ui.tglFastest = Toggle("TglFastest", settings.transform, ui.OnSettingsToggle_Fastest);
 		ui.tglFast = Toggle("TglFast", settings.transform, ui.OnSettingsToggle_Fast);
 		ui.tglGood = Toggle("TglGood", settings.transform, ui.OnSettingsToggle_Good);
@@ -252,6 +254,8 @@ public static class GallarelScene
 		ui.tglBasic = Toggle("TglBasic", settings.transform, ui.OnSettingsToggle_Basic);
 		ui.tglTweensOn = Toggle("TglTweensOn", settings.transform, ui.OnSettingsAnimations_On);
 		ui.tglTweensOff = Toggle("TglTweensOff", settings.transform, null);
+		Group(settings, ui.tglAdvanced, ui.tglBasic);
+		Group(settings, ui.tglTweensOn, ui.tglTweensOff);
 
 		BuildViews(mainCamera, gui, canvases, ui);
 
@@ -263,6 +267,13 @@ public static class GallarelScene
 	}
 
 	static Sprite Sprite(string name) { return new Sprite { name = name }; }
+
+	/// <summary>A ToggleGroup on the object holding the toggles, so that one of them is chosen at a time.</summary>
+	static void Group(GameObject holder, params Toggle[] toggles)
+	{
+		ToggleGroup group = holder.AddComponent<ToggleGroup>();
+		foreach (Toggle t in toggles) t.group = group;
+	}
 
 	/// <summary>The right panel's views (3D, AR, stereo), the pen's drawing tools, AR controls, capture sharing and the marker question.</summary>
 	static void BuildViews(GameObject mainCamera, GUIController gui, CanvasManager canvases, UnityUIAdapter ui)
@@ -282,16 +293,18 @@ public static class GallarelScene
 		marker.AddComponent<DefaultTrackableEventHandler>();
 
 		Transform right = canvases.RightPanel.transform;
-		ToggleGroup views = right.gameObject.AddComponent<ToggleGroup>();
 		Toggle view3D = Toggle("Tgl3DView", right, null);
 		view3D.isOn = true;
 		view3D.onValueChanged.AddListener(ui.OnToggle_3DView);
+		gui.view3D = view3D;
 		Toggle("TglARView", right, ui.OnToggle_ARView);
 		Toggle("TglStereoView", right, ui.OnToggle_Stereo3DView);
-		foreach (Toggle view in right.GetComponentsInChildren<Toggle>(true)) view.group = views;
+		Group(right.gameObject, right.GetComponentsInChildren<Toggle>(true));
 		Button("BtnPen", right, ui.OnClick_PenTool);
-		canvases.btnCapture = Node("BtnCapture", canvases.PanelsCanvas.transform);
-		canvases.BackButton = Add<Button>("BtnBack", canvases.PanelsCanvas.transform);
+		canvases.btnCapture = Button("BtnCapture", canvases.PanelsCanvas.transform, ui.OnClick_Btn_ScreenCapture).gameObject;
+		// Back to the gallery: the panels go and the subjects come.
+		canvases.BackButton = Button("BtnBack", canvases.PanelsCanvas.transform, canvases.HidePanelsCanvas);
+		canvases.BackButton.onClick.AddListener(CElabController.Instance.ShowSubjectsPanel);
 		canvases.BackButtonText = Add<Text>("Text", canvases.BackButton.transform);
 
 		GameObject markerCanvas = Canvas("MarkerCanvas");
@@ -318,7 +331,7 @@ public static class GallarelScene
 		canvases.DrawCanvas = draw;
 		ui.tglPen = Toggle("TglPen", draw.transform, ui.OnClick_Draw_RadioButton);
 		ui.tglEraser = Toggle("TglEraser", draw.transform, ui.OnClick_Erase_RadioButton);
-		Toggle("TglColor", draw.transform, ui.OnClick_Btn_Color);
+		Group(draw, ui.tglPen, ui.tglEraser, Toggle("TglColor", draw.transform, ui.OnClick_Btn_Color));
 		Button("BtnClear", draw.transform, ui.OnClick_Btn_ClearDraw);
 		Button("BtnCapture", draw.transform, ui.OnClick_Btn_ScreenCapture);
 		GameObject sizes = Node("SizePanel", draw.transform);
@@ -327,12 +340,14 @@ public static class GallarelScene
 		Button("BtnSize", draw.transform, sizeNavigator.OnClick_Size);
 		Action<bool>[] pens = { ui.OnClick_Pensize_1, ui.OnClick_Pensize_2, ui.OnClick_Pensize_3, ui.OnClick_Pensize_4, ui.OnClick_Pensize_5 };
 		for (int i = 0; i < pens.Length; i++) Toggle("TglSize" + (i + 1), sizes.transform, pens[i]);
+		Group(sizes, sizes.GetComponentsInChildren<Toggle>(true));
 		GameObject colours = Node("ColorPanel", draw.transform);
 		colours.AddComponent<Animator>();
 		ColorPanelNavigator colourNavigator = colours.AddComponent<ColorPanelNavigator>();
 		Button("BtnColorPick", draw.transform, colourNavigator.OnClick_ColorPick);
 		Action<bool>[] colors = { ui.OnClick_Color_1, ui.OnClick_Color_2, ui.OnClick_Color_3, ui.OnClick_Color_4, ui.OnClick_Color_5 };
 		for (int i = 0; i < colors.Length; i++) Toggle("TglColor" + (i + 1), colours.transform, colors[i]);
+		Group(colours, colours.GetComponentsInChildren<Toggle>(true));
 
 		GameObject sbs = Canvas("SBSGUICanvas");
 		canvases.SBSGUICanvas = sbs;

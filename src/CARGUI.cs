@@ -44,9 +44,10 @@ public class CARGUI : MonoBehaviour {
 	}
 
 	public void OnClick_ScreenCapture(){
+		bool arView = isActive;
 		TakeScreenshot();
 		// CaptureWait restores the GUI after 0.2 s while SaveImage waits for end of frame.
-		StartCoroutine(CaptureWait());
+		StartCoroutine(CaptureWait(arView));
 	}
 
 	public void StartGUI(){
@@ -56,6 +57,8 @@ public class CARGUI : MonoBehaviour {
 		}
 		// Kept for StopGUI to restore; only the x scale is read.
 		bakscale = zoomscale = target.localScale.x;
+		// The first zoom of every visit applies.
+		oldscale = 0.01f;
 		bakrotate = target.localRotation.eulerAngles;
 
 		isActive = true;
@@ -126,11 +129,16 @@ public class CARGUI : MonoBehaviour {
 		}
 	}
 
-	private IEnumerator CaptureWait() {
+	// The AR controls come back only in the AR view they were captured in.
+	private IEnumerator CaptureWait(bool arView) {
 		yield return new WaitForSeconds(0.2f);
-		isActive = true;
+		isActive = arView;
 		CWaterMarkController.Instance.EnableWaterMark(false);
-		CanvasManager.Instance.ActivateARGUICanvas();
+		if(arView){
+			CanvasManager.Instance.ActivateARGUICanvas();
+		} else {
+			CanvasManager.Instance.CyvilioOpenPanelsCanvas();
+		}
 	}
 
 }

@@ -389,6 +389,7 @@ public class CMainController : MonoBehaviour
 
 	void UndoAnalyzing ()
 	{
+		if (GUIController.Instance.ShowProductIfLocked ()) return;
 		CAnalyzing a = gameObject.GetComponent<CAnalyzing>();
 		if (a && a.isInAnalyzingMode) 
 		{

@@ -314,10 +314,12 @@ public static CanvasManager Instance;
 
 	public void ShowProductInfoCanvas(){
 		fadeInInstantly (ProductInfoCanvas, 99);
+		CElabController.Instance.ProductInfoShown = true;
 	}
 
 	public void HideProductInfoCanvas(){
 		fadeOutInstantly (ProductInfoCanvas);
+		CElabController.Instance.ProductInfoShown = false;
 	}
 
 	public void ShowIntroCanvas(){

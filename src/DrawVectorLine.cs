@@ -443,8 +443,8 @@ public class DrawVectorLine : MonoBehaviour {
 		for (int i = 0; i < childLines.Count; i++)
 		{
 			VectorLine obj = childLines[i];
-			VectorLine.Destroy(ref obj, obj.vectorObject);
 			vLines.Remove(obj);
+			VectorLine.Destroy(ref obj, obj.vectorObject);
 		}
 
 

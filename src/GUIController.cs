@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// The viewer's hub on "Main Camera": its cameras, its mode and the paths the tools read. It starts
@@ -41,6 +42,8 @@ public class GUIController : MonoBehaviour
 	public string ContentDir = string.Empty;
 	public string ModelNameToLoad = string.Empty;
 	public bool IsAnimatedModel = false;
+	// The right panel's 3D view toggle, chosen again when stereo is turned off.
+	public Toggle view3D;
 
 	// The drawing tool: pen or eraser, the pen's colour and size, and the strokes drawn.
 	private bool eraserSelected = false;
@@ -92,6 +95,8 @@ public class GUIController : MonoBehaviour
 		}
 
 		IOManager.FlushObjects();
+		CStore.Init();
+		DrawVectorLine.Instance.OnModelUnloaded();
 		if (ProjectAssetBundle != null) {
 			ProjectAssetBundle.Unload(false);
 		}
@@ -108,8 +113,9 @@ public class GUIController : MonoBehaviour
 		ProjectManager.CurrentProject.StepList.Add(step);
 
 		LanguageManager.Instance.LoadModelResources(modelName);
-		// The viewer takes the new model as its target when it is enabled again.
+		// The viewer takes the new model as its target when it is enabled again, in rotate mode.
 		mainController.enabled = false;
+		mainController.activeAction = mainController.last_action = CMainController.ActionMode.ROTATE;
 		mainController.enabled = true;
 		CanvasManager.Instance.ShowPanelsCanvas();
 	}
@@ -145,17 +151,25 @@ public class GUIController : MonoBehaviour
 	public AnimationClip GetPeelUndoAnimationClip() { return GetAnimationClipNamed(PEEL_UNDO_CLIP); }
 
 	/// <summary>
-	/// Gives every see-through part its own materials back, through the opaque mode's component; one
-	/// made for this goes once its fades are done.
+	/// Gives every see-through part its own materials back, through a component of its own on the tool
+	/// handler, where no change of mode destroys it before its fades are done; it goes after them.
 	/// </summary>
 	public void MakeAllOpaque()
 	{
-		COpacity opacity = mainController.GetComponent<COpacity>();
-		if (opacity == null) {
-			opacity = mainController.gameObject.AddComponent<COpacity>();
-			Destroy(opacity, 0.5f);
-		}
+		COpacity opacity = guihandler.gameObject.AddComponent<COpacity>();
+		Destroy(opacity, 0.5f);
 		opacity.MakeAllOpaque();
+	}
+
+	/// <summary>
+	/// A model that is neither free nor paid for shows the product screen instead of using a tool.
+	/// </summary>
+	public bool ShowProductIfLocked()
+	{
+		if (InteractivityLocked) {
+			CanvasManager.Instance.ShowProductInfoCanvas();
+		}
+		return InteractivityLocked;
 	}
 
 	/// <summary>
@@ -192,6 +206,9 @@ public class GUIController : MonoBehaviour
 	/// </summary>
 	void OnClicked_BB_Titles()
 	{
+		if (ShowProductIfLocked()) {
+			return;
+		}
 		mainController.activeAction = CMainController.ActionMode.TITLES;
 		HelpPanelController.Instance.ShowTouchDragHelp(HelpPanelController.TAG_TITLE);
 	}
@@ -212,15 +229,30 @@ public class GUIController : MonoBehaviour
 		if (selectedMode == EnumSelectionMode.SBSMode) {
 			stop_stereo_sbs();
 		}
-		if (selectedMode == EnumSelectionMode.ARMode) {
-			CARGUI.Instance.StopGUI();
-			ARCamera.gameObject.SetActive(false);
-			mainController.target.SetParent(null, false);
-			foreach (Renderer r in mainController.target.GetComponentsInChildren<Renderer>(true)) {
-				r.enabled = true;
-			}
-		}
+		LeaveAR();
 		selectedMode = EnumSelectionMode.ThreeDMode;
+		mainCamera.enabled = true;
+		tbOrbit.enabled = true;
+	}
+
+	/// <summary>
+	/// In AR, takes the model off the marker with every part shown and tappable again, and stops the
+	/// AR camera and its controls for the main camera.
+	/// </summary>
+	void LeaveAR()
+	{
+		if (selectedMode != EnumSelectionMode.ARMode) {
+			return;
+		}
+		CARGUI.Instance.StopGUI();
+		ARCamera.gameObject.SetActive(false);
+		mainController.target.SetParent(null, false);
+		foreach (Renderer r in mainController.target.GetComponentsInChildren<Renderer>(true)) {
+			r.enabled = true;
+		}
+		foreach (Collider c in mainController.target.GetComponentsInChildren<Collider>(true)) {
+			c.enabled = true;
+		}
 		mainCamera.enabled = true;
 		tbOrbit.enabled = true;
 	}
@@ -258,6 +290,7 @@ public class GUIController : MonoBehaviour
 
 	void start_stereo_sbs()
 	{
+		LeaveAR();
 		selectedMode = EnumSelectionMode.SBSMode;
 		CanvasManager.Instance.ShowSBSGUICanvas();
 		CanvasManager.Instance.ShowSBSHelpCanvas();
@@ -268,6 +301,7 @@ public class GUIController : MonoBehaviour
 		selectedMode = EnumSelectionMode.ThreeDMode;
 		CanvasManager.Instance.HideSBSGUICanvas();
 		CanvasManager.Instance.HideSBSHelpCanvas();
+		view3D.isOn = true;
 	}
 
 	#endregion
@@ -318,9 +352,20 @@ public class GUIController : MonoBehaviour
 		strokes.Clear();
 	}
 
+	/// <summary>
+	/// Captures the view without the pen's tools, which come back with the rest of the GUI.
+	/// </summary>
 	void OnClicked_Btn_ScreenCapture()
 	{
+		CanvasManager.Instance.EnableDrawCanvas(false);
 		CARGUI.Instance.OnClick_ScreenCapture();
+		StartCoroutine(ShowDrawCanvasAfterCapture());
+	}
+
+	IEnumerator ShowDrawCanvasAfterCapture()
+	{
+		yield return new WaitForSeconds(0.2f);
+		CanvasManager.Instance.EnableDrawCanvas(IsInDrawingMode);
 	}
 
 	/// <summary>

@@ -20,8 +20,9 @@ public abstract class GalleryRun : PlayerRun
 	/// <summary>Starts the gallery after its first run, and waits for the home screen.</summary>
 	protected void StartGallery()
 	{
-		// A new process starts with no model open; the tests share one.
+		// A new process starts with no model open and tweens on; the tests share one.
 		GUIController.ProjectAssetBundle = null;
+		CTools.SetActivityTweensEnabled(true);
 		Player.Start(string.Empty);
 		PlayerPrefs.SetInt(Constants.KEY_FIRST_RUN, 1);
 		Run("quit");
@@ -41,6 +42,13 @@ public abstract class GalleryRun : PlayerRun
 	{
 		return GameObject.Find("/MenuCanvas/ModelsPanel/ModelsScrollView/Content").GetComponentsInChildren<Text>(false)
 			.Where(t => t.name == "TextTitle").Select(t => t.text).ToArray();
+	}
+
+	/// <summary>The caption lines that the titles tool keeps drawing.</summary>
+	protected static int CaptionLines()
+	{
+		return ((System.Collections.IList)typeof(DrawVectorLine).GetField("vLines", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.GetValue(DrawVectorLine.Instance)).Count;
 	}
 
 	protected static void OpenSubject(int n)

@@ -255,13 +255,12 @@ public class GalleryTests : GalleryRun
 	public void TheBackKeyClosesTheProductScreenElseQuits()
 	{
 		StartGallery();
-		CanvasManager.Instance.ShowProductInfoCanvas();
-		CElabController.Instance.ProductInfoShown = true;
-		Run("key Escape");
+		OpenSubject(1);
+		Run("button /MenuCanvas/ModelsPanel/BtnUnlock", "key Escape");
 		Assert.Null(GameObject.Find("/ProductInfoCanvas"));
 		Assert.False(Player.HasQuit);
 
-		Run("key Escape");
+		Run("button /MenuCanvas/ModelsPanel/BtnUnlock", "button /ProductInfoCanvas/BtnClose", "key Escape");
 		Assert.True(Player.HasQuit);
 	}
 

@@ -64,6 +64,7 @@ public class TitleTests : GalleryRun
 		Assert.Null(Part("Atrium").FindChild("NewVectorLine"));
 		Assert.NotNull(GameObject.Find("/Main Camera/Theme1_Title_u"));
 		Assert.Single(Captions(Part("Ventricle")));
+		Assert.Equal(1, CaptionLines());
 
 		Run("button /PanelsCanvas/LeftPanel/BtnTitleUndo", "frames 1");
 		Assert.Empty(Captions(Part("Ventricle")));

@@ -139,6 +139,57 @@ public class ViewerTests : GalleryRun
 		Assert.Equal(1f, Part("Atrium").renderer.material.color.a, 3);
 		Assert.Equal(new Vector3(0, 0, -10), Camera.main.transform.position);
 		Assert.Equal(CMainController.ActionMode.ROTATE, Main.activeAction);
+
+		Tool("TglGlassy");
+		Run("click " + At(Part("Atrium").position));
+		Assert.Equal(0.3f, Part("Atrium").renderer.material.color.a, 3);
+		Run("quit");
+	}
+
+	[Fact]
+	public void ALockedModelOrbitsAndItsToolsShowTheProductScreen()
+	{
+		StartGallery();
+		OpenSubject(1);
+		Run("button /MenuCanvas/ModelsPanel/ModelsScrollView/Content/ModelButton(Clone)[3]");
+		WaitUntil(() => GameObject.Find("/Lungs") != null && Main.enabled);
+		Run("drag 1000 100 1100 100");
+		Assert.NotEqual(new Vector3(0, 0, -10), Camera.main.transform.position);
+
+		foreach (string tool in new[] { "toggle /PanelsCanvas/LeftPanel/TglGlassy on", "toggle /PanelsCanvas/LeftPanel/TglTitle on", "button /PanelsCanvas/LeftPanel/BtnAnalyzeUndo" })
+		{
+			Run(tool, "frames 2");
+			Assert.NotNull(GameObject.Find("/ProductInfoCanvas"));
+			Run("button /ProductInfoCanvas/BtnClose");
+		}
+		Assert.Equal(CMainController.ActionMode.ROTATE, Main.activeAction);
+		Assert.Null(Main.GetComponent<CTransparency>());
+		Run("quit");
+	}
+
+	[Fact]
+	public void BackToTheGalleryOpensASecondModelWithItsToolsAndNothingOfTheFirst()
+	{
+		OpenHeart();
+		Tool("TglGlassy");
+		Run("click " + At(Part("Atrium").position));
+		Tool("TglTitle");
+		Run("drag " + At(Part("Aorta").position) + " " + At(Part("Aorta").position + new Vector3(1.5f, 0.3f, 0)));
+		Run("toggle /PanelsCanvas/LeftPanel/TglTakeApart on", "frames 2", "button /PanelsCanvas/BtnBack", "wait 1");
+		Assert.Equal("SubjectsPanelShow", GameObject.Find("/MenuCanvas/SubjectsPanel").GetComponent<Animator>().state);
+		Assert.Null(GameObject.Find("/PanelsCanvas"));
+
+		Run("button /MenuCanvas/SubjectsPanel/Content/SubjectButton(Clone)[1]", "wait 1", "button /MenuCanvas/ModelsPanel/ModelsScrollView/Content/ModelButton(Clone)[2]");
+		WaitUntil(() => GameObject.Find("/Brain") != null && Main.enabled);
+		Run("frames 2");
+		Assert.Equal(CMainController.ActionMode.ROTATE, Main.activeAction);
+		Assert.Empty(CStore.MaterialData.Keys.Cast<GameObject>());
+		Assert.Equal(0, CaptionLines());
+		Run("toggle /PanelsCanvas/LeftPanel/TglTakeApart off", "toggle /PanelsCanvas/LeftPanel/TglTakeApart on", "frames 2");
+		Transform cerebrum = GameObject.Find("/Brain").transform.FindChild("Cerebrum");
+		Run("drag " + At(cerebrum.position) + " " + At(cerebrum.position + new Vector3(2, 0, 0)));
+		Assert.InRange(cerebrum.localPosition.x, 1.5f, 2.5f);
+		Assert.Equal(new Vector3(0, 0, -10), Camera.main.transform.position);
 		Run("quit");
 	}
 

@@ -88,6 +88,54 @@ public class ViewsTests : GalleryRun
 	}
 
 	[Fact]
+	public void EveryARVisitsFirstZoomInApplies()
+	{
+		OpenHeart();
+		for (int visit = 0; visit < 3; visit++)
+		{
+			View("TglARView");
+			Run("button /MarkerCanvas/BtnNo", "button /ARGUICanvas/BtnZoomIn");
+			Assert.Equal(1.025f, Heart.localScale.x, 3);
+			View("Tgl3DView");
+		}
+		Run("quit");
+	}
+
+	[Fact]
+	public void StereoFromARLeavesARAndSBSOffGoesBackTo3D()
+	{
+		OpenHeart();
+		View("TglARView");
+		Run("button /MarkerCanvas/BtnYes", "wait 0.6", "track GallarelMarker found", "track GallarelMarker lost");
+		View("TglStereoView");
+		Assert.False(Shown("/ARCamera") || Shown("/ARGUICanvas"));
+		Assert.Null(Heart.parent);
+
+		Run("button /SBSGUICanvas/Panel/BtnSBSOff", "wait 1");
+		Assert.True(GameObject.Find("/PanelsCanvas/RightPanel/Tgl3DView").GetComponent<Toggle>().isOn);
+		Assert.True(Heart.GetComponentsInChildren<Collider>(true).All(c => c.enabled) && Gui.mainCamera.enabled);
+		View("TglStereoView");
+		Assert.Equal(GUIController.EnumSelectionMode.SBSMode, Gui.selectedMode);
+		Run("quit");
+	}
+
+	[Fact]
+	public void ACaptureFromThePenOr3DLeavesThePenToolsOutAndTheARControlsOff()
+	{
+		OpenHeart();
+		Run("button /PanelsCanvas/RightPanel/BtnPen", "wait 1", "button /DrawCanvas/BtnCapture", "frames 1");
+		Assert.Contains("texture \"WaterMark\"", Player.Screen());
+		Assert.False(Shown("/DrawCanvas"));
+		Run("wait 0.5");
+		Assert.True(Shown("/DrawCanvas") && !Shown("/ARGUICanvas"));
+
+		Run("dialog 1", "button /PanelsCanvas/RightPanel/BtnPen", "wait 1", "button /PanelsCanvas/BtnCapture", "wait 0.5");
+		Assert.Contains("dialog: Share: Share this image with friends?", Player.Screen());
+		Assert.False(Shown("/DrawCanvas") || Shown("/ARGUICanvas"));
+		Run("quit");
+	}
+
+	[Fact]
 	public void ACaptureIsSavedSharedAndUploaded()
 	{
 		Environment_Location("18.5,73.8");
@@ -163,6 +211,10 @@ public class ViewsTests : GalleryRun
 
 		Run("drag 100 500 300 500", "toggle /DrawCanvas/TglEraser on", "drag 200 50 200 150");
 		Assert.Single(UnityEngine.Engine.objects, g => g.name == "Stroke");
+		Run("toggle /DrawCanvas/TglPen on", "toggle /DrawCanvas/SizePanel/TglSize1 on", "drag 100 600 300 600");
+		Assert.Equal(0.01f, UnityEngine.Engine.objects.Last(g => g.name == "Stroke").GetComponent<LineRenderer>().startWidth, 3);
+		Run("toggle /DrawCanvas/SizePanel/TglSize5 on", "drag 100 650 300 650");
+		Assert.Equal(0.2f, UnityEngine.Engine.objects.Last(g => g.name == "Stroke").GetComponent<LineRenderer>().startWidth, 3);
 		Run("button /DrawCanvas/BtnClear", "frames 1");
 		Assert.Null(GameObject.Find("/Stroke"));
 
@@ -179,21 +231,25 @@ public class ViewsTests : GalleryRun
 	}
 
 	[Fact]
-	public void SettingsTogglesShowAndSetTheRenderPathAndTweens()
+	public void SettingsOpenFromThePanelsAndTheirPairsSetTheRenderPathAndTweens()
 	{
 		OpenHeart();
-		Assert.True(GameObject.Find("Main Camera").GetComponent<UnityUIAdapter>().tglTweensOn.isOn);
-		Assert.True(GameObject.Find("Main Camera").GetComponent<UnityUIAdapter>().tglAdvanced.isOn);
-		UnityUIAdapter ui = GameObject.Find("Main Camera").GetComponent<UnityUIAdapter>();
-		ui.tglBasic.isOn = true;
+		Run("button /PanelsCanvas/BtnSettings", "wait 1");
+		Assert.True(GameObject.Find("/SettingsCanvas/TglTweensOn").GetComponent<Toggle>().isOn);
+		Assert.True(GameObject.Find("/SettingsCanvas/TglAdvanced").GetComponent<Toggle>().isOn);
+		Run("toggle /SettingsCanvas/TglBasic on");
 		Assert.Equal(RenderingPath.VertexLit, Gui.mainCamera.renderingPath);
-		ui.tglAdvanced.isOn = false;
-		ui.tglAdvanced.isOn = true;
+		Run("toggle /SettingsCanvas/TglAdvanced on");
 		Assert.Equal(RenderingPath.Forward, Gui.mainCamera.renderingPath);
-		ui.tglTweensOn.isOn = false;
+		Run("toggle /SettingsCanvas/TglTweensOff on");
 		Assert.False(CTools.ActivityTweensEnabled());
-		ui.tglTweensOn.isOn = true;
-		Assert.True(CTools.ActivityTweensEnabled());
+
+		Run("button /SettingsCanvas/BtnClose", "wait 1");
+		Assert.True(Shown("/PanelsCanvas") && !Shown("/SettingsCanvas"));
+		Run("toggle /PanelsCanvas/LeftPanel/TglHide on", "frames 2");
+		Vector3 aorta = Camera.main.WorldToScreenPoint(Heart.FindChild("Aorta").position);
+		Run(string.Format("click {0:0} {1:0}", aorta.x, Screen.height - aorta.y));
+		Assert.False(Heart.FindChild("Aorta").gameObject.activeInHierarchy);
 		Run("quit");
 	}
 

@@ -327,9 +327,10 @@ namespace UnityEngine
 			if (r != null && r.sharedMaterial != null && !(r is LineRenderer))
 			{
 				Color m = r.sharedMaterial.color;
-				parts.Add("colour " + Format(new Vector3(m.r, m.g, m.b)));
+				parts.Add("colour " + Format(new Vector3(m.r, m.g, m.b)) + (m.a < 1 ? " alpha " + m.a.ToString("0.##", CultureInfo.InvariantCulture) : ""));
 				if (r.sharedMaterial.mainTexture) parts.Add("texture " + r.sharedMaterial.mainTexture.name);
 			}
+			if (r is LineRenderer) parts.Add("width " + ((LineRenderer)r).startWidth.ToString("0.###", CultureInfo.InvariantCulture));
 			if (r != null && !r.castShadows) parts.Add("casts no shadow");
 			if (r != null && !r.receiveShadows) parts.Add("receives no shadow");
 			if (text != null)
