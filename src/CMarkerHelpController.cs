@@ -38,19 +38,30 @@ public class CMarkerHelpController : MonoBehaviour
 		showHelpButton = true;
 	}
 
+	/// <summary>
+	/// Closes the help: the Help button's second press, and a presentation as it starts.
+	/// </summary>
 	public void OnClick_BtnHelp()
 	{
-		showHelp = !showHelp;
+		showHelp = false;
 	}
 
 	void OnGUI()
 	{
+		// While a capture hides the GUI, the marker help is not drawn either.
+		if (!Settings.Instance.ShowGUI) {
+			return;
+		}
 		CTools.VirtualScreenScale();
 		if (showInfo || showHelp) {
 			GUI.Label(new Rect(460, 400, 1000, 120), markerInfo);
 		}
 		if (showHelpButton && GUI.Button(new Rect(1780, 20, 120, 74), "Help")) {
-			OnClick_BtnHelp();
+			if (showHelp) {
+				OnClick_BtnHelp();
+			} else {
+				showHelp = true;
+			}
 		}
 	}
 }

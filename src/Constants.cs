@@ -1,10 +1,6 @@
-using System;
-using System.IO;
-
 /// <summary>
-/// PlayerPrefs keys, URLs and names shared by the apps. The content key and IV are not kept here:
-/// they are read from the file that CONTENT_KEY_FILE names (key, then IV, one base64 line each),
-/// and stay empty without it.
+/// PlayerPrefs keys, URLs and names shared by the apps. The content key and IV are the app's own and
+/// not part of these scripts: they hold none, and without them decrypting fails.
 /// </summary>
 public static class Constants
 {
@@ -49,15 +45,6 @@ public static class Constants
 	public const string URL_UPLOAD_IMAGE = "http://server.example/digi/upload_image.php";
 	public const string URL_FACEBOOK_SMARTUR3D = "http://server.example/digi/facebook.php";
 
-	public static byte[] miftha = ReadContentKey(0);
-	public static byte[] tawla = ReadContentKey(1);
-
-	static byte[] ReadContentKey(int line)
-	{
-		string path = Environment.GetEnvironmentVariable("CONTENT_KEY_FILE");
-		if (string.IsNullOrEmpty(path) || !File.Exists(path))
-			return new byte[0];
-		string[] lines = File.ReadAllLines(path);
-		return lines.Length > line ? Convert.FromBase64String(lines[line].Trim()) : new byte[0];
-	}
+	public static byte[] miftha = new byte[0];
+	public static byte[] tawla = new byte[0];
 }

@@ -27,6 +27,20 @@ public class ARViewerTests : ARRun
 	}
 
 	[Fact]
+	public void AModelsComponentGetsTheBundlesOtherObjectsAsPrefabs()
+	{
+		string content = Path.Combine(DataFolder, "content") + "/";
+		Directory.CreateDirectory(content);
+		File.WriteAllText(content + "Lab.unity3d", "{\"mainAsset\":\"Lab\",\"assets\":{\"Lab\":{\"name\":\"Lab\",\"components\":[{\"type\":\"ShowMagalyaan\","
+			+ "\"irisYaan1\":\"Wall1\",\"irisYaan2\":\"Wall6x6\",\"parent\":\"./Holder\"}],\"children\":[{\"name\":\"Holder\"}]},"
+			+ "\"Wall1\":{\"name\":\"Wall1\"},\"Wall6x6\":{\"name\":\"Wall6x6\"}}}");
+		StartViewer("Lab", content: content);
+		Run("press NoARModeBtn", "frames 2", "press Wall1", "frames 1");
+		Assert.Equal(0.04f, GameObject.Find("ARObject/Lab(Clone)/Holder/Wall1(Clone)").transform.localScale.x, 3);
+		Run("quit");
+	}
+
+	[Fact]
 	public void AModelNotInTheFolderEndsInTheLoadError()
 	{
 		StartViewer(model: "Kidney");

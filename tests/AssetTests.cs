@@ -140,7 +140,7 @@ public class AssetTests : GalleryRun
 		Run("quit");
 	}
 
-	/// <summary>A content key of the test's own, in the two fields a start reads from CONTENT_KEY_FILE; without it they are empty.</summary>
+	/// <summary>A content key of the test's own, in the two fields that otherwise hold none.</summary>
 	static void UseContentKey(bool withKey)
 	{
 		using (Aes aes = Aes.Create())
@@ -177,6 +177,28 @@ public class AssetTests : GalleryRun
 		}
 		Assert.ThrowsAny<Exception>(() => new SubjectsDownloader().LoadSubjects());
 		Run("quit");
+	}
+
+	[Fact]
+	public void NoSettingGivesTheContentKey()
+	{
+		string keyFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".key");
+		File.WriteAllLines(keyFile, new[] { Convert.ToBase64String(new byte[32]), Convert.ToBase64String(new byte[16]) });
+		Environment.SetEnvironmentVariable("CONTENT_KEY_FILE", keyFile);
+		// The app's classes as a new start makes them, with the setting in its environment.
+		var start = new System.Runtime.Loader.AssemblyLoadContext("start", true);
+		try
+		{
+			Type constants = start.LoadFromAssemblyPath(typeof(Constants).Assembly.Location).GetType("Constants");
+			Assert.Empty((byte[])constants.GetField("miftha").GetValue(null));
+			Assert.Empty((byte[])constants.GetField("tawla").GetValue(null));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("CONTENT_KEY_FILE", null);
+			start.Unload();
+			File.Delete(keyFile);
+		}
 	}
 
 	[Fact]

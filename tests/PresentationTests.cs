@@ -57,6 +57,21 @@ public class PresentationTests : ARRun
 	}
 
 	[Fact]
+	public void APresentationClosesTheMarkerHelpThatHelpOpens()
+	{
+		StartManual();
+		Run("press Help", "frames 1");
+		Assert.Contains("Heart marker", Player.Screen());
+		Run("press PresentationBtn", "frames 2");
+		Assert.DoesNotContain("Heart marker", Player.Screen());
+		Run("press PresentationBtnActive", "frames 2", "press PresentationBtn", "frames 2");
+		Assert.DoesNotContain("Heart marker", Player.Screen());
+		Run("press Help", "frames 1", "press Help", "frames 1");
+		Assert.DoesNotContain("Heart marker", Player.Screen());
+		Run("quit");
+	}
+
+	[Fact]
 	public void InARThePresentationIsOfferedOnlyOnTheMarker()
 	{
 		StartViewer();
@@ -139,12 +154,15 @@ public class PresentationTests : ARRun
 		Run("quit");
 	}
 
-	/// <summary>A capture answered with button N of the share dialog.</summary>
+	/// <summary>A capture answered with button N of the share dialog; nothing but the watermark is drawn in it.</summary>
 	void Capture(int answer)
 	{
 		Run("press CaptureBtn", "frames 2");
-		Assert.Contains("texture \"WaterMark\"", Player.Screen());
-		Assert.DoesNotContain("CaptureBtn", Player.Screen());
+		string capture = Player.Screen();
+		Assert.Contains("texture \"WaterMark\"", capture);
+		Assert.DoesNotContain("CaptureBtn", capture);
+		Assert.DoesNotContain("Help", capture);
+		Assert.DoesNotContain("Heart marker", capture);
 		Run("wait 0.5");
 		Assert.Contains("dialog: Share: Share this image with friends?", Player.Screen());
 		Run("dialog " + answer, "frames 2");
@@ -156,6 +174,9 @@ public class PresentationTests : ARRun
 		StartManual();
 		Capture(1);
 		Assert.Equal("AR_Animals", Application.loadedLevelName);
+		Assert.Contains("button \"Help\"", Player.Screen());
+		Run("press OptionsBtn", "press ARBtn", "frames 2");
+		Assert.Contains("Heart marker", Player.Screen());
 		Capture(0);
 		string path = PlayerPrefs.GetString(Constants.KEY_CAPTURE_PATH, "");
 		Assert.StartsWith(Path.Combine(DataFolder, "gallery", "Smartur3D"), path);

@@ -41,6 +41,7 @@ public class TitleTests : GalleryRun
 		Caption(Part("Atrium"));
 
 		Assert.Equal(new[] { "Atrium" }, Captions(Part("Atrium")));
+		Assert.Contains("TextMesh (\"Atrium\")", Run("tree Heart"));
 		Transform line = Part("Atrium").FindChild("NewVectorLine");
 		Assert.Equal("VectorLine-Title", line.tag);
 		Assert.DoesNotContain("BtnTouchDragHint", Player.Screen());

@@ -136,6 +136,18 @@ public class ViewsTests : GalleryRun
 	}
 
 	[Fact]
+	public void AnErrorInAButtonsHandlerIsLoggedAndTheRunGoesOn()
+	{
+		OpenHeart();
+		// The AR controls in the 3D view, where zoom has no target.
+		CanvasManager.Instance.ARGUICanvas.SetActive(true);
+		Run("button /ARGUICanvas/BtnZoomIn", "button /PanelsCanvas/RightPanel/BtnSuggestUs");
+		Assert.Contains(Player.Log, l => l.StartsWith("exception: NullReferenceException"));
+		Assert.Equal("Suggest a model", Text("/FeedbackCanvas/Title"));
+		Run("quit");
+	}
+
+	[Fact]
 	public void ACaptureIsSavedSharedAndUploaded()
 	{
 		Environment_Location("18.5,73.8");

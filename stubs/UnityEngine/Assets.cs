@@ -254,8 +254,10 @@ namespace UnityEngine
 			GameObject go = MakeTree(e, parent);
 			if (parent == null)
 			{
-				foreach (KeyValuePair<Component, JsonProperty> p in pending.ToArray()) Assign(p.Key, p.Value);
+				// A field that names another GameObject asset loads it here with pending lists of its own.
+				KeyValuePair<Component, JsonProperty>[] own = pending.ToArray();
 				pending.Clear();
+				foreach (KeyValuePair<Component, JsonProperty> p in own) Assign(p.Key, p.Value);
 			}
 			return go;
 		}

@@ -157,12 +157,12 @@ namespace UnityEngine
 						break;
 					case "button":
 						UI.Button button = Active<UI.Button>(w[1], output);
-						if (button != null) button.onClick.Invoke();
+						if (button != null) Handle(button.onClick.Invoke);
 						OverUI();
 						break;
 					case "toggle":
 						UI.Toggle toggle = Active<UI.Toggle>(w[1], output);
-						if (toggle != null) toggle.isOn = w[2] == "on";
+						if (toggle != null) Handle(() => toggle.isOn = w[2] == "on");
 						OverUI();
 						break;
 					case "type" when w[1].StartsWith("#"):
@@ -237,6 +237,19 @@ namespace UnityEngine
 		static string Line(string message) { return message == null ? string.Empty : message + "\n"; }
 
 		/// <summary>A frame with the pointer on the uGUI object the command reached.</summary>
+		/// <summary>A uGUI event reaching its handlers: an exception is logged, as Unity does, and the run goes on.</summary>
+		static void Handle(Action uiEvent)
+		{
+			try
+			{
+				uiEvent();
+			}
+			catch (Exception e)
+			{
+				Debug.LogException(e);
+			}
+		}
+
 		static void OverUI()
 		{
 			EventSystems.EventSystem.pointerOverUI = true;
@@ -333,6 +346,7 @@ namespace UnityEngine
 			if (r is LineRenderer) parts.Add("width " + ((LineRenderer)r).startWidth.ToString("0.###", CultureInfo.InvariantCulture));
 			if (r != null && !r.castShadows) parts.Add("casts no shadow");
 			if (r != null && !r.receiveShadows) parts.Add("receives no shadow");
+			if (c is TextMesh) parts.Add("\"" + ((TextMesh)c).text + "\"");
 			if (text != null)
 			{
 				Vector3 p = text.transform.position;
