@@ -231,8 +231,6 @@ public class GUIController : MonoBehaviour
 		}
 		LeaveAR();
 		selectedMode = EnumSelectionMode.ThreeDMode;
-		mainCamera.enabled = true;
-		tbOrbit.enabled = true;
 	}
 
 	/// <summary>
