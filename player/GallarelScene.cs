@@ -302,8 +302,9 @@ public static class GallarelScene
 		Group(right.gameObject, right.GetComponentsInChildren<Toggle>(true));
 		Button("BtnPen", right, ui.OnClick_PenTool);
 		canvases.btnCapture = Button("BtnCapture", canvases.PanelsCanvas.transform, ui.OnClick_Btn_ScreenCapture).gameObject;
-		// Back to the gallery: the panels go and the subjects come.
-		canvases.BackButton = Button("BtnBack", canvases.PanelsCanvas.transform, canvases.HidePanelsCanvas);
+		// Back to the gallery: the 3D view is chosen while the panels are shown, the panels go and the subjects come.
+		canvases.BackButton = Button("BtnBack", canvases.PanelsCanvas.transform, () => view3D.isOn = true);
+		canvases.BackButton.onClick.AddListener(canvases.HidePanelsCanvas);
 		canvases.BackButton.onClick.AddListener(CElabController.Instance.ShowSubjectsPanel);
 		canvases.BackButtonText = Add<Text>("Text", canvases.BackButton.transform);
 
@@ -314,7 +315,8 @@ public static class GallarelScene
 
 		GameObject arGui = Canvas("ARGUICanvas");
 		canvases.ARGUICanvas = arGui;
-		CARGUI controls = arGui.AddComponent<CARGUI>();
+		// On an object that stays active: a capture hides this canvas while its coroutines run.
+		CARGUI controls = canvases.gameObject.AddComponent<CARGUI>();
 		Button("BtnZoomIn", arGui.transform, controls.OnClick_ZoomIn);
 		Button("BtnZoomOut", arGui.transform, controls.OnClick_ZoomOut);
 		Button("BtnRotate", arGui.transform, controls.RotateTargetObject);

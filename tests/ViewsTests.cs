@@ -49,6 +49,25 @@ public class ViewsTests : GalleryRun
 	}
 
 	[Fact]
+	public void BackFromTheARViewOpensTheNextModelIn3DAndARPutsThatOneOnTheMarker()
+	{
+		OpenHeart();
+		View("TglARView");
+		Run("button /MarkerCanvas/BtnYes", "wait 0.6", "track GallarelMarker found", "button /PanelsCanvas/BtnBack", "wait 1",
+			"button /MenuCanvas/SubjectsPanel/Content/SubjectButton(Clone)[1]", "wait 1", "button /MenuCanvas/ModelsPanel/ModelsScrollView/Content/ModelButton(Clone)[2]");
+		WaitUntil(() => GameObject.Find("/Brain") != null && Gui.mainController.enabled);
+		Run("frames 2");
+		Assert.Equal(GUIController.EnumSelectionMode.ThreeDMode, Gui.selectedMode);
+		Assert.False(Shown("/ARCamera") || Shown("/ARGUICanvas"));
+		Assert.True(Gui.view3D.isOn && Gui.mainCamera.enabled && Gui.tbOrbit.enabled);
+
+		View("TglARView");
+		Run("button /MarkerCanvas/BtnYes", "wait 0.6", "track GallarelMarker found", "button /ARGUICanvas/BtnZoomIn");
+		Assert.Equal(1.025f, GameObject.Find("/ImageTarget/Brain").transform.localScale.x, 3);
+		Run("quit");
+	}
+
+	[Fact]
 	public void WithoutTheMarkerTheARCameraOrbitsAndAQuickAnswerKeepsThePanels()
 	{
 		OpenHeart();

@@ -178,6 +178,11 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
+			if (!owner.gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
+				return null;
+			}
 			Coroutine co = new Coroutine { owner = owner, routine = routine };
 			coroutines.Add(co);
 			Step(co);

@@ -236,7 +236,6 @@ namespace UnityEngine
 
 		static string Line(string message) { return message == null ? string.Empty : message + "\n"; }
 
-		/// <summary>A frame with the pointer on the uGUI object the command reached.</summary>
 		/// <summary>A uGUI event reaching its handlers: an exception is logged, as Unity does, and the run goes on.</summary>
 		static void Handle(Action uiEvent)
 		{
@@ -250,6 +249,7 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>A frame with the pointer on the uGUI object the command reached.</summary>
 		static void OverUI()
 		{
 			EventSystems.EventSystem.pointerOverUI = true;
