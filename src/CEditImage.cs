@@ -113,6 +113,7 @@ public class CEditImage : MonoBehaviour {
 
 		//hide the preloader
 		MNP.HidePreloader ();
+		if (!string.IsNullOrEmpty (url.error)) new MobileNativeMessage ("Error", url.error);
 
 		Debug.Log ("---------------onUploadImage()-WWW RESPONSE: " + url.text);
 	}

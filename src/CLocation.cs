@@ -87,12 +87,14 @@ public class CLocation : MonoBehaviour
 		// A timeout reports failure and keeps no location.
 		if (maxWait < 1)
 		{
+			Input.location.Stop();
 			result(false);
 			yield break;
 		}
 		// Only Failed updates status; other outcomes leave it unchanged.
 		if (Input.location.status == LocationServiceStatus.Failed)
 		{
+			Input.location.Stop();
 			result(false);
 			this.status = LocationServiceStatus.Failed;
 			yield break;

@@ -84,6 +84,11 @@ public class FeedbackController : MonoBehaviour
         yield return www;
 
         MNP.HidePreloader();
+        if (!string.IsNullOrEmpty(www.error))
+        {
+            new MobileNativeMessage("Error", www.error);
+            yield break;
+        }
         yield return new WaitForSeconds(0.2f);
 
 		OnClick_Cancel ();

@@ -21,7 +21,7 @@ public sealed class IOManager : MonoBehaviour
 	#region Public Methods
 	/// <summary>
 	/// Reuses a manager already in the scene. Otherwise it creates one that survives scene loads.
-	/// Only a newly created manager runs Initialize to get its empty table.
+	/// Either runs Initialize to get its empty table.
 	/// </summary>
 	public static IOManager Instance {
 		get {
@@ -37,8 +37,8 @@ public sealed class IOManager : MonoBehaviour
 					
 					DontDestroyOnLoad(obj);
 					
-					_instance.Initialize();
 				}
+				_instance.Initialize();
 			}
 			
 			return _instance;

@@ -30,8 +30,8 @@ public class LanguageManager : MonoBehaviour
                     GameObject obj = new GameObject("__LanguageManager");
                     _instance = obj.AddComponent<LanguageManager>();
                     DontDestroyOnLoad(obj);
-                    _instance.Initialize();
                 }
+                _instance.Initialize();
             }
             return _instance;
         }

@@ -41,8 +41,8 @@ public class CLocalResources
             lo.title = ex.Message;
         }
 
-        this.objects = new Dictionary<string, CLocalObject>();
-        this.objects.Add(model_id, lo);
+        if (this.objects == null) this.objects = new Dictionary<string, CLocalObject>();
+        this.objects[model_id] = lo;
     }
 
     public string GetRootTitle(string thumbname)

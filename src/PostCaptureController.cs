@@ -81,6 +81,7 @@ public class PostCaptureController : MonoBehaviour {
 		yield return url;
 		
 		MNP.HidePreloader();
+		if (!string.IsNullOrEmpty(url.error)) new MobileNativeMessage("Error", url.error);
 		Debug.Log("---------------onUploadImage()-WWW RESPONSE: " + url.text);
 	}
 

@@ -35,9 +35,10 @@ public class SceneLoader : MonoBehaviour {
 		Debug.LogError("persistentDataPath: " + Application.persistentDataPath);
 		
 		// Runs synchronously before the scene URL is built; if content.json is missing, content
-		// stays null and the next line throws.
+		// stays null and nothing is loaded.
 		LoadContentFile();
 		
+		if (content == null) return;
 		
 		url = "file://" + docPath + content.scene_assetbundle;
 		
@@ -132,9 +133,9 @@ public class SceneLoader : MonoBehaviour {
 		
 		GUILayout.BeginHorizontal ();
 		GUILayout.FlexibleSpace ();
-		// The box is always drawn; text appears only while the download is running, so after
-		// loading it stays empty.
-		if (sceneWWW != null && !(sceneWWW.isDone)) {
+		// The box is always drawn; text appears while the download is running or when it failed,
+		// so after loading it stays empty.
+		if (sceneWWW != null && (!(sceneWWW.isDone) || sceneWWW.error != null)) {
 			if (sceneWWW.error == null) {
 				// Progress 0.5 shows as "50%"; the "00" format keeps at least two digits, so 0.05
 				// shows "05%".

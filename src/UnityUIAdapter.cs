@@ -53,8 +53,9 @@ public class UnityUIAdapter : MonoBehaviour {
 				guicontroller = maincamera.GetComponent<GUIController>(); 
 			else{
 				Debug.LogError("Failed to find GUIController object in UnityUIAdapter!"); 
-				// Start still goes on to VisualizeCurrentValues, which reads guicontroller.
+				// Start stops here: VisualizeCurrentValues reads guicontroller.
 				MobileNativeMessage messageDialog = new MobileNativeMessage("Error", "UIAdapter encountered an error (Code: 440001)\nUser interface may not be functional");
+				return;
 
 			}
 		}

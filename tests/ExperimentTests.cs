@@ -38,6 +38,21 @@ public class ExperimentTests : ARRun
 	}
 
 	[Fact]
+	public void AMissingContentFileLoadsNothing()
+	{
+		Directory.CreateDirectory(DataFolder);
+		File.WriteAllText(Path.Combine(DataFolder, "dde.json"), "{\"getContentPath\":\"" + DataFolder + "/\"}");
+		Environment.SetEnvironmentVariable("DDE_HOST", Path.Combine(DataFolder, "dde.json"));
+
+		Player.Start("ExperimentLauncher");
+		Run("frames 8");
+		string screen = Player.Screen();
+		Assert.Contains("CONTENT.JSON DOESN'T EXISTS", screen);
+		Assert.DoesNotContain("exception", screen);
+		Run("quit");
+	}
+
+	[Fact]
 	public void BackQuits()
 	{
 		Player.Start("ExperimentLauncher");

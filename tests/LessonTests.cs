@@ -137,6 +137,16 @@ public class LessonTests : GalleryRun
 		Run("quit");
 	}
 
+	[Fact]
+	public void ARegistryPlacedInTheSceneKeepsItsObjects()
+	{
+		Player.Start(string.Empty);
+		new GameObject("Registry").AddComponent<IOManager>();
+		int id = IOManager.Instantiate("Crate", new GameObject("Crate").transform, EnumObjectType.COMMONOBJECT);
+		Assert.Equal("Crate", IOManager.GetInstantiatedObject(id).gameObject.name);
+		Run("quit");
+	}
+
 	static IEnumerator Then(IEnumerator routine, Action after)
 	{
 		yield return Coroutiner.Instance.StartCoroutine(routine);

@@ -54,6 +54,21 @@ public class TitleTests : GalleryRun
 	}
 
 	[Fact]
+	public void ALanguageManagerPlacedInTheSceneGivesTheTitles()
+	{
+		StartGallery();
+		new GameObject("Languages").AddComponent<LanguageManager>();
+		OpenSubject(1);
+		Run("button /MenuCanvas/ModelsPanel/ModelsScrollView/Content/ModelButton(Clone)[1]");
+		WaitUntil(() => GameObject.Find("/Heart") != null && GUIController.Instance.mainController.enabled);
+		Run("frames 2");
+		Tool("TglTitle");
+		Caption(Part("Atrium"));
+		Assert.Equal(new[] { "Atrium" }, Captions(Part("Atrium")));
+		Run("quit");
+	}
+
+	[Fact]
 	public void ADoubleTapClearsAPartsCaptionsAndTitleUndoClearsThemAll()
 	{
 		OpenHeart();

@@ -114,7 +114,8 @@ public class QCARManager
 		}
 	}
 
-	public void Init() { initialized = true; }
+	/// <summary>Starts the tracker, which opens the device's default camera and starts it.</summary>
+	public void Init() { initialized = true; CameraDevice.Instance.Init(CameraDevice.CameraDirection.CAMERA_DEFAULT); CameraDevice.Instance.Start(); }
 
 	/// <summary>What the screen shows of the AR system.</summary>
 	internal static string Describe()
@@ -164,9 +165,11 @@ public class CameraDevice
 	public static CameraDevice Instance { get; internal set; } = new CameraDevice();
 	internal CameraDirection direction = CameraDirection.CAMERA_DEFAULT;
 	internal FocusMode focus = FocusMode.FOCUS_MODE_NORMAL;
-	internal bool running, torch;
+	internal bool inited, running, torch;
 
-	public bool Init(CameraDirection cameraDirection) { direction = cameraDirection; return true; }
+	/// <summary>Fails on a camera that is still initialised: Deinit comes first.</summary>
+	public bool Init(CameraDirection cameraDirection) { if (inited) return false; inited = true; direction = cameraDirection; return true; }
+	public bool Deinit() { running = false; inited = false; return true; }
 	public bool Start() { running = true; return true; }
 	public bool Stop() { running = false; return true; }
 	public bool SetFocusMode(FocusMode mode) { focus = mode; return true; }
