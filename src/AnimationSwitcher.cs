@@ -38,7 +38,7 @@ public class AnimationSwitcher : MonoBehaviour
 			this.MoveMars();
 		}
 		// Replay restores the wall, rewinds the shutter, closes the orbiter and hides the titles.
-		// It then clears the flag so the reset runs once per request.
+		// It then clears the flags so the reset runs once per request and the move waits for the shutter.
 		if (Settings.Instance.isReplay)
 		{
 			this.ToggleShutterState(true);
@@ -50,6 +50,7 @@ public class AnimationSwitcher : MonoBehaviour
 			Settings.Instance.showText = false;
 			Settings.Instance.isReplay = false;
 			this.firstTime = false;
+			this.isAnimationStarted = false;
 		}
 	}
 

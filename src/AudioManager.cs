@@ -106,8 +106,8 @@ public class AudioManager : MonoBehaviour
         {
             start_playing_queue = false;
 
-            // Every StartPlayingQueue call makes a new source, and the previous queuesource
-            // reference is lost.
+            // Every StartPlayingQueue call makes a new source, and the previous one is destroyed.
+            if (queuesource != null) Destroy(queuesource.gameObject);
             GameObject gameObject = new GameObject("queue-container");
             gameObject.transform.parent = m_container.transform;
 

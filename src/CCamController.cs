@@ -118,7 +118,7 @@ public class CCamController : MonoBehaviour
 			
 			// Wait until the file download is complete
 			yield return www;
-			
+			if (www.error != null) yield break;
 			clip = www.audioClip;
 			
 			// Wait until clip loading is complete

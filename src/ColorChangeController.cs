@@ -46,7 +46,7 @@ public class ColorChangeController : MonoBehaviour {
 		if(childIndex < colorChangeObjCount){
 			Dictionary<string,string> dict = (Dictionary<string,string>) colorChangeObjList[childIndex];
 			string oName = dict["objname"];
-			float cTime = float.Parse(dict["time"]);
+			float cTime = float.Parse(dict["time"], System.Globalization.CultureInfo.InvariantCulture);
 			// Times are absolute from the sequence start; entries at 2 and 5 give delays of 2 and
 			// then 3 seconds, so entries must be in ascending time order.
 			float delayTime = cTime - ptime;
@@ -55,10 +55,10 @@ public class ColorChangeController : MonoBehaviour {
 			string[] colorArray = cNewColor.Split(new[]{","},System.StringSplitOptions.None);
 
 			// newcolor is "r,g,b,a" in 0-255; "255,128,0,255" becomes (1, 0.5, 0, 1).
-			float d = float.Parse(colorArray[0])/255;
-			float e = float.Parse(colorArray[1])/255;
-			float f = float.Parse(colorArray[2])/255;
-			float g = float.Parse(colorArray[3])/255;
+			float d = float.Parse(colorArray[0], System.Globalization.CultureInfo.InvariantCulture)/255;
+			float e = float.Parse(colorArray[1], System.Globalization.CultureInfo.InvariantCulture)/255;
+			float f = float.Parse(colorArray[2], System.Globalization.CultureInfo.InvariantCulture)/255;
+			float g = float.Parse(colorArray[3], System.Globalization.CultureInfo.InvariantCulture)/255;
 			
 			Color newColor1 = new Color(d,e,f,g);
 
@@ -104,12 +104,13 @@ public class ColorChangeController : MonoBehaviour {
 		}
 
 		// Only entries that have already fired are restored, because originalColorArray grows one
-		// per fired change.
-		for (int i =0; i <colorChangeObjCount && i < originalColorArray.Count; i++) {
+		// per fired change; the last first, so a child changed twice ends with its first original.
+		for (int i = System.Math.Min(colorChangeObjCount, originalColorArray.Count) - 1; i >= 0; i--) {
 
 			Dictionary<string,string> dict = (Dictionary<string,string>) colorChangeObjList[i];
 			string oName = dict["objname"];
 			GameObject colorObj = this.gameObject.transform.FindChild(oName).gameObject;
+			iTween.Stop(colorObj);
 			colorObj.renderer.material.color =(Color) originalColorArray[i];
 
 

@@ -34,7 +34,7 @@ public class Image_Sequence : MonoBehaviour
 
     void OnEnable()
     {
-        if (images == null) return; // the first enable comes before Start, which loads the frames and starts the play
+        if (images == null || images.Length == 0) return; // the first enable comes before Start, which loads the frames and starts the play
         objMat = GetComponent<MeshRenderer>().material;
         objMat.mainTexture = images[0]; //setting first image as background
         CancelInvoke("PlayImageSequence");

@@ -53,7 +53,7 @@ public class TranslateAnimals : MonoBehaviour {
 				if(isRotated==false)
 				{
 					isRotated = true; 
-					gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0,gameObject.transform.localRotation.y+180,0));
+					gameObject.transform.localRotation = Quaternion.Euler(new Vector3(0,gameObject.transform.localRotation.eulerAngles.y+180,0));
 					StartCoroutine(TranslateAnimal(1000,translateSpeed));
 
 				}
@@ -73,8 +73,7 @@ public class TranslateAnimals : MonoBehaviour {
 		translateSpeed = speed; 
 		currentAction = action; 
 
-		// iTween.Stop() with no arguments halts every tween in the scene, not just this animal's.
-		iTween.Stop(); // Stop any possible Tweens,
+		iTween.Stop(gameObject); // Stop any possible Tweens of this animal,
 
 		// Only on the first call is the animal placed at z = 50 before moving.
 		if(isFirstTime ==false)
@@ -117,7 +116,7 @@ public class TranslateAnimals : MonoBehaviour {
 
 	public void StopTranslation()
 	{
-		iTween.Stop (); // Stop any possible Tweens,
+		iTween.Stop (gameObject); // Stop any possible Tweens of this animal,
 	}
 
 	IEnumerator TranslateAnimal (float zValue, float speed) 

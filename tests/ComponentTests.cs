@@ -116,6 +116,7 @@ public class ComponentTests : ARRun
 			GameObject animal = Part("Elephant");
 			animal.AddComponent<ViewStatus>();
 			animal.AddComponent<TranslateAnimals>();
+			Part("Zebra").AddComponent<ViewStatus>().gameObject.AddComponent<TranslateAnimals>();
 		});
 		Player.Start("Zoo");
 		Transform animal = GameObject.Find("Elephant").transform;
@@ -132,11 +133,15 @@ public class ComponentTests : ARRun
 		Assert.Equal(180, animal.localRotation.eulerAngles.y, 1);
 		Assert.True(animal.localPosition.z > nearest + 100, "turned round, it comes back");
 
+		Transform zebra = GameObject.Find("Zebra").transform;
+		zebra.GetComponent<TranslateAnimals>().PlayTranslate("walk", 30);
+		Run("wait 0.5");
 		animal.GetComponent<TranslateAnimals>().StopTranslation();
 		Run("frames 1");
-		float z = animal.localPosition.z;
+		float z = animal.localPosition.z, zebraZ = zebra.localPosition.z;
 		Run("wait 1");
 		Assert.Equal(z, animal.localPosition.z);
+		Assert.NotEqual(zebraZ, zebra.localPosition.z);
 	}
 
 	[Fact]

@@ -132,6 +132,8 @@ public class PresentationTests : ARRun
 		Assert.Equal(-17f, satellite.localPosition.y, 2);
 		Assert.True(satellite.animation.isPlaying);
 		Assert.False(Settings.Instance.isReplay);
+		Run("wait 1");
+		Assert.Equal(-17f, satellite.localPosition.y, 2);
 		Run("quit");
 	}
 

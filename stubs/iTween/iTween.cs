@@ -43,6 +43,7 @@ public class iTween : MonoBehaviour
 	public static void Stab(GameObject target, Hashtable args) { Launch(target, args, "stab"); }
 
 	public static void Stop() { foreach (iTween t in FindAll()) Destroy(t); }
+	public static void Stop(GameObject target) { foreach (iTween t in FindAll().Where(t => t.gameObject == target)) Destroy(t); }
 	public static void Stop(string type) { foreach (iTween t in FindAll().Where(t => t.type == type)) Destroy(t); }
 
 	static iTween[] FindAll() { return Engine.Components<iTween>(); }
