@@ -44,7 +44,7 @@ public class AssetDownloadManager : MonoBehaviour {
 					myDict.Add(imagetargetName, motObj);
 				}
 
-				Debug.Log("Loaded Obj Name: " + myObj.name);
+				if(myObj) Debug.Log("Loaded Obj Name: " + myObj.name);
 				
 				// Passing false frees the bundle but keeps the loaded objects, so the GameObjects
 				// in myDict stay usable.

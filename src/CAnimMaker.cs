@@ -25,7 +25,7 @@ public class CAnimMaker
 		_JClip jclip = JsonReader.Deserialize<_JClip> (pJson);
 
 		// Hack...cannot parse empty array or get arraycount via this API
-		if (jclip.curves.Length < 1) {
+		if (null == jclip.curves || jclip.curves.Length < 1) {
 			return (null);
 		}
 
@@ -76,7 +76,7 @@ public class CAnimMaker
 		_JClip jclip = JsonReader.Deserialize<_JClip> (pJson);
 
 		// Hack...cannot parse empty array or get arraycount via this API
-		if (jclip.curves.Length < 1) {
+		if (null == jclip.curves || jclip.curves.Length < 1) {
 			Debug.LogError ("ERROR: No curves found in animation \"" + jclip.clipname + "\"");
 			return (null);
 		}
@@ -136,7 +136,7 @@ public class CAnimMaker
 		} else if (jcurve.property_name.Contains ("Position.z")) {
 			keyframes = CreateRelativePositionKeyframes (position.z, jcurve.keys);
 		} else if (jcurve.property_name.Contains ("Rotation.x")) {
-			keyframes = CreateRelativePositionKeyframes (position.z, jcurve.keys);
+			keyframes = CreateKeyframes (jcurve.keys);
 		} else {
 			keyframes = CreateKeyframes (jcurve.keys);
 		}
@@ -184,24 +184,34 @@ public class CAnimMaker
 [JsonOptIn]
 public class _JClip
 {
+	[JsonMember]
 	public string clipname;
+	[JsonMember]
 	public string wrapmode;
+	[JsonMember]
 	public _JCurve[] curves;
 }
 
 [JsonOptIn]
 public class _JCurve
 {
+  	[JsonMember]
   	public string type;
+  	[JsonMember]
   	public string property_name;
+  	[JsonMember]
   	public _JKeyframe[] keys;
 }
 
 [JsonOptIn]
 public class _JKeyframe
 {
+  	[JsonMember]
   	public float time;
+  	[JsonMember]
   	public float value;
+  	[JsonMember]
   	public float intangent;
+  	[JsonMember]
   	public float outtangent;
 }

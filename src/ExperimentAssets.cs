@@ -71,7 +71,7 @@ public class ExperimentAssets : Assets {
 				pId = item.assetid;
 				string bundlepath = MakeAssetURL ( item.assetbundle, string.Empty );
 				if ( ! _assetBundleTable.ContainsKey ( bundlepath ) ) {
-					_assetBundleTable.Add ( bundlepath, ab );
+					return jexp; // not loaded yet: FindObject loads it
 				}
 				else {
 					ab = _assetBundleTable[bundlepath];
@@ -144,6 +144,7 @@ public class ExperimentAssets : Assets {
 			CStatusManager.Done ( categ_fileurl, start_time );
 			
 			_JCategItem categitem = JsonReader.Deserialize < _JCategItem > ( categ_www.text );
+			categ_www.Dispose ();
 			foreach ( _JItem item in categitem.items ) {
 				if ( item.assetid == pId ) {
 					_activeCategItem = categitem;

@@ -4,9 +4,13 @@ using UnityEngine;
 [JsonOptIn]
 public class _JExperiment
 {
+    [JsonMember]
     public string experimentTitle = null;
+    [JsonMember]
     public int experimentType = 0;
+    [JsonMember]
     public bool audiopresent = false;
+    [JsonMember]
     public string audioclip;
 
 	[JsonMember]
@@ -59,14 +63,18 @@ public class _JExperiment
 [JsonOptIn]
 public class _JStep
 {
+    [JsonMember]
     public string stepName = null;
+	[JsonMember]
 	public string[] stepPrefabs;
 }
 
 [JsonOptIn]
 public class _JThumb
 {
+    [JsonMember]
     public string texture = null;
+    [JsonMember]
     public string prefab = null;
     
 	[JsonMember]
@@ -79,27 +87,36 @@ public class _JThumb
 [JsonOptIn]
 public class _JFlyData
 {
+    [JsonMember]
     public _JXYZ[] lookpath;
 
+    [JsonMember]
     public _JXYZ[] movepath;
 
+    [JsonMember]
     public _JFlyStep[] flysteps;
 }
 
 [JsonOptIn]
 public class _JXYZ
 {
+    [JsonMember]
     public float x;
 
+    [JsonMember]
     public float y;
 
+    [JsonMember]
     public float z;
 }
 
 [JsonOptIn]
 public class _JFlyStep
 {
+    [JsonMember]
     public float percentage;
+    [JsonMember]
     public float duration;
+    [JsonMember]
     public float waitseconds;
 }

@@ -151,8 +151,11 @@ public class CMaterialHelper
 [JsonOptIn]
 public class _JMatBundleinfo
 {
+	[JsonMember]
 	public string id;
+	[JsonMember]
 	public string texture;
 
+	[JsonMember]
 	public string material;
 }

@@ -11,6 +11,7 @@ public class NewBehaviourScript : MonoBehaviour {
 		System.Type t = loadedAssembly.Assembly.GetType (loadedAssembly.SetupClass);
 		if (t == null) {
 			Debug.LogError ("----Assembly.GetType() Failed !");
+			return;
 		}
 		object instance = loadedAssembly.Assembly.CreateInstance (loadedAssembly.SetupClass);
 		if (instance == null) {
@@ -19,6 +20,7 @@ public class NewBehaviourScript : MonoBehaviour {
 		System.Reflection.MethodInfo func = t.GetMethod ("Setup");
 		if (func == null) {
 			Debug.LogError ("----type.GetMethod(\"Setup\") returned NULL !");
+			return;
 		}
 		func.Invoke (instance, new object[]{loadedAssembly.ExtraJson});
 	}

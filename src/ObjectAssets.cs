@@ -173,20 +173,30 @@ public class ObjectAssets : Assets
 [JsonOptIn]
 public class _JObjectAsset
 {
+	[JsonMember]
 	public string title;
+	[JsonMember]
 	public string id;
+	[JsonMember]
 	public string asset_name;
+	[JsonMember]
 	public string categ_name;
+	[JsonMember]
 	public string categ_id;
+	[JsonMember]
 	public string thumbnail;
+	[JsonMember]
 	public string[] behaviors;
+	[JsonMember]
 	public _JActionInfo action_info;
+	[JsonMember]
 	public string bundlepath;
 }
 
 [JsonOptIn]
 public class _JActionInfo
 {
+	[JsonMember]
 	public _JAction[] actions;
 
 }
@@ -194,7 +204,10 @@ public class _JActionInfo
 [JsonOptIn]
 public class _JAction
 {
+	[JsonMember]
 	public string title;
+	[JsonMember]
 	public string controller;
+	[JsonMember]
 	public string voice;
 }

@@ -57,16 +57,20 @@ public class CSkyboxHelper
 [JsonOptIn]
 public class _JSkyboxBundleinfo
 {
+    [JsonMember]
     public string id;
 
+    [JsonMember]
     public string thumbnail;
 
+    [JsonMember]
     public string material;
 }
 
 [JsonOptIn]
 public class _JMapping
 {
+    [JsonMember]
     public _JMappingInfo[] mapping;
 
 }
@@ -74,8 +78,10 @@ public class _JMapping
 [JsonOptIn]
 public class _JMappingInfo
 {
+    [JsonMember]
     public string id;
 
+    [JsonMember]
     public string bundle_name;
 
 }

@@ -64,14 +64,19 @@ public class SoundAssets : Assets
 [JsonOptIn]
 public class _JSoundBundle
 {
+	[JsonMember]
 	public _JSoundAsset[] common;
+	[JsonMember]
 	public _JSoundAsset[] entry;
+	[JsonMember]
 	public _JSoundAsset[] exit;
 }
 
 [JsonOptIn]
 public class _JSoundAsset
 {
+	[JsonMember]
 	public string asset_name;
+    [JsonMember]
     public string title;
 }

@@ -5,13 +5,16 @@ using UnityEngine;
 [JsonOptIn]
 public class _JSubjects
 {
+	[JsonMember]
 	public _JSubject[] Subjects;
 }
 [JsonOptIn]
 public class _JSubject
 {
+	[JsonMember]
 	public string name;
 
+	[JsonMember]
 	public string path;
 }
 

@@ -16,6 +16,7 @@ public class TextAssets : Assets
     {
         AssetFolder = "TextStyles";
         _styleTable = new Dictionary<string, CTextAssetHelper>();
+        _texturesTable = new Hashtable();
     }
 
     /// <summary>
@@ -82,6 +83,7 @@ public class TextAssets : Assets
             foreach (_JTextStyleAsset info in infos.text_styles)
             {
                 _styleTable.Add(info.id, new CTextAssetHelper(pathname, info.id, info.style));
+                _texturesTable[info.thumbnail] = _styleTable[info.id];
             }
         }
     }
@@ -104,6 +106,7 @@ public class CTextAssetHelper
 [JsonOptIn]
 public class _JTextStyleBundle
 {
+    [JsonMember]
     public _JTextStyleAsset[] text_styles;
 
 }
@@ -111,7 +114,10 @@ public class _JTextStyleBundle
 [JsonOptIn]
 public class _JTextStyleAsset
 {
+    [JsonMember]
     public string id;
+    [JsonMember]
     public string thumbnail;
+    [JsonMember]
     public string style;
 }

@@ -6,9 +6,11 @@ using JsonFx.Json;
 [JsonOptIn]
 public class _JAnimAsset {
 
+	[JsonMember]
 	public string title;
 	[JsonMemberAttribute]
 	public EnumAssetType asset_type;
+	[JsonMember]
 	public string asset_name;
 
 

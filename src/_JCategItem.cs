@@ -6,6 +6,7 @@ using JsonFx.Json;
 [JsonOptIn]
 public class _JCategItem {
 
+	[JsonMember]
 	public _JItem[] items;
 
 	public _JCategItem () {}

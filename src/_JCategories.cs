@@ -5,6 +5,7 @@ using JsonFx.Json;
 /// </summary>
 [JsonOptIn]
 public class _JCategories {
+	[JsonMember]
 	public string[] categories;
 	public _JCategories () {}
 }

@@ -5,6 +5,7 @@ using JsonFx.Json;
 /// </summary>
 [JsonOptIn]
 public class _JContents {
+	[JsonMember]
 	public string[] file_list;
 	public _JContents () {}
 }

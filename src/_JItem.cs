@@ -6,8 +6,11 @@ using JsonFx.Json;
 [JsonOptIn]
 public class _JItem {
 
+	[JsonMember]
 	public string thumbnail;
+	[JsonMember]
 	public string assetbundle;
+	[JsonMember]
 	public string assetid;
 
 	public _JItem () {}

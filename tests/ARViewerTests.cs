@@ -53,6 +53,18 @@ public class ARViewerTests : ARRun
 	}
 
 	[Fact]
+	public void ABundleWithoutTheModelLoadsNothingAndKeepsRunning()
+	{
+		string content = Path.Combine(DataFolder, "content") + "/";
+		Directory.CreateDirectory(content);
+		File.WriteAllText(content + "Nothing.unity3d", "{\"mainAsset\":\"X\",\"assets\":{\"X\":{\"name\":\"X\"}}}");
+		StartViewer("Nothing", content: content);
+		Run("press NoARModeBtn", "frames 5");
+		Assert.DoesNotContain(Player.Log, l => l.StartsWith("exception"));
+		Run("quit");
+	}
+
+	[Fact]
 	public void NoARKeepsTheChoiceTurnsTheOrbitOnAndShowsHelp()
 	{
 		StartViewer();

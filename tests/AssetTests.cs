@@ -128,6 +128,9 @@ public class AssetTests : GalleryRun
 		Assert.Equal("Acid-base titration", found.experimentTitle);
 		Assert.Equal(new Vector3(0, 4, -20), found.camposition);
 		Assert.Equal(new Vector3(0, 2, -8), found.thumbs[0].camerapos);
+		Assert.Equal("TitrationRig", found.thumbs[0].prefab);
+		Assert.Equal(new Vector3(0, 4, -20), new Vector3(found.cam1flydata.movepath[0].x, found.cam1flydata.movepath[0].y, found.cam1flydata.movepath[0].z));
+		Assert.Contains("Step: Set up", found.ToString());
 		Assert.Equal(new[] { "Physics", "Chemistry" }, experiments.GetCategories());
 
 		string id = null;

@@ -181,6 +181,7 @@ public class LessonTests : GalleryRun
 		ball.transform.localPosition = new Vector3(0, 1, 20);
 		string json = @"{""clipname"":""bounce"",""wrapmode"":""Loop"",""curves"":[
 			{""type"":""Transform"",""property_name"":""localPosition.y"",""keys"":[{""time"":0,""value"":0},{""time"":1,""value"":2}]},
+			{""type"":""Transform"",""property_name"":""localRotation.x"",""keys"":[{""time"":0,""value"":0.5}]},
 			{""type"":""MeshRenderer"",""property_name"":""material._Color.a"",""keys"":[{""time"":0,""value"":1},{""time"":1,""value"":0.5}]}]}";
 
 		AnimationClip clip = CAnimMaker.AddClip(ball, json);
@@ -188,12 +189,14 @@ public class LessonTests : GalleryRun
 		Assert.Equal(WrapMode.Loop, clip.wrapMode);
 		Assert.Same(clip, ball.animation.clip);
 		Assert.Equal(new[] { 1f, 3f }, clip.curves[":Transform.localPosition.y"].keys.Select(k => k.value));
+		Assert.Equal(new[] { 0.5f }, clip.curves[":Transform.localRotation.x"].keys.Select(k => k.value));
 		Assert.Equal(new[] { 1f, 0.5f }, clip.curves[":MeshRenderer.material._Color.a"].keys.Select(k => k.value));
 		Assert.NotNull(ball.GetComponent<MeshRenderer>());
 
 		AnimationClip made = CAnimMaker.MakeClip(ball, json, new Vector3(0, -1, 0));
 		Assert.Equal(new[] { 2f, 4f }, made.curves[":Transform.localPosition.y"].keys.Select(k => k.value));
 		Assert.Null(CAnimMaker.AddClip(ball, @"{""clipname"":""none"",""curves"":[]}"));
+		Assert.Null(CAnimMaker.AddClip(ball, @"{""clipname"":""none""}"));
 
 		CAnimation animation = new CAnimation(json);
 		MegaModifyObject modify = ball.AddComponent<MegaModifyObject>();

@@ -77,7 +77,7 @@ namespace fastJSON
                         output.Append(ch);
                         if (quote != null)
                         {
-                            if (!IsEscaped(output, i))
+                            if (ch == quote && !IsEscaped(output, output.Length - 1))
                                 quote = null;
                         }
                         else

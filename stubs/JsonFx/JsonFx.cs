@@ -90,6 +90,9 @@ namespace JsonFx.Json
 			{
 				FieldInfo f = type.GetField(p.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
 				PropertyInfo prop = f == null ? type.GetProperty(p.Name, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase) : null;
+				// An opt-in type fills only the members marked JsonMember.
+				MemberInfo member = (MemberInfo)f ?? prop;
+				if (member != null && type.IsDefined(typeof(JsonOptInAttribute), false) && !member.IsDefined(typeof(JsonMemberAttribute), false)) continue;
 				if (f != null) f.SetValue(o, Read(f.FieldType, p.Value));
 				else if (prop != null && prop.CanWrite) prop.SetValue(o, Read(prop.PropertyType, p.Value));
 			}
