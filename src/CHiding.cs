@@ -36,7 +36,7 @@ public class CHiding : MonoBehaviour {
 
 	private void Hide(GameObject target){
 		if(GUIController.Instance.selectedMode == GUIController.EnumSelectionMode.SBSMode && 
-		   target.transform.parent.gameObject.name == "SBS-GUI") 
+		   target.transform.parent != null && target.transform.parent.gameObject.name == "SBS-GUI") 
 			return;
 
 		hide_active = true;

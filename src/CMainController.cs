@@ -136,7 +136,7 @@ public class CMainController : MonoBehaviour
         for (var i = 0; i < target.childCount; i++)
         {
             Transform child = target.GetChild(i);
-            origPos.Add(child.gameObject.name, child.localPosition);
+            origPos[child.gameObject.name] = child.localPosition;
         }
     }
 

@@ -83,6 +83,7 @@ public class COpacity : MonoBehaviour {
 
     void MakeOpaque(GameObject target)
     {
+        if (!CStore.MaterialData.ContainsKey(target)) return; // never made see-through: nothing to give back
         if (CTools.ActivityTweensEnabled())
         {
             try {

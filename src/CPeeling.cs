@@ -57,7 +57,7 @@ public class CPeeling : MonoBehaviour {
     IEnumerator UndoAnimation(GameObject target) 
 	{
 		yield return new WaitForSeconds(1f);
-		StartCoroutine (PlayAnimation (target));
+		StartCoroutine (PlayUndoAnimation (target));
 	}
 
 	IEnumerator PrepareAnimation(GameObject target)
@@ -75,7 +75,7 @@ public class CPeeling : MonoBehaviour {
 
 	IEnumerator PrepareUndoAnimation(GameObject target)
     {
-        target.AddComponent<Animation>();
+        if (target.animation == null) target.AddComponent<Animation>();
         if (target.animation == null) {
 			yield break;
 		}
@@ -110,7 +110,7 @@ public class CPeeling : MonoBehaviour {
         if (target == null) {
 			yield break;
 		}
-		if (target.animation == null) {
+		if (target.animation == null || target.animation.GetClip (GUIController.Instance.GetPeelUndoAnimationClipName ()) == null) {
 			yield return StartCoroutine (PrepareUndoAnimation(target));
 		}
 

@@ -167,6 +167,7 @@ public class DrawLine : MonoBehaviour
 		// to the end of the frame, so childCount still includes them here.
 		for (int index = 0; index < childCount; ++index) {
 			GameObject child = transform.GetChild (index).gameObject;
+			if (child.GetComponent<LineRenderer> ()) DestroyObject(child.GetComponent<LineRenderer> ().material);
 			DestroyObject(child);
 		}
 		// The camera angle picks the depth to unproject at and the component of last to hold
@@ -201,7 +202,7 @@ public class DrawLine : MonoBehaviour
 			curr = this.transform.InverseTransformPoint (curr);
 			curr = new Vector3 (curr.x, curr.y, last.z);
 		}
-		if (Camera.main.transform.localRotation.eulerAngles.y >= 340f && Camera.main.transform.localRotation.eulerAngles.y < 360f && Camera.main.transform.localRotation.x < 40f) {
+		if (Camera.main.transform.localRotation.eulerAngles.y >= 340f && Camera.main.transform.localRotation.eulerAngles.y < 360f && Camera.main.transform.localRotation.eulerAngles.x < 40f) {
 			curr = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Camera.main.transform.position.z * -1f));
 			curr = this.transform.InverseTransformPoint(curr);
 			curr = new Vector3(curr.x, curr.y, last.z);

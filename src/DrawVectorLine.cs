@@ -103,7 +103,8 @@ public class DrawVectorLine : MonoBehaviour {
 	}
 	void OnDisable()
 	{
-		if (GUIController.Instance.selectedMode != GUIController.EnumSelectionMode.ARMode && !GUIController.Instance.mainController.exploded)
+		// Unhooked whatever the mode is now: it may have changed since OnEnable, and removing a
+		// handler that was never added does nothing.
 		{
 			FingerGestures.OnFingerUp -= FG_OnFingerUP;
 			FingerGestures.OnFingerDown -= FG_OnFingerDown;
@@ -362,7 +363,7 @@ public class DrawVectorLine : MonoBehaviour {
 		
 		if(cam.transform.localRotation.eulerAngles.y >= 340 && cam.transform.localRotation.eulerAngles.y < 360)
 		{
-			if(cam.transform.localRotation.x < 40)
+			if(cam.transform.localRotation.eulerAngles.x < 40)
 			{
 				curr = cam.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y,  cam.transform.position.z * -1));
 				curr = this.transform.InverseTransformPoint(curr);

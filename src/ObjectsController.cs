@@ -852,15 +852,14 @@ public class ObjectsController : MonoBehaviour {
 			string[] rotation_val_split = rotation_value.Split(split_tag, StringSplitOptions.None);
 			string[] position_val_split = position_value.Split(split_tag, StringSplitOptions.None);
 
-			// float.Parse follows the device culture, so a locale with comma decimals would
-			// misread these values.
-			float x_rot = float.Parse(rotation_val_split[0].ToString());
-			float y_rot = float.Parse(rotation_val_split[1].ToString());
-			float z_rot = float.Parse(rotation_val_split[2].ToString());
+			// Read in the invariant culture, as the JSON writes them, whatever the device's locale.
+			float x_rot = float.Parse(rotation_val_split[0].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+			float y_rot = float.Parse(rotation_val_split[1].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+			float z_rot = float.Parse(rotation_val_split[2].ToString(), System.Globalization.CultureInfo.InvariantCulture);
 
-			float x_pos = float.Parse(position_val_split[0].ToString());
-			float y_pos = float.Parse(position_val_split[1].ToString());
-			float z_pos = float.Parse(position_val_split[2].ToString());
+			float x_pos = float.Parse(position_val_split[0].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+			float y_pos = float.Parse(position_val_split[1].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+			float z_pos = float.Parse(position_val_split[2].ToString(), System.Globalization.CultureInfo.InvariantCulture);
 
 			new_manual_rotation = new Vector3(x_rot, y_rot, z_rot);
 			new_manual_position = new Vector3(x_pos, y_pos, z_pos);

@@ -69,6 +69,20 @@ public class TitleTests : GalleryRun
 	}
 
 	[Fact]
+	public void TitlesChosenAgainAfterAnExplodeHandleEachTapOnce()
+	{
+		OpenHeart();
+		Tool("TglTitle");
+		Tool("TglBreakUp");
+		Run("wait 1", "button /PanelsCanvas/LeftPanel/BtnBreakUpUndo", "wait 2.5");
+		Tool("TglTitle");
+		Caption(Part("Atrium"));
+		Run("click " + At(Part("Atrium").position), "click " + At(Part("Atrium").position), "wait 0.5");
+		Assert.Single(UnityEngine.Engine.objects, g => g.name == "Theme1_Title_u");
+		Run("quit");
+	}
+
+	[Fact]
 	public void ADoubleTapClearsAPartsCaptionsAndTitleUndoClearsThemAll()
 	{
 		OpenHeart();

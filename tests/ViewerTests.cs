@@ -56,6 +56,8 @@ public class ViewerTests : GalleryRun
 
 		Run("click " + At(atrium.position), "click " + At(atrium.position), "wait 1.1");
 		Assert.Equal(new Vector3(0, 1, 0), atrium.localPosition);
+		Assert.NotNull(atrium.animation.GetClip("peelAnim_undo"));
+		Assert.True(atrium.animation.isPlaying);
 
 		Transform aorta = Part("Aorta");
 		Run("drag " + At(aorta.position) + " " + At(aorta.position + new Vector3(0, -2, 0)), "button /PanelsCanvas/LeftPanel/BtnTakeApartUndo", "wait 0.5");
@@ -76,13 +78,26 @@ public class ViewerTests : GalleryRun
 		Assert.Equal(0.3f, atrium.material.color.a, 3);
 		Assert.Same(own, ((Material[])CStore.MaterialData[atrium.gameObject])[0]);
 
-		Run("send \"Main Camera\" OnOpacity", "frames 2", "click " + At(atrium.transform.position), "wait 0.5");
+		Material aorta = Part("Aorta").renderer.material;
+		Run("send \"Main Camera\" OnOpacity", "frames 2", "click " + At(atrium.transform.position), "click " + At(Part("Aorta").position), "wait 0.5");
 		Assert.Same(own, atrium.material);
+		Assert.Same(aorta, Part("Aorta").renderer.material);
 		Assert.Single(CStore.MaterialData.Keys.Cast<GameObject>());
 
 		Run("button /PanelsCanvas/LeftPanel/BtnGlassyUndo", "wait 0.5");
 		Assert.Equal(1f, ventricle.material.color.a, 3);
 		Assert.Empty(CStore.MaterialData.Keys.Cast<GameObject>());
+		Run("quit");
+	}
+
+	[Fact]
+	public void AModelWithTwoPartsOfOneNameStillStartsItsTools()
+	{
+		OpenHeart();
+		new GameObject("Atrium").transform.parent = GameObject.Find("/Heart").transform;
+		Main.enabled = false;
+		Main.enabled = true;
+		Assert.DoesNotContain(Player.Log, l => l.StartsWith("exception: ArgumentException"));
 		Run("quit");
 	}
 
