@@ -200,6 +200,7 @@ public class CElabController : MonoBehaviour
 
         if (CheckErrorResponse(subjectsstr))
         {
+            CanvasManager.Instance.ShowHomeCanvas();
             yield break;
         }
 
@@ -213,6 +214,7 @@ public class CElabController : MonoBehaviour
         {
             Debug.LogException(e);
             new MobileNativeMessage("Error", "Unknown error while parsing!");
+            CanvasManager.Instance.ShowHomeCanvas();
             yield break;
         }
         PopulateUI(jsubjects);

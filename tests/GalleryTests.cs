@@ -82,6 +82,7 @@ public class GalleryTests : GalleryRun
 		Run("button /HomeCanvas/BtnGallery", "wait 1");
 		Assert.Contains("message: Error: Invalid request: unknown device [0: Ok]", Player.Screen());
 		Assert.False(CElabController.Instance.SubjectsLoaded);
+		Assert.NotNull(GameObject.Find("/HomeCanvas/BtnGallery"));
 
 		Run("dialog 0", "send ElabController ShowSubjectsPanel", "wait 2", "button /HomeCanvas/BtnGallery", "wait 1");
 		string[] subjects = GameObject.Find("/MenuCanvas/SubjectsPanel/Content").GetComponentsInChildren<Text>(false).Select(t => t.text).ToArray();
