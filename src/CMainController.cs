@@ -40,7 +40,7 @@ public class CMainController : MonoBehaviour
 
     /// <summary>
     /// Original local position of each direct child of target, keyed by GameObject name; children
-    /// sharing a name would make Add throw in ReadOrigPos.
+    /// sharing a name share one entry, the last one's.
     /// </summary>
     private Dictionary<string, Vector3> origPos;
 

@@ -91,7 +91,7 @@ public class DrawVectorLine : MonoBehaviour {
 	void OnEnable()
 	{
 		// Handlers are hooked only outside AR mode and while the model is not exploded. OnDisable
-		// tests the same condition before unhooking them.
+		// unhooks them whatever the mode is by then.
 		if (GUIController.Instance.selectedMode != GUIController.EnumSelectionMode.ARMode && !GUIController.Instance.mainController.exploded)
 		{
 			FingerGestures.OnFingerUp += FG_OnFingerUP;

@@ -54,7 +54,7 @@ public class ExperimentAssets : Assets {
 
 	/// <summary>
 	/// Searches only _activeCategItem, which must be set first. pId becomes the matching item's
-	/// assetid; returns null when no thumbnail matches.
+	/// assetid; returns null when no thumbnail matches or its bundle is not loaded yet.
 	/// </summary>
 	public _JExperiment GetExperiment ( ref string pId, string pThumbname ) {
 

@@ -1,5 +1,5 @@
 // Stand-in for the JsonFx 1.4 library as extended for Unity (JsonFx.Json): a reader that maps JSON onto the public fields
-// and properties of a type, with type converters; parsing is handed to System.Text.Json.
+// and properties of a type (of a JsonOptIn type, those marked JsonMember), with type converters; parsing is handed to System.Text.Json.
 using System;
 using System.Collections;
 using System.Collections.Generic;
