@@ -38,7 +38,8 @@ public class AnimationSwitcher : MonoBehaviour
 			this.MoveMars();
 		}
 		// Replay restores the wall, rewinds the shutter, closes the orbiter and hides the titles.
-		// It then clears the flags so the reset runs once per request and the move waits for the shutter.
+		// It then clears the flags so the reset runs once per request and the move waits for the
+		// shutter again.
 		if (Settings.Instance.isReplay)
 		{
 			this.ToggleShutterState(true);

@@ -29,7 +29,8 @@ public class VUForiaCameraOptions : MonoBehaviour {
 
 	private void ToggleCameraDirection()
 	{
-		// The camera is stopped and deinitialised before Init with the new direction and started again afterwards.
+		// The camera is stopped and deinitialised before Init with the new direction, and started
+		// again afterwards.
 		CameraDevice.Instance.Stop(); // Stop the camera
 		CameraDevice.Instance.Deinit();
 
