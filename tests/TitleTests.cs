@@ -10,9 +10,11 @@ public class TitleTests : GalleryRun
 
 	static Transform Part(string name) { return GameObject.Find("/Heart").transform.FindChild(name); }
 
-	void OpenHeart()
+	/// <summary>Opens the gallery's Heart; placed runs first, on the started gallery.</summary>
+	void OpenHeart(System.Action placed = null)
 	{
 		StartGallery();
+		if (placed != null) placed();
 		OpenSubject(1);
 		Run("button /MenuCanvas/ModelsPanel/ModelsScrollView/Content/ModelButton(Clone)[1]");
 		WaitUntil(() => GameObject.Find("/Heart") != null && GUIController.Instance.mainController.enabled);
@@ -56,12 +58,7 @@ public class TitleTests : GalleryRun
 	[Fact]
 	public void ALanguageManagerPlacedInTheSceneGivesTheTitles()
 	{
-		StartGallery();
-		new GameObject("Languages").AddComponent<LanguageManager>();
-		OpenSubject(1);
-		Run("button /MenuCanvas/ModelsPanel/ModelsScrollView/Content/ModelButton(Clone)[1]");
-		WaitUntil(() => GameObject.Find("/Heart") != null && GUIController.Instance.mainController.enabled);
-		Run("frames 2");
+		OpenHeart(() => new GameObject("Languages").AddComponent<LanguageManager>());
 		Tool("TglTitle");
 		Caption(Part("Atrium"));
 		Assert.Equal(new[] { "Atrium" }, Captions(Part("Atrium")));
