@@ -55,17 +55,17 @@ public class ColorChangeController : MonoBehaviour {
 			string[] colorArray = cNewColor.Split(new[]{","},System.StringSplitOptions.None);
 
 			// newcolor is "r,g,b,a" in 0-255; "255,128,0,255" becomes (1, 0.5, 0, 1).
-			float d = float.Parse(colorArray[0], System.Globalization.CultureInfo.InvariantCulture)/255;
-			float e = float.Parse(colorArray[1], System.Globalization.CultureInfo.InvariantCulture)/255;
-			float f = float.Parse(colorArray[2], System.Globalization.CultureInfo.InvariantCulture)/255;
-			float g = float.Parse(colorArray[3], System.Globalization.CultureInfo.InvariantCulture)/255;
+			float red = float.Parse(colorArray[0], System.Globalization.CultureInfo.InvariantCulture)/255;
+			float green = float.Parse(colorArray[1], System.Globalization.CultureInfo.InvariantCulture)/255;
+			float blue = float.Parse(colorArray[2], System.Globalization.CultureInfo.InvariantCulture)/255;
+			float alpha = float.Parse(colorArray[3], System.Globalization.CultureInfo.InvariantCulture)/255;
 			
-			Color newColor1 = new Color(d,e,f,g);
+			Color newColor = new Color(red,green,blue,alpha);
 
 			// Advanced before the coroutine starts, so the next entry is scheduled only after this
 			// one fires.
 			childIndex += 1;
-			StartCoroutine(ChangeColorDelay(oName,delayTime,newColor1)); 
+			StartCoroutine(ChangeColorDelay(oName,delayTime,newColor)); 
 			
 		}else{
 			return;
@@ -73,7 +73,7 @@ public class ColorChangeController : MonoBehaviour {
 
 	}
 
-	IEnumerator ChangeColorDelay(string oName,float delay, Color newColor1){
+	IEnumerator ChangeColorDelay(string oName,float delay, Color newColor){
 		yield return new WaitForSeconds(delay); 
 
 
@@ -87,7 +87,7 @@ public class ColorChangeController : MonoBehaviour {
 		
 		Material mat = colorObj.renderer.material;
 		
-		iTween.ColorTo(colorObj, iTween.Hash("color",newColor1, "time", 0.8f));
+		iTween.ColorTo(colorObj, iTween.Hash("color",newColor, "time", 0.8f));
 		
 		
 		if(childIndex <  colorChangeObjCount){

@@ -30,11 +30,11 @@ public class SubjectsDownloader
 	{
 		// SUBJECTS_BASEPATH must end with a separator, because file names and subject paths are
 		// appended to it directly.
-		string text = GUIController.Instance.SUBJECTS_BASEPATH + "Subjects.json";
-		Debug.Log("Subjects path: " + text);
+		string subjectsFile = GUIController.Instance.SUBJECTS_BASEPATH + "Subjects.json";
+		Debug.Log("Subjects path: " + subjectsFile);
 		try
 		{
-			byte[] bytes = System.IO.File.ReadAllBytes(text);
+			byte[] bytes = System.IO.File.ReadAllBytes(subjectsFile);
 			// The raw bytes pass through Kootneethi.IftahAlaan, and the result must be JSON that
 			// matches _JSubjects.
 			string json = Kootneethi.IftahAlaan(bytes);
@@ -44,11 +44,11 @@ public class SubjectsDownloader
 			{
 				_JSubject subject = this.subjects.Subjects[i];
 				this.subjectsNames[i] = subject.name;
-				string text2 = GUIController.Instance.SUBJECTS_BASEPATH + subject.path;
+				string fullPath = GUIController.Instance.SUBJECTS_BASEPATH + subject.path;
 				// Makes each path absolute with forward slashes. For example, base "/d/" plus
 				// "Bio\\cells" gives "/d/Bio/cells".
-				text2 = text2.Replace("\\", "/");
-				subject.path = text2;
+				fullPath = fullPath.Replace("\\", "/");
+				subject.path = fullPath;
 			}
 			Debug.Log("!!! LoadSubjects() completed...");
 		}
