@@ -15,10 +15,6 @@ public class AnimationSwitcher : MonoBehaviour
 
 	private Vector3 mangalyaanOrgPos = Vector3.zero;
 
-	public AnimationSwitcher ()
-	{
-	}
-
 	private void Start()
 	{
 		// The orbiter's starting local position, which replay restores.
@@ -63,19 +59,12 @@ public class AnimationSwitcher : MonoBehaviour
 			this.isAnimationStarted = false;
 			this.firstTime = true;
 			// Rises linearly to local y 5, then calls PlayMarsAnim on this object.
-			iTween.MoveTo(this.mangalyaan, iTween.Hash(new object[]
-			{
-				"y",
-				5,
-				"islocal",
-				true,
-				"easetype",
-				"Linear",
-				"oncomplete",
-				"PlayMarsAnim",
-				"oncompletetarget",
-				base.gameObject
-			}));
+			iTween.MoveTo(this.mangalyaan, iTween.Hash(
+				"y", 5,
+				"islocal", true,
+				"easetype", "Linear",
+				"oncomplete", "PlayMarsAnim",
+				"oncompletetarget", base.gameObject));
 		}
 	}
 
@@ -101,7 +90,6 @@ public class AnimationSwitcher : MonoBehaviour
 		// pieces.
 		yield return new WaitForSeconds(this.shutter.animation["wall_breaking_rig_v02_03_6x6_02"].length);
 		this.ToggleShutterState(false);
-		yield break;
 	}
 
 	private void ToggleShutterState(bool flag)

@@ -8,10 +8,6 @@ public class CDepthSettings : CSettingsBase
 	public bool AutoDepth;
 	public float DepthSliderValue;
 
-	public CDepthSettings ()
-	{
-	}
-
 	public override void LoadSettings()
 	{
 		// Stored as an int where 1 means on and any other value means off. With no stored key,

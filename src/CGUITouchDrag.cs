@@ -10,10 +10,6 @@ public class CGUITouchDrag : MonoBehaviour
 
 	private bool selected;
 
-	public CGUITouchDrag ()
-	{
-	}
-
 	private void Awake()
 	{
 		// Without obj the component disables itself and never drags.
@@ -51,8 +47,7 @@ public class CGUITouchDrag : MonoBehaviour
 					// The text jumps so its pixel offset equals the finger position, rather than
 					// keeping the original grab point.
 					Vector2 pixelOffset = this.ot.pixelOffset;
-					Vector2 position = touch.position;
-					pixelOffset.x = position.x;
+					pixelOffset.x = touch.position.x;
 					pixelOffset.y = touch.position.y;
 					this.ot.pixelOffset = pixelOffset;
 					return;

@@ -35,7 +35,6 @@ public class CLocation : MonoBehaviour
 			PlayerPrefs.SetFloat(Constants.KEY_LAST_LATITUDE, this.lastLocation.latitude);
 			PlayerPrefs.SetFloat(Constants.KEY_LAST_LONGITUDE, this.lastLocation.longitude);
 		}
-		yield break;
 	}
 
 	/// <summary>
@@ -102,6 +101,5 @@ public class CLocation : MonoBehaviour
 		this.lastLocation = Input.location.lastData;
 		result(true);
 		Input.location.Stop();
-		yield break;
 	}
 }

@@ -4,10 +4,6 @@ public class CNavigateBack : MonoBehaviour
 {
 	public string sceneToLoad;
 
-	public CNavigateBack ()
-	{
-	}
-
 	private void Start()
 	{
 		if (string.IsNullOrEmpty(this.sceneToLoad))

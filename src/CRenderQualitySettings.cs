@@ -4,10 +4,6 @@ public class CRenderQualitySettings : CSettingsBase
 {
 	public string RenderQuality;
 
-	public CRenderQualitySettings ()
-	{
-	}
-
 	public override void LoadSettings()
 	{
 		// Falls back to "Good" when no quality has been saved.

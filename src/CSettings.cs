@@ -136,14 +136,12 @@ public class CSettings : MonoBehaviour
 	/// </summary>
 	public static CUserData GetUserData()
 	{
-		CUserData result = default(CUserData);
 		string userId = PlayerPrefs.GetString(Constants.KEY_USERID, string.Empty);
 		string ownerName = PlayerPrefs.GetString(Constants.DEVICE_OWNER_NAME, string.Empty);
 		string email = PlayerPrefs.GetString(Constants.KEY_EMAIL, string.Empty);
 		string schoolName = PlayerPrefs.GetString(Constants.SCHOOL_NAME, string.Empty);
 		string location = PlayerPrefs.GetString(Constants.DEVICE_LOCATION, string.Empty);
-		result = new CUserData(userId, ownerName, email, schoolName, location);
-		return result;
+		return new CUserData(userId, ownerName, email, schoolName, location);
 	}
 
 	public static void SetUserData(CUserData userdata)

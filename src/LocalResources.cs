@@ -25,7 +25,7 @@ public class CLocalResources
 
     public void LoadModelResources(string model_id)
     {
-        string resfilepath = GUIController.Instance.ContentDir + model_id + "-" + language + ".json";
+        string resfilepath = GUIController.Instance.ContentDir + model_id + "-" + language + Constants.LANGUAGE_RESOURCE_FILE_EXT;
         CLocalObject lo = null;
         byte[] gaffal = null;
 

@@ -63,7 +63,7 @@ public class MakeTTF	: MonoBehaviour
 
             //Set fontname / size
             ttfText.FontId = style.FontName;
-            ttfText.Size = (float)style.FontSize;
+            ttfText.Size = style.FontSize;
             pFontSize = ttfText.Size;
 
             //Extrusion mode

@@ -45,12 +45,12 @@ public class MobileScreenCapture : MonoBehaviour
         ScreenshotManager.ScreenshotFinishedSaving -= SaveImageHandler;
 
         MobileNativeDialog dialog = new MobileNativeDialog("Share", "Share this image with friends?", "Share / Upload", "No Thanks");
-        dialog.addEventListener("complete", OnDialogClosed);
+        dialog.addEventListener(CEvent.COMPLETE, OnDialogClosed);
     }
 
     private void OnDialogClosed(CEvent e) 
     {        
-        e.dispatcher.removeEventListener("complete", OnDialogClosed);
+        e.dispatcher.removeEventListener(CEvent.COMPLETE, OnDialogClosed);
 
         if((int)e.data == 0) 
         {

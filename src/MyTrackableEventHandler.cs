@@ -6,10 +6,6 @@ public class MyTrackableEventHandler : MonoBehaviour, ITrackableEventHandler
 
 	private TrackableBehaviour mTrackableBehaviour;
 
-	public MyTrackableEventHandler ()
-	{
-	}
-
 	private void Start()
 	{
 		// With no TrackableBehaviour on this object, no events arrive and the content keeps its
@@ -37,19 +33,15 @@ public class MyTrackableEventHandler : MonoBehaviour, ITrackableEventHandler
 	{
 		// Passing true includes inactive children, so content under disabled objects is switched
 		// as well.
-		Renderer[] componentsInChildren = base.GetComponentsInChildren<Renderer>(true);
-		Collider[] componentsInChildren2 = base.GetComponentsInChildren<Collider>(true);
-		Renderer[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		Renderer[] rendererComponents = base.GetComponentsInChildren<Renderer>(true);
+		Collider[] colliderComponents = base.GetComponentsInChildren<Collider>(true);
+		for (int i = 0; i < rendererComponents.Length; i++)
 		{
-			Renderer renderer = array[i];
-			renderer.enabled = true;
+			rendererComponents[i].enabled = true;
 		}
-		Collider[] array2 = componentsInChildren2;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < colliderComponents.Length; i++)
 		{
-			Collider collider = array2[i];
-			collider.enabled = true;
+			colliderComponents[i].enabled = true;
 		}
 		// mTrackableBehaviour is set here, because events arrive only after registering with it.
 		Debug.Log("Trackable " + this.mTrackableBehaviour.TrackableName + " found");
@@ -58,19 +50,15 @@ public class MyTrackableEventHandler : MonoBehaviour, ITrackableEventHandler
 
 	private void OnTrackingLost()
 	{
-		Renderer[] componentsInChildren = base.GetComponentsInChildren<Renderer>(true);
-		Collider[] componentsInChildren2 = base.GetComponentsInChildren<Collider>(true);
-		Renderer[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		Renderer[] rendererComponents = base.GetComponentsInChildren<Renderer>(true);
+		Collider[] colliderComponents = base.GetComponentsInChildren<Collider>(true);
+		for (int i = 0; i < rendererComponents.Length; i++)
 		{
-			Renderer renderer = array[i];
-			renderer.enabled = false;
+			rendererComponents[i].enabled = false;
 		}
-		Collider[] array2 = componentsInChildren2;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < colliderComponents.Length; i++)
 		{
-			Collider collider = array2[i];
-			collider.enabled = false;
+			colliderComponents[i].enabled = false;
 		}
 		Debug.Log("Trackable " + this.mTrackableBehaviour.TrackableName + " lost");
 		this.isMarkerFound = false;

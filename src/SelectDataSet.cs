@@ -24,17 +24,13 @@ public class SelectDataSet : MonoBehaviour
 
 	private int lastsel = -1;
 
-	public SelectDataSet ()
-	{
-	}
-
 	private void Start()
 	{
 		// The loader stays off until a set is picked, so nothing loads at startup.
 		this.loader.enabled = false;
 		// A full-height list with 10-pixel margins, for example 780 pixels tall on an 800-pixel
 		// screen.
-		this.r = new Rect(10f, 10f, 300f, (float)(Screen.height - 20));
+		this.r = new Rect(10f, 10f, 300f, Screen.height - 20);
 	}
 
 	private void OnGUI()
@@ -58,6 +54,5 @@ public class SelectDataSet : MonoBehaviour
 		this.loader.enabled = true;
 		this.loader.LoadDatasets();
 		yield return null;
-		yield break;
 	}
 }

@@ -162,7 +162,7 @@ public class Settings : MonoBehaviour {
 	/// choice below is never found and the camera-mode picker shows on every launch.
 	/// </summary>
 	void Start () {
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         PlayerPrefs.DeleteAll();
         screenwidth = CTools.GetVirtualScreenWidth();
         screenheight = CTools.GetVirtualScreenHeight();

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class ShadowOFF : MonoBehaviour
 {
-	public ShadowOFF ()
-	{
-	}
-
 	private void Start()
 	{
 		this.OffShadow();

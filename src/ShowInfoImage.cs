@@ -5,10 +5,6 @@ using UnityEngine;
 /// </summary>
 public class ShowInfoImage : MonoBehaviour
 {
-	public ShowInfoImage ()
-	{
-	}
-
 	private void Start()
 	{
 	}

@@ -11,10 +11,6 @@ public class ShowMagalyaan : MonoBehaviour
 
 	private GameObject currOBj;
 
-	public ShowMagalyaan ()
-	{
-	}
-
 	private void Start()
 	{
 	}
@@ -32,7 +28,7 @@ public class ShowMagalyaan : MonoBehaviour
 			{
 				UnityEngine.Object.Destroy(this.currOBj);
 			}
-			this.currOBj = (UnityEngine.Object.Instantiate(this.irisYaan1, Vector3.zero, Quaternion.identity) as GameObject);
+			this.currOBj = UnityEngine.Object.Instantiate(this.irisYaan1, Vector3.zero, Quaternion.identity) as GameObject;
 			this.currOBj.transform.parent = this.parent.transform;
 			// Scale is set after parenting, so 0.04 is relative to the parent.
 			this.currOBj.transform.localScale = new Vector3(0.04f, 0.04f, 0.04f);
@@ -43,7 +39,7 @@ public class ShowMagalyaan : MonoBehaviour
 			{
 				UnityEngine.Object.Destroy(this.currOBj);
 			}
-			this.currOBj = (UnityEngine.Object.Instantiate(this.irisYaan2, Vector3.zero, Quaternion.identity) as GameObject);
+			this.currOBj = UnityEngine.Object.Instantiate(this.irisYaan2, Vector3.zero, Quaternion.identity) as GameObject;
 			this.currOBj.transform.parent = this.parent.transform;
 			this.currOBj.transform.localScale = new Vector3(0.04f, 0.04f, 0.04f);
 		}

@@ -23,8 +23,7 @@ public class SoundController : MonoBehaviour
 
 	private IEnumerator DownloadRespectiveSound(string folderName, string soundName, Action<AudioClip> result)
 	{
-		string soundPath = string.Empty;
-		soundPath = string.Format("file://{0}{1}.mp3", folderName, soundName);
+		string soundPath = string.Format("file://{0}{1}.mp3", folderName, soundName);
 		Debug.Log("soundPath :" + soundPath);
 		WWW www = new WWW(soundPath);
 		yield return www;
@@ -58,7 +57,6 @@ public class SoundController : MonoBehaviour
 			this.audioSource.Play();
 			this.audioSource.loop = loop;
 		}
-		yield break;
 	}
 
 	/// <summary>

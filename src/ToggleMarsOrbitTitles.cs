@@ -6,10 +6,6 @@ public class ToggleMarsOrbitTitles : MonoBehaviour
 
 	public GameObject Title2;
 
-	public ToggleMarsOrbitTitles ()
-	{
-	}
-
 	private void Start()
 	{
 	}
